@@ -1,0 +1,7 @@
+using JsonFx.Json;
+
+public class ResponseResult
+{
+    public NetErrorCode code;
+    public string msg;
+}
