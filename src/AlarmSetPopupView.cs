@@ -1,9 +1,9 @@
-using DD;
 using hive;
 using System;
 using System.Collections;
 using UnityEngine;
 using static hive.Push;
+using Language = RENLAVO.Language;
 
 public class AlarmSetPopupView : MonoPopupBehaviour
 {

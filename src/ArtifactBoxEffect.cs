@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using DD;
 
 /// <summary>
 /// Box opening popup: the purchase runs once, on tap or when the particle duration elapses.

@@ -106,7 +106,7 @@ public class ArtifactController
     }
 
     //슬롯을 Open 하기위한 메소드
-    public DDError SlotOpen(int slotIndex,Action spriteChange,Action charInfoRefresh)
+    public DDError SlotOpen(int slotIndex,Action spriteChange = null,Action charInfoRefresh = null)
     {
         // In network mode the call returns Success once the request is sent. Gold is checked and
         // removed only when the server answers, and a failure shows a popup instead of an error
@@ -494,7 +494,7 @@ public class ArtifactController
         List<ArtifactData> artifactData = artifactManager.GetAllEquipedArtifact();
         
         ArtifactEquipType equipType = ArtifactEquipType.DEFAULT;
-        if(IngameDungeonContoller.gameType == IngameDungeonContoller.InGameType.Normal)
+        if(IngameDungeonContoller.gameType == IngameDungeonContoller.InGameType.Default)
         {
             equipType = ArtifactEquipType.NORMAL;
         }

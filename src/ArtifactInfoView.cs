@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using DD;
 
 /// <summary>
 /// Shows the artifact slots; callbacks from SetInfo reach the slots only if set before Start runs.

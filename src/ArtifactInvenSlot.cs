@@ -1,5 +1,4 @@
 using UnityEngine;
-using DD;
 using RENLAVO.Language;
 
 /// <summary>

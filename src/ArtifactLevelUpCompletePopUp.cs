@@ -1,7 +1,5 @@
-using DD;
 using RENLAVO.Language;
 using UnityEngine;
-using DD.Prefab;
 
 /// <summary>
 /// Result popup shown after an artifact levels up.

@@ -1,6 +1,5 @@
 using RENLAVO.Language;
 using RENLAVO.Table;
-using DD.Prefab;
 using System;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using RENLAVO.Language;
 using UnityEngine;
-using DD.Prefab;
 
 /// <summary>
 /// Popup showing one drawn artifact with its count toward the next level.

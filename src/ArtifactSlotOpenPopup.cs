@@ -1,6 +1,4 @@
-using DD;
 using RENLAVO.Language;
-using DD.Prefab;
 using System;
 using UnityEngine;
 

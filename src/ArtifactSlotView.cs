@@ -1,5 +1,4 @@
 using RENLAVO.Language;
-using DD.Prefab;
 using System;
 using UnityEngine;
 

@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using RENLAVO.State;
+using CartState = RENLAVO.State.CartState;
 using RENLAVO.Skill;
 
 /// <summary>

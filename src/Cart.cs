@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using RENLAVO.State;
+using CartState = RENLAVO.State.CartState;
 using RENLAVO.Skill;
 
 public class Cart : MonoBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using MiniJSON;
 
 [System.Serializable]
 public class CharManager : DataManager<CharManager>

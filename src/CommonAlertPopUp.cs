@@ -24,7 +24,7 @@ public class CommonAlertPopUp : MonoPopupBehaviour {
   /// <summary>
   /// One-button form. The extra button is hidden and the close button gets the given label.
   /// </summary>
-  public static CommonAlertPopUp Create(string res, string body, string title, System.Action onClose, string textKeyClose = "COM_OK") {
+  public static CommonAlertPopUp Create(string res, string body, string title, System.Action onClose = null, string textKeyClose = "COM_OK") {
     UIRoot parent = FindObjectOfType<UIRoot>();
     CommonAlertPopUp popup = MonoPopupBehaviour.Create(res, parent.transform, onClose) as CommonAlertPopUp;
     popup.SetUI(body, title);

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DD.Const.Language;
 using RENLAVO.Language;
-using DD.Resource;
 
 /// <summary>
 /// Popup shown after a craft; lists the gear the crafted item can in turn be used to make.

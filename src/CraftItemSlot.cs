@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DD.Const.Language;
 using RENLAVO.Language;
-using DD.Resource;
 
 /// <summary>
 /// One recipe row: finished item, up to several material buttons with owned/needed counts, gold

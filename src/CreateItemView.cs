@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DD.Resource;
 
 /// <summary>
 /// Material info popup that can drill into other items; each drill-down pushes onto a history stack

@@ -91,7 +91,7 @@ public partial class DDResource :  MonoBehaviour {
 	/// Only the last path segment of the URL is used as the cache file name, so different URLs that
 	/// end in the same name share one cached file.
 	/// </summary>
-	public static IEnumerator LoadHiveProfileImage(string imageUrl, UITexture textureToApply)
+	public static IEnumerator LoadHiveProfileImage(string imageUrl, UITexture textureToApply = null)
 	{
 		DDDebug.Log("LoadHiveProfileImage : " + imageUrl);
 		string filename = imageUrl.Split(new char[] {'/','\\'}).Last();

@@ -1,6 +1,6 @@
-using DD;
 using System.Collections;
 using UnityEngine;
+using Language = RENLAVO.Language;
 
 public class DialogPopup : MonoPopupBehaviour
 {

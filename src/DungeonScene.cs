@@ -2,11 +2,9 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Mono.Xml;
 using RENLAVO.Table;
 using JsonFx.Json;
 
-using SimpleJson;
 using System.Runtime.CompilerServices;
 
 public class DungeonScene : MonoBehaviour
@@ -43,7 +41,7 @@ public class DungeonScene : MonoBehaviour
 		{
 			DungeonScene.m_instance = this;
 		}
-		if(IngameDungeonContoller.gameType == IngameDungeonContoller.InGameType.Normal ){
+		if(IngameDungeonContoller.gameType == IngameDungeonContoller.InGameType.Default ){
 			if(ConfigManager.Instance.m_eTestLoop == ConfigManager.SWITCH.ON){
 				dungeonController.StartGameTestLoop(IngameDungeonContoller.SelectedDungeonID,StartStageTestLoop);
 			}else{
@@ -105,7 +103,7 @@ public class DungeonScene : MonoBehaviour
 		string dungeonMap = ingameDungeonContoller.SelectedDungeonSceneName;
 		string stageData = DDResource.LoadStage(dungeonMap);
 		yield return StartCoroutine(StageManager.Instance.LoadStageObjects(stageData));
-		if(IngameDungeonContoller.gameType == IngameDungeonContoller.InGameType.Normal){
+		if(IngameDungeonContoller.gameType == IngameDungeonContoller.InGameType.Default){
 			StageManager.Instance.m_GameMode = StageManager.GameMode.InGame;
 		} else {
 			StageManager.Instance.m_GameMode = StageManager.GameMode.Tomb;

@@ -66,7 +66,7 @@ public class ForgeController {
 		return false;
 	}
 
-	public ItemBaseUIData GetItemBaseData(int iDnum, int count){
+	public ItemBaseUIData GetItemBaseData(int iDnum, int count = 1){
 		return new ItemBaseUIData(itemTableLoader.GetInfo(iDnum), count);
 	}
 
@@ -201,7 +201,7 @@ public class ForgeController {
 			return DDError.MaxLevel;
 		// The level rises only if removing the cost succeeds, so a failed payment leaves the level
 		// unchanged.
-		if (RENLAVO.Util.DataManager<InventoryManager>.Instance.Remove (upgradeCost)) {
+		if (DataManager<InventoryManager>.Instance.Remove (upgradeCost)) {
 			ForgeManager.Instance.UpgradeLevel ();
 			return DDError.Success;
 		}

@@ -1,4 +1,3 @@
-using DD;
 using RENLAVO.Language;
 using JsonFx.Json;
 using System.Collections;

@@ -1,11 +1,7 @@
 using UnityEngine;
 using RENLAVO.Table;
 using JsonFx.Json;	
-using DD.Resource;
-using DD.Const.Language;
 using RENLAVO.Language;
-using DD.Const.Status;
-using DD.Static;
 
 /// <summary>
 /// Forge screen: category tabs fill one grid of recipe rows, sorted with makeable items first.

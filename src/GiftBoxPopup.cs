@@ -1,7 +1,7 @@
-using DD;
 using System;
 using System.Collections;
 using UnityEngine;
+using Language = RENLAVO.Language;
 
 public class GiftBoxPopup : MonoPopupBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RENLAVO.Defines;
 
 /// <summary>
 /// Starts closed and not cleared; OpenStage and ClearStage only ever set their flags to true.

@@ -59,8 +59,8 @@ public class InGameScene : BaseSceneBehaviour
 
         SetGameState(GAME_STATE.NORMAL);
 
-        // Stage objects are loaded from data in every mode except Charles.
-        if (ConfigManager.Instance.InGameLoadMode != ConfigManager.eInGameLoadMode.Charles)
+        // Stage objects are loaded from data in every mode except SCENE.
+        if (ConfigManager.Instance.InGameLoadMode != ConfigManager.InGameLoadModeType.SCENE)
         {
             string filename = GameInfoManager.Instance.m_CurrentStageData;
             string byteString = DDResource.LoadStage( filename );

@@ -1,4 +1,3 @@
-using DD;
 using System;
 using UnityEngine;
 

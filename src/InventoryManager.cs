@@ -217,7 +217,7 @@ public class InventoryManager : DataManager<InventoryManager>
         return true;
     }
 
-    public bool Add(int idNum, int count, long uid)
+    public bool Add(int idNum, int count, long uid = 0)
     {
         if (idNum == 301)
         {

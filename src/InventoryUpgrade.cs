@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DD;
 using RENLAVO.Language;
 
 public partial class InventoryUpgrade : MonoPopupBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DD.Resource;
 
 /// <summary>
 /// Material popup listing what the item helps craft, with optional buttons to make it or go to a

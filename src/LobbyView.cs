@@ -1,5 +1,4 @@
 using UnityEngine;
-using DD;
 
 public class LobbyView : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using UnityEngine;
-using DD.Const.Language;
 using RENLAVO.Language;
-using DD.Resource;
 
 /// <summary>
 /// Icon that shows a name and description tooltip only while pressed.

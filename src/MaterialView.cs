@@ -2,10 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using RENLAVO.Table;
 using JsonFx.Json;
-using DD.Resource;
-using DD.Const.Language;
 using RENLAVO.Language;
-using DD.Static;
 
 /// <summary>
 /// Popup showing a material with a grid of related item icons.

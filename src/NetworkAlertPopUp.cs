@@ -32,7 +32,7 @@ public class NetworkAlertPopUp : MonoPopupBehaviour
     /// The body argument is not used; all text comes from the error code. Every HIVE_* code shares
     /// one message.
     /// </summary>
-    public static NetworkAlertPopUp Create(string res, string body, NetErrorCode title, Action onClose)
+    public static NetworkAlertPopUp Create(string res, string body, NetErrorCode title, Action onClose = null)
     {
         UIRoot uiRoot = UnityEngine.Object.FindObjectOfType<UIRoot>();
         NetworkAlertPopUp popup = MonoPopupBehaviour.Create(res, uiRoot.transform, onClose) as NetworkAlertPopUp;
@@ -74,7 +74,7 @@ public class NetworkAlertPopUp : MonoPopupBehaviour
         return popup;
     }
     
-    public static NetworkAlertPopUp Create(string res, string body, string title, Action onClose)
+    public static NetworkAlertPopUp Create(string res, string body, string title, Action onClose = null)
     {
         UIRoot uiRoot = UnityEngine.Object.FindObjectOfType<UIRoot>();
         NetworkAlertPopUp popup = MonoPopupBehaviour.Create(res, uiRoot.transform, onClose) as NetworkAlertPopUp;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DD;
 
 /// <summary>
 /// Reply body for entering the tomb; field names must match the server's JSON keys because JsonFx

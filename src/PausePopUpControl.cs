@@ -1,4 +1,3 @@
-using DD;
 using UnityEngine;
 
 /// <summary>

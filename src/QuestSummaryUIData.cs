@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using DD;
 using RENLAVO.Language;
 using RENLAVO.Table;
 

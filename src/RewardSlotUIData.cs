@@ -13,7 +13,7 @@ public class RewardUIData
 	public int Count;
 	public string SpriteName;
 	
-	public RewardUIData(ItemTableInfo info, int count)
+	public RewardUIData(ItemTableInfo info, int count = 1)
 	{
 		this.IdNum = info.IDNum;
 		this.Name = info.strItemNameKr;

@@ -38,7 +38,7 @@ public class ShopGemUIData
 
 		// Artifact purchases map product ids 1011 and 1012 to specific box types; any other id is
 		// treated as a gold box.
-		if (Category == (int)ShopType.Artifact_IAP)
+		if (Category == (int)ShopType.ARTIFACT)
 		{
 			if(ProductID == 1011)
 				ArtifactType = ArtifactBoxType.ARTIFACTBOX;

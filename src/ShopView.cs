@@ -1,15 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using DD;
-using DD.Quest;
-using DD.Achievement;
 using RENLAVO.Language;
-using KerasTranslator;
-using IgaworksUnityPluginIOS;
 using System;
 using System.Collections.Generic;
 using JsonFx.Json;
-using SimpleJSON;
 using UnityEngine.SceneManagement;
 using System.IO;
 using hive;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System;
 using JsonFx.Json;
-using DD;
 
 #region [Tile Data]
 
@@ -51,7 +50,7 @@ public class MonsterInfo
     public float delaytimemax;        
     public float hideTime;    
 
-    public float[] attackPoint;
+    public int attackPoint;
     public bool drawLine;
     public bool drawStopPoint;
 
@@ -176,10 +175,10 @@ public class StageManager
     /// </summary>
     private void Init()
     {
-        m_fxBind = DD.DDResource.Load("Prefab/ScenePrefab/InDungeon/IGfxbind") as GameObject;
-        m_fxFreeze = DD.DDResource.Load("Prefab/ScenePrefab/InDungeon/IGfxfreeze01") as GameObject;
-        m_fxPoison = DD.DDResource.Load("Prefab/ScenePrefab/InDungeon/IGfxpoison01") as GameObject;
-        m_fxRecover = DD.DDResource.Load("Prefab/ScenePrefab/InDungeon/IGfxrecover01") as GameObject;
+        m_fxBind = DDResource.Load("Prefab/ScenePrefab/InDungeon/IGfxbind") as GameObject;
+        m_fxFreeze = DDResource.Load("Prefab/ScenePrefab/InDungeon/IGfxfreeze01") as GameObject;
+        m_fxPoison = DDResource.Load("Prefab/ScenePrefab/InDungeon/IGfxpoison01") as GameObject;
+        m_fxRecover = DDResource.Load("Prefab/ScenePrefab/InDungeon/IGfxrecover01") as GameObject;
 
         SetRenderOrder(m_fxBind);
         SetRenderOrder(m_fxFreeze);
@@ -261,7 +260,7 @@ public class StageManager
 
     public IEnumerator CreateCart()
     {
-        m_Cart = DD.DDResource.Instantiate(GameObject.Find("World_Root").gameObject, "Prefab/ScenePrefab/InDungeon/IGCart").GetComponent<Cart>();
+        m_Cart = DDResource.Instantiate(GameObject.Find("World_Root").gameObject, "Prefab/ScenePrefab/InDungeon/IGCart").GetComponent<Cart>();
         m_Cart.GetComponentInChildren<SkinnedMeshRenderer>().sharedMaterial = new Material(Shader.Find("Sprites/Default"));
         yield return new WaitForEndOfFrame();
     }
@@ -281,7 +280,7 @@ public class StageManager
         }
         else
         {
-            var obj = DD.DDResource.Instantiate(GameObject.Find("Monsters").gameObject, "Prefab/ScenePrefab/InDungeon/IGFollowMonster").GetComponent<FollowMonster>();
+            var obj = DDResource.Instantiate(GameObject.Find("Monsters").gameObject, "Prefab/ScenePrefab/InDungeon/IGFollowMonster").GetComponent<FollowMonster>();
         }
 
         InitSound(false, dungeon);
@@ -642,7 +641,7 @@ public class StageManager
             // Stops at the first missing icon prefab, which leaves the icons placed so far.
             if ( iconPrefab == null)
             {
-                DD.DDDebug.LogError("@@@ :: 포인트 스프라이트 objUi01, objUi02 요런 오브젝트가 없어요!");
+                DDDebug.LogError("@@@ :: 포인트 스프라이트 objUi01, objUi02 요런 오브젝트가 없어요!");
                 yield break;
             }
             // Icons sit at z 0.5, whatever the waypoint's own z.

@@ -1,8 +1,5 @@
 using UnityEngine;
-using DD;
-using DD.Controller;
 using RENLAVO.Language;
-using DD.Model;
 using RENLAVO.Table;
 using System.Collections.Generic;
 

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DD;
-using DD.Controller;
 using RENLAVO.Language;
-using DD.Model;
 using RENLAVO.Table;
 
 

@@ -150,32 +150,32 @@ public class SubQuestSummaryBoxView : MonoBehaviour {
 		popup.SetSubQuestUI(uiData);
 		popup.SetFinishCallback( T => 
 		{
-			if(T == DD.DDError.SubQuestGiveup)
+			if(T == DDError.SubQuestGiveup)
 			{
-				questController.GiveupSubQuest(uiData.UID, (DD.DDError ret) =>
+				questController.GiveupSubQuest(uiData.UID, (DDError ret) =>
 				{
-					if(ret == DD.DDError.Success)
+					if(ret == DDError.Success)
 					{
 						GiveUpMoveOut();
 						MonoPopupBehaviour.Create("Prefab/ScenePrefab/Quest/UIQuestRenewNoticePopUp", FindObjectOfType<UIRoot>().transform);
 					}
 				});
 			}
-			else if(T == DD.DDError.SubQuestDone)
+			else if(T == DDError.SubQuestDone)
 			{
-				questController.CompleteSubQuest(uiData.UID, (DD.DDError ret) =>
+				questController.CompleteSubQuest(uiData.UID, (DDError ret) =>
 				{
-					if(ret == DD.DDError.Success)
+					if(ret == DDError.Success)
 					{
 						CompleteMoveOut();
 					}
 				});
 			}
-			else if(T == DD.DDError.Success)
+			else if(T == DDError.Success)
 			{
 				// Success here refreshes the box in place from the new summary instead of walking
 				// out.
-				questController.CompleteSubQuest(uiData.UID, (DD.DDError ret) => {
+				questController.CompleteSubQuest(uiData.UID, (DDError ret) => {
 						var summaryData = questController.GetSummaryInfo();
 						for(int i = 0 ; i < summaryData.SubQuestList.Length; i++)
 						{

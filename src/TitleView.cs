@@ -3,8 +3,8 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using DD;
 using hive;
+using Language = RENLAVO.Language;
 
 public class TitleView : MonoPopupBehaviour
 {
@@ -56,8 +56,8 @@ public class TitleView : MonoPopupBehaviour
 
     protected override void Awake()
     {
-        // In test-loop mode Awake and Start do nothing; GameLoop runs the setup and the shortened
-        // sequence instead.
+        // In test-loop mode Awake does nothing and Start runs GameLoop, the setup and the
+        // shortened sequence, instead.
         if (ConfigManager.Instance.m_eTestLoop == ConfigManager.SWITCH.ON)
         {
             return;
@@ -93,6 +93,7 @@ public class TitleView : MonoPopupBehaviour
     {
         if (ConfigManager.Instance.m_eTestLoop == ConfigManager.SWITCH.ON)
         {
+            GameLoop();
             return;
         }
 

@@ -1,4 +1,3 @@
-using DD;
 using RENLAVO.Language;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using System;
-using DD;
 using UnityEngine;
+using Language = RENLAVO.Language;
 
 public class UpdatePopUpView : MonoBehaviour
 {

@@ -86,7 +86,8 @@ namespace hive {
 		GUEST,
 		ACCOUNT,
 		SELECT,
-		AUTO
+		AUTO,
+		NORMAL
  	}
 
  	public enum OfferwallState {

@@ -16,11 +16,11 @@ namespace RENLAVO.InGame
         private UIButton m_Button;
 
         /// <summary>
-        /// Unknown shows only the question mark. A gold value of -1 shows "-" in place of a count.
+        /// QuestionMark shows only the question mark. A gold value of -1 shows "-" in place of a count.
         /// </summary>
         public void SetInfo(PreviewRewardType rewardType, int gold)
         {
-            if (rewardType == PreviewRewardType.Unknown)
+            if (rewardType == PreviewRewardType.QuestionMark)
             {
                 m_Icon.enabled = false;
                 m_CountLabel.enabled = false;

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using RENLAVO;
 using RENLAVO.Table;
-using RENLAVO.Defines;
 using RENLAVO.Language;
-using RENLAVO.Main;
-using RENLAVO.Extension;
 
 namespace RENLAVO.Table
 {

@@ -79,7 +79,7 @@ namespace RENLAVO.State.CartState
 
             // A key press starts moving unless the cart is in revive mode or the test-loop switch
             // is on.
-            if (DD.DungeonKeyListener.isKeyPressed && !owner.m_bReviveMode)
+            if (DungeonKeyListener.isKeyPressed && !owner.m_bReviveMode)
             {
                 if (ConfigManager.Instance.m_eTestLoop == ConfigManager.SWITCH.ON)
                 {

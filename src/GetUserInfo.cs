@@ -1,0 +1,16 @@
+public class GetUserInfoReqData
+{
+}
+
+#region Packet
+public class GetUserInfoReqPacket : RequestPacket
+{
+    public GetUserInfoReqData requestData;
+
+    public GetUserInfoReqPacket() : base()
+    {
+        this.apiName = "GetUserInfo";
+        requestData = new GetUserInfoReqData();
+    }
+}
+#endregion

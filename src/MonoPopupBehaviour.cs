@@ -1,0 +1,136 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Base of every view and popup. Create makes the prefab under a parent through DDResource's pool;
+/// open popups form a stack whose top one gets the back key. Hide returns the popup to the pool and
+/// runs its close and destroy callbacks once.
+/// </summary>
+public class MonoPopupBehaviour : MonoBehaviour
+{
+    /// <summary>
+    /// Open popups in the order they were shown; the last one is on top.
+    /// </summary>
+    static List<MonoPopupBehaviour> popups = new List<MonoPopupBehaviour>();
+
+    /// <summary>
+    /// Panel depth of the popup on top; alerts draw at depth + 1000.
+    /// </summary>
+    public static int depth = 0;
+
+    public UIButton closeButton;
+
+    Action onClose;
+    Action onDestroy;
+
+    public static MonoPopupBehaviour Create(string path, Transform parent, Action onClose = null)
+    {
+        GameObject go = DDResource.Instantiate(parent.gameObject, path);
+        MonoPopupBehaviour popup = go.GetComponent<MonoPopupBehaviour>();
+        popup.onClose = onClose;
+        return popup;
+    }
+
+    public static T Create<T>(string path, Transform parent, Action onClose = null) where T : MonoPopupBehaviour
+    {
+        return Create(path, parent, onClose) as T;
+    }
+
+    /// <summary>
+    /// Closes the popup on top.
+    /// </summary>
+    public static void Pop()
+    {
+        if (popups.Count > 0)
+        {
+            popups[popups.Count - 1].Hide();
+        }
+    }
+
+    protected virtual void Awake()
+    {
+    }
+
+    public virtual void Start()
+    {
+    }
+
+    protected virtual void OnEnable()
+    {
+        popups.Remove(this);
+        popups.Add(this);
+        UIPanel panel = GetComponent<UIPanel>();
+        if (panel != null)
+        {
+            depth += 10;
+            panel.depth = depth;
+        }
+        // Reset on every showing, so a pooled popup doesn't keep the handlers of its last use.
+        if (closeButton != null)
+        {
+            EventDelegate.Set(closeButton.onClick, OnCloseButton);
+        }
+    }
+
+    protected virtual void OnDisable()
+    {
+        popups.Remove(this);
+        if (GetComponent<UIPanel>() != null)
+        {
+            depth = Mathf.Max(0, depth - 10);
+        }
+    }
+
+    protected virtual void Update()
+    {
+        if (Input.GetKeyDown(KeyCode.Escape) && popups.Count > 0 && popups[popups.Count - 1] == this)
+        {
+            OnBackPressed();
+        }
+    }
+
+    public virtual bool OnBackPressed()
+    {
+        Hide();
+        return true;
+    }
+
+    void OnCloseButton()
+    {
+        PlaySoundCloseButton();
+        Hide();
+    }
+
+    public void Hide()
+    {
+        if (!gameObject.activeSelf)
+        {
+            return;
+        }
+        DDResource.Destroy(gameObject);
+
+        Action close = onClose;
+        Action destroyed = onDestroy;
+        onClose = null;
+        onDestroy = null;
+        if (close != null)
+        {
+            close();
+        }
+        if (destroyed != null)
+        {
+            destroyed();
+        }
+    }
+
+    public void PlaySoundCloseButton()
+    {
+        SoundManager.Instance.EffectSoundPlay("Sound/Effect/EF_Btn");
+    }
+
+    public void SetDestroyCallback(Action callback)
+    {
+        onDestroy = callback;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The reward grids' UIGrid.
+/// </summary>
+public class UIGridEx : UIGrid
+{
+}
