@@ -10,7 +10,9 @@ using UnityEngine;
 public class MonoPopupBehaviour : MonoBehaviour
 {
     /// <summary>
-    /// Open popups in the order they were shown; the last one is on top.
+    /// Open popups in the order they were shown; the last live and active one is on top. Entries
+    /// are dropped when hidden, and dead or inactive ones are skipped, since many views declare an
+    /// OnDisable of their own.
     /// </summary>
     static List<MonoPopupBehaviour> popups = new List<MonoPopupBehaviour>();
 
@@ -18,6 +20,8 @@ public class MonoPopupBehaviour : MonoBehaviour
     /// Panel depth of the popup on top; alerts draw at depth + 1000.
     /// </summary>
     public static int depth = 0;
+
+    static int backKeyFrame = -1;
 
     public UIButton closeButton;
 
@@ -29,6 +33,7 @@ public class MonoPopupBehaviour : MonoBehaviour
         GameObject go = DDResource.Instantiate(parent.gameObject, path);
         MonoPopupBehaviour popup = go.GetComponent<MonoPopupBehaviour>();
         popup.onClose = onClose;
+        Open(popup);
         return popup;
     }
 
@@ -42,9 +47,30 @@ public class MonoPopupBehaviour : MonoBehaviour
     /// </summary>
     public static void Pop()
     {
-        if (popups.Count > 0)
+        MonoPopupBehaviour top = Top();
+        if (top != null)
         {
-            popups[popups.Count - 1].Hide();
+            top.Hide();
+        }
+    }
+
+    static MonoPopupBehaviour Top()
+    {
+        popups.RemoveAll(p => p == null || !p.gameObject.activeInHierarchy);
+        depth = popups.Count * 10;
+        return popups.Count > 0 ? popups[popups.Count - 1] : null;
+    }
+
+    static void Open(MonoPopupBehaviour popup)
+    {
+        popups.Remove(popup);
+        Top();
+        popups.Add(popup);
+        depth = popups.Count * 10;
+        UIPanel panel = popup.GetComponent<UIPanel>();
+        if (panel != null)
+        {
+            panel.depth = depth;
         }
     }
 
@@ -58,14 +84,7 @@ public class MonoPopupBehaviour : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        popups.Remove(this);
-        popups.Add(this);
-        UIPanel panel = GetComponent<UIPanel>();
-        if (panel != null)
-        {
-            depth += 10;
-            panel.depth = depth;
-        }
+        Open(this);
         // Reset on every showing, so a pooled popup doesn't keep the handlers of its last use.
         if (closeButton != null)
         {
@@ -76,17 +95,22 @@ public class MonoPopupBehaviour : MonoBehaviour
     protected virtual void OnDisable()
     {
         popups.Remove(this);
-        if (GetComponent<UIPanel>() != null)
-        {
-            depth = Mathf.Max(0, depth - 10);
-        }
+        Top();
     }
 
+    /// <summary>
+    /// The back key goes to the popup on top, once a frame.
+    /// </summary>
     protected virtual void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape) && popups.Count > 0 && popups[popups.Count - 1] == this)
+        if (Input.GetKeyDown(KeyCode.Escape) && backKeyFrame != Time.frameCount)
         {
-            OnBackPressed();
+            backKeyFrame = Time.frameCount;
+            MonoPopupBehaviour top = Top();
+            if (top != null)
+            {
+                top.OnBackPressed();
+            }
         }
     }
 
@@ -108,7 +132,9 @@ public class MonoPopupBehaviour : MonoBehaviour
         {
             return;
         }
+        popups.Remove(this);
         DDResource.Destroy(gameObject);
+        Top();
 
         Action close = onClose;
         Action destroyed = onDestroy;
