@@ -1,0 +1,33 @@
+// Stand-in for the sign-in/billing SDK: promotion views (banners, news, custom pages, exit, review).
+namespace hive
+{
+    /// <summary>
+    /// Each view answers as when the player closes it: CLOSE. The exit view closed that way means
+    /// the player chose to stay, so it never answers EXIT. Callbacks are called before the call
+    /// returns.
+    /// </summary>
+    public static class Promotion
+    {
+        public delegate void onPromotionView(ResultAPI result, PromotionEventType promotionEventType);
+
+        public static void showPromotion(PromotionType promotionType, bool isForced, onPromotionView listener)
+        {
+            listener(ResultAPI.Success(), PromotionEventType.CLOSE);
+        }
+
+        public static void showCustomContents(PromotionCustomType customType, string contentsKey, onPromotionView listener)
+        {
+            listener(ResultAPI.Success(), PromotionEventType.CLOSE);
+        }
+
+        public static void showExit(onPromotionView listener)
+        {
+            listener(ResultAPI.Success(), PromotionEventType.CLOSE);
+        }
+
+        public static void showReview(onPromotionView listener)
+        {
+            listener(ResultAPI.Success(), PromotionEventType.CLOSE);
+        }
+    }
+}
