@@ -16,7 +16,10 @@ namespace JsonFx.Json
 
         static object Deserialize(string value, Type type)
         {
-            if (string.IsNullOrWhiteSpace(value)) return type.IsValueType ? Activator.CreateInstance(type) : null;
+            // An empty text holds no JSON value: a parse error, as DLCBuilder.ReadFromJson expects of a
+            // missing (newly created, empty) file.
+            if (value == null) throw new ArgumentNullException("value");
+            if (string.IsNullOrWhiteSpace(value)) throw new JsonReaderException("No JSON value in an empty text.");
             if (type == typeof(object))
             {
                 using (var text = new System.IO.StringReader(value))

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: ScriptableObject, TextAsset, Resources (prefab templates registered by
-// the host) and AssetBundle (a plain text list of blank placeholder assets; art is not shipped).
+// Stand-in for the Unity engine: ScriptableObject, TextAsset, Resources (prefab templates and text
+// assets registered by the host) and AssetBundle (a plain text list of blank placeholder assets; art is not shipped).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,6 +27,9 @@ namespace UnityEngine
 
         public static Object Load(string path, Type systemTypeInstance)
         {
+            TextAsset text;
+            if (Prefabs.s_Texts.TryGetValue(Prefabs.Key(path), out text))
+                return (systemTypeInstance ?? typeof(Object)).IsInstanceOfType(text) ? text : null;
             GameObject template = Prefabs.Get(path);
             if (template == null) return null;
             Type t = systemTypeInstance ?? typeof(Object);
@@ -50,6 +53,16 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Action<GameObject>> s_Builders = new Dictionary<string, Action<GameObject>>();
         static readonly Dictionary<string, GameObject> s_Built = new Dictionary<string, GameObject>();
+        internal static readonly Dictionary<string, TextAsset> s_Texts = new Dictionary<string, TextAsset>();
+
+        internal static void RegisterText(string path, byte[] bytes)
+        {
+            TextAsset asset = new TextAsset();
+            string key = Key(path);
+            asset.m_Bytes = (byte[])bytes.Clone();
+            asset.name = key.Substring(key.LastIndexOf('/') + 1);
+            s_Texts[key] = asset;
+        }
 
         internal static string Key(string path)
         {

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the host side (the Player and tests) runs frames, registers scenes
-// and prefabs, feeds input and resets the engine.
+// Stand-in for the Unity engine: the host side (the Player and tests) runs frames, registers scenes,
+// prefabs and text assets, feeds input and resets the engine.
 using System;
 using System.Collections.Generic;
 
@@ -40,6 +40,9 @@ namespace UnityEngine
 
         // A prefab whose root object the host fills itself.
         public static void RegisterPrefab(string path, Action<GameObject> build) { Prefabs.Register(path, build); }
+
+        // A text asset (a TextAsset with these bytes) at a Resources path.
+        public static void RegisterTextAsset(string path, byte[] bytes) { Prefabs.RegisterText(path, bytes); }
 
         public static bool QuitRequested { get { return s_QuitRequested; } }
 

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Player;
+using RENLAVO.Language;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in is one static world: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Jobs played through the Player's scenes and prefabs against the game server stand-in, from a
+// fresh data folder, as a new player would.
+public abstract class GameTest : IDisposable
+{
+    protected readonly StandInGameServer server = new StandInGameServer { Log = false };
+    protected readonly StandInPlayer player = new StandInPlayer();
+    protected readonly string data = Path.Combine(Path.GetTempPath(), "standin-test-" + Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        server.Start(0, StandInGameServer.FindDataDir());
+        Directory.CreateDirectory(data);
+        Environment.SetEnvironmentVariable("STANDIN_DATA", data);
+        Environment.SetEnvironmentVariable("STANDIN_LANGUAGE", "English");
+        Environment.SetEnvironmentVariable("STANDIN_HOSTS",
+            "gateway.example=" + server.BaseUrl + ",connectivity-check.example=" + server.BaseUrl);
+        StandInPlayer.Register();
+        StandInPlayer.Reset();
+        player.Open("TitleScene");
+    }
+
+    public void Dispose()
+    {
+        StandInPlayer.Reset();
+        server.Stop();
+        try { Directory.Delete(data, true); } catch (IOException) { }
+    }
+
+    protected bool Shows(string text) { return player.ScreenText().Contains(text); }
+
+    // Runs until the text shows, and a moment more as a player would before the next tap.
+    protected void Until(string text, float seconds = 60f)
+    {
+        Assert.True(player.RunUntil(() => Shows(text), seconds), "never showed " + text + ":\n" + player.ScreenText());
+        player.RunFor(0.2f);
+    }
+
+    // J01 up to the login buttons: the update prompt, confirmed.
+    protected void Download()
+    {
+        Until("UpdateConfirm/confirmBtn [button]");
+        player.Click("UpdateConfirm/confirmBtn");
+        Until("guestLoginBtn [button]");
+    }
+
+    // J02 up to the nickname popup.
+    protected void GuestLogin()
+    {
+        Download();
+        player.Click("guestLoginBtn");
+        player.Click("panelGuestLogin/buttonGuest");
+        Until("UINickName_Popup/input [input]");
+    }
+
+    protected void RegisterNickname(string name)
+    {
+        player.Type("UINickName_Popup/input", name);
+        player.Click("UINickName_Popup/button");
+        player.Click("UICommonPopUp/closeButton");
+        Until("UINickName_ArletPopUp/labelBody: " + string.Format(TextLoader.GetText("NICKNAME_SUCCESS_DES"), name));
+    }
+
+    // J02 as a whole: a new guest named Trader7 in the town.
+    protected void ReachTown()
+    {
+        GuestLogin();
+        RegisterNickname("Trader7");
+        player.Click("UINickName_ArletPopUp/closeButton");
+        Until("TitleView/startBtn [button]");
+        player.Click("TitleView/startBtn");
+        Until("UIAttendancePopup/closeButton [button]");
+        player.Click("UIAttendancePopup/closeButton");
+        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+    }
+}
