@@ -184,7 +184,11 @@ namespace Player
                 DailyRewardView view = root.AddComponent<DailyRewardView>();
                 Scenes.SizeArray(view, "rewardCheckSprite", 7, typeof(UISprite), typeof(Animation));
             });
-            Add(Scene + "WorldMap/UIDungeonEnterPopUp", typeof(DungeonHeroView));
+            Register(Scene + "WorldMap/UIDungeonEnterPopUp", root =>
+            {
+                // Its detail panel is instantiated on enable; the field holds none before that.
+                root.AddComponent<DungeonHeroView>().detailView = Scenes.Hidden<DungeonHeroDetailView>(root, "detailView");
+            });
             Add(Scene + "WorldMap/UIDungeonHeroSlot", typeof(DungeonHeroSlot));
             Register(Scene + "WorldMap/UIDungeonSlot", root =>
             {
@@ -197,13 +201,13 @@ namespace Player
                 Scenes.SizeArray(navi, "spriteLock", 4);
                 Scenes.SizeArray(navi, "btnCenter", 4);
             });
-            Add(Scene + "WorldMap/UIHeroUpgrade", typeof(DungeonHeroDetailView));
+            Register(Scene + "WorldMap/UIHeroUpgrade", HeroUpgrade);
             Add(Scene + "WorldMap/UIHeroUpgradeCompletePopUp", typeof(HeroUpgradeComplete));
-            Add(Scene + "WorldMap/UIHeroUpgradePopUp", typeof(DungeonHeroDetailView));
+            Register(Scene + "WorldMap/UIHeroUpgradePopUp", HeroUpgrade);
             Add(Scene + "WorldMap/UIInventoryMaxPopup", typeof(InventoryMaxPopup));
             Add(Scene + "WorldMap/UIRewardItemSlot", typeof(RewardItemSlot));
-            Add(Scene + "WorldMap/UIRewardSlot", typeof(RewardSlot));
-            Add(Scene + "WorldMap/UIStageRewardSlot", typeof(RewardSlot));
+            Register(Scene + "WorldMap/UIRewardSlot", root => ItemSlot(root, typeof(RewardSlot)));
+            Register(Scene + "WorldMap/UIStageRewardSlot", root => ItemSlot(root, typeof(RewardSlot)));
             Add(Scene + "WorldMap/UIStageSelect", typeof(WorldMapStep2));
             Register(Scene + "WorldMap/UIStageSelectRewardSlot", root => ItemSlot(root, typeof(StageSelectRewardSlot)));
             Register(Scene + "WorldMap/UITombListSlot", root =>
@@ -251,6 +255,15 @@ namespace Player
             root.AddComponent<ItemToolTip>().button = button;
         }
 
+        // A stage hero's detail panel: the star cost label sits in the cost box that hides at the
+        // max level.
+        static void HeroUpgrade(GameObject root)
+        {
+            DungeonHeroDetailView view = root.AddComponent<DungeonHeroDetailView>();
+            GameObject cost = Scenes.Child(root, "lvUpStar");
+            view.lvUpStarLabel = Scenes.Child(cost, "lvUpStarLabel", typeof(UILabel)).GetComponent<UILabel>();
+        }
+
         // A view that has no close button: the field's object is there but hidden.
         public static void NoCloseButton(MonoPopupBehaviour view)
         {
@@ -281,7 +294,7 @@ namespace Player
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.FieldType.IsArray || f.IsNotSerialized) continue;
+                    if (!f.FieldType.IsArray || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type element = f.FieldType.GetElementType();
                     if (element != typeof(GameObject) && element != typeof(Transform) && !typeof(Component).IsAssignableFrom(element)) continue;
