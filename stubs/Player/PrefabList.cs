@@ -67,16 +67,26 @@ namespace Player
             Add(Scene + "Forge/UIForgeNew", typeof(ForgeNewView));
             Add(Scene + "Forge/UIItemCreatePopup", typeof(CreateItemView));
 
-            Add(Scene + "InDungeon/IGArcherHero", typeof(Hero), typeof(HeroControl));
-            Add(Scene + "InDungeon/IGKnightHero", typeof(Hero), typeof(HeroControl));
-            Add(Scene + "InDungeon/IGMagicianHero", typeof(Hero), typeof(HeroControl));
+            // A stage hero: the cart meets it by its tag when their boxes touch.
+            foreach (string hero in new[] { "IGArcherHero", "IGKnightHero", "IGMagicianHero" })
+                Register(Scene + "InDungeon/" + hero, root =>
+                {
+                    root.AddComponent<Hero>();
+                    root.AddComponent<HeroControl>();
+                    root.AddComponent<BoxCollider2D>();
+                    root.tag = "Hero";
+                });
             Register(Scene + "InDungeon/IGCart", root =>
             {
-                // The cart's animation control on its root, its skinned body on a child.
+                // The cart's animation control on its root, its skinned body on a child; its body
+                // for contacts on the root, and the box monsters hit on the child that the
+                // invincibility turns off, on the Monster layer the cart's hit check asks for.
                 root.AddComponent<CartControl>();
                 Cart cart = root.AddComponent<Cart>();
                 root.tag = "Player";
+                root.AddComponent<Rigidbody2D>();
                 Scenes.Child(root, "body", typeof(SkinnedMeshRenderer));
+                Scenes.Child(root, "MonsterCollider", typeof(BoxCollider2D)).layer = LayerMask.NameToLayer("Monster");
                 // Its stop-point mark (a placeholder would be one without sprites).
                 typeof(Cart).GetField("m_StopPointEff", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cart, Scenes.StopPointMark(root, "m_StopPointEff"));
             });
@@ -106,8 +116,11 @@ namespace Player
             Add(Scene + "InDungeon/UIPanelPausePopup", typeof(PausePopUpControl));
             Register(Scene + "InDungeon/UISummaryPopUp", root =>
             {
-                // Its test-loop button shows only in that mode.
-                root.AddComponent<SummaryPopUpControl>().btnTestLoop = Scenes.Hidden<UIButton>(root, "btnTestLoop");
+                // Its test-loop button shows only in that mode; its ways out are its three
+                // buttons and the back key, no close button.
+                SummaryPopUpControl summary = root.AddComponent<SummaryPopUpControl>();
+                summary.btnTestLoop = Scenes.Hidden<UIButton>(root, "btnTestLoop");
+                NoCloseButton(summary);
             });
             Register(Scene + "InDungeon/UISummaryResultRewardSlot", root => ItemSlot(root, typeof(StageSelectRewardSlot)));
             Register(Scene + "InDungeon/UITutorial", root =>
@@ -191,6 +204,12 @@ namespace Player
                 // Three floors a dungeon; the navigation has a mark for each of the four dungeons.
                 DungeonSlot slot = root.AddComponent<DungeonSlot>();
                 Scenes.SizeArray(slot, "stageList", 3);
+                // A stage's start button shows with its open look only.
+                foreach (StageHeroSlot stage in slot.stageList)
+                {
+                    stage.openUI = Scenes.Child(stage.gameObject, "openUI");
+                    stage.gameEnterBtn = Scenes.Child(stage.openUI, "gameEnterBtn", typeof(UIButton)).GetComponent<UIButton>();
+                }
                 DungeonNavi navi = Scenes.Child(root, "navi", typeof(DungeonNavi)).GetComponent<DungeonNavi>();
                 slot.navi = navi;
                 Scenes.SizeArray(navi, "spriteOn", 4);
@@ -281,7 +300,7 @@ namespace Player
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.FieldType.IsArray || f.IsNotSerialized) continue;
+                    if (!f.FieldType.IsArray || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type element = f.FieldType.GetElementType();
                     if (element != typeof(GameObject) && element != typeof(Transform) && !typeof(Component).IsAssignableFrom(element)) continue;

@@ -47,7 +47,12 @@ namespace Player
 
         static GameObject MainCamera(params Type[] components)
         {
-            GameObject go = Child(null, "Main Camera", typeof(Camera));
+            return MainCamera(null, components);
+        }
+
+        static GameObject MainCamera(GameObject parent, params Type[] components)
+        {
+            GameObject go = Child(parent, "Main Camera", typeof(Camera));
             go.tag = "MainCamera";
             foreach (Type t in components) go.AddComponent(t);
             return go;
@@ -147,9 +152,15 @@ namespace Player
 
         // ---- Dungeon ----
 
+        // The stage camera shakes its root (CameraSetControl.DamageEffect) when the cart is hit.
+        static GameObject StageCamera()
+        {
+            return MainCamera(Child(null, "CameraRoot", typeof(Animation)), typeof(CameraSetControl));
+        }
+
         static void BuildDungeon()
         {
-            MainCamera(typeof(CameraSetControl));
+            StageCamera();
             GameObject ui = UIRootObject();
             Child(ui, "HpBar", typeof(HpBar));
 
@@ -172,7 +183,7 @@ namespace Player
 
         static void BuildBossRaid()
         {
-            MainCamera(typeof(CameraSetControl));
+            StageCamera();
             GameObject ui = UIRootObject();
             Child(ui, "HpBar", typeof(HpBar));
             GameObject world = Child(null, "World_Root");
@@ -188,7 +199,7 @@ namespace Player
 
         static void BuildInGame()
         {
-            MainCamera(typeof(CameraSetControl));
+            StageCamera();
             GameObject ui = UIRootObject();
             Child(ui, "HpBar", typeof(HpBar));
             GameObject world = Child(null, "World_Root");

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: ScriptableObject, TextAsset, Resources (prefab templates and text
-// assets registered by the host) and AssetBundle (a plain text list of blank placeholder assets; art is not shipped).
+// assets registered by the host) and AssetBundle (a plain text list of blank placeholder assets, a
+// GameObject with the tag its prefab has; art is not shipped).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -116,11 +117,13 @@ namespace UnityEngine
         static readonly Dictionary<string, Type> s_Types = new Dictionary<string, Type>();
 
         readonly List<KeyValuePair<string, string>> m_Entries = new List<KeyValuePair<string, string>>(); // type name, asset name
+        readonly Dictionary<int, string> m_Tags = new Dictionary<int, string>();
         readonly Dictionary<int, Object> m_Made = new Dictionary<int, Object>();
 
         AssetBundle() { }
 
-        // The stand-in bundle file is plain text, one asset a line: "TypeName AssetName".
+        // The stand-in bundle file is plain text, one asset a line: "TypeName AssetName", and for a
+        // GameObject with a tag "TypeName AssetName tag=Tag".
         public static AssetBundle LoadFromFile(string path)
         {
             if (path == null || !File.Exists(path))
@@ -142,7 +145,14 @@ namespace UnityEngine
                 if (line.Length == 0 || line[0] == '#') continue;
                 int space = line.IndexOfAny(new[] { ' ', '\t' });
                 if (space < 0) continue;
-                bundle.m_Entries.Add(new KeyValuePair<string, string>(line.Substring(0, space), line.Substring(space + 1).Trim()));
+                string asset = line.Substring(space + 1).Trim();
+                int tag = asset.IndexOf(" tag=", StringComparison.Ordinal);
+                if (tag >= 0)
+                {
+                    bundle.m_Tags[bundle.m_Entries.Count] = asset.Substring(tag + 5).Trim();
+                    asset = asset.Substring(0, tag).Trim();
+                }
+                bundle.m_Entries.Add(new KeyValuePair<string, string>(line.Substring(0, space), asset));
             }
             s_Open.Add(full);
             return bundle;
@@ -201,7 +211,11 @@ namespace UnityEngine
                 if (t == null)
                     Debug.LogWarning("AssetBundle '" + name + "': unknown asset type " + typeName);
                 else if (t == typeof(GameObject))
-                    made = Prefabs.BuildTemplate(assetName, null, true);
+                {
+                    string tag;
+                    m_Tags.TryGetValue(index, out tag);
+                    made = Prefabs.BuildTemplate(assetName, go => { if (tag != null) go.tag = tag; }, true);
+                }
                 else if (typeof(Component).IsAssignableFrom(t))
                     made = Prefabs.BuildTemplate(assetName, go => go.AddComponent(t), true);
                 else if (!t.IsAbstract)

@@ -394,6 +394,7 @@ namespace UnityEngine
                 Component[] live = LiveSnapshot();
                 foreach (Component c in live)
                     if (c.m_Started && RunsEnabled(c)) Messages.Call(c, Messages.Of(c).FixedUpdate);
+                if (Time.deltaTime > 0f) Physics2D.Step();
 
                 RunStarts();
 

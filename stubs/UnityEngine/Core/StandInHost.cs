@@ -9,12 +9,12 @@ namespace UnityEngine
     {
         static bool s_QuitRequested;
 
-        // One frame: Time, FixedUpdate, Start, Update, coroutines, LateUpdate, end-of-frame coroutines,
-        // deferred Destroy, then a pending scene load.
+        // One frame: Time, FixedUpdate, trigger contacts, Start, Update, coroutines, LateUpdate,
+        // end-of-frame coroutines, deferred Destroy, then a pending scene load.
         public static void RunFrame(float step) { Engine.RunFrame(step); }
 
         // For tests: destroys every live object now, drops built prefab templates and asset bundles,
-        // pending loads, time, input and the quit flag; scene and prefab registrations stay.
+        // pending loads, time, input, contacts and the quit flag; scene and prefab registrations stay.
         public static void Reset()
         {
             Engine.ResetAll();
@@ -23,6 +23,7 @@ namespace UnityEngine
             Scenes.Reset();
             Time.ResetAll();
             Input.ResetAll();
+            Physics2D.Reset();
             s_QuitRequested = false;
         }
 
