@@ -155,4 +155,32 @@ public class DungeonJobTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, server.Record.Stage(FirstStage).ClearCount);
     }
+
+    // The boss raid scene script (nothing loads it by name): the boss from Resources in its place
+    // with its gauge, the cart in raid mode, and frames run, held or not, without a fault. Waypoints,
+    // the boss's moves and attacks, heroes and the fever values are the scene's authored content.
+    [Fact]
+    public void J31_BossRaidSceneRuns()
+    {
+        System.IO.TextWriter console = Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            player.Open("BossRaidScene");
+            player.RunFor(1f);
+            player.Touch(true);
+            player.RunFor(2f);
+            player.Touch(false);
+            player.RunFor(1f);
+        }
+        finally { Console.SetOut(console); }
+        Assert.DoesNotContain("Exception:", log.ToString());
+        Assert.Equal("BossRaidScene", player.SceneName);
+        Assert.Contains("BossRaidScene/itemCountLabel: ItemCount : 0", player.ScreenText());
+        Assert.Contains("World_Root/Monsters/BossMonster(Clone)/m_HpBar/m_GuageLabel: 1000/1000", player.ScreenText());
+        Assert.Equal(new Vector3(12f, 7.48f, 0f), GameObject.FindGameObjectWithTag("BossMonster").transform.position);
+        Assert.Equal(StageManager.GameMode.Raid, StageManager.Instance.m_GameMode);
+        Assert.NotNull(BossRaidScene.Instance);
+    }
 }

@@ -76,20 +76,7 @@ namespace Player
                     root.AddComponent<BoxCollider2D>();
                     root.tag = "Hero";
                 });
-            Register(Scene + "InDungeon/IGCart", root =>
-            {
-                // The cart's animation control on its root, its skinned body on a child; its body
-                // for contacts on the root, and the box monsters hit on the child that the
-                // invincibility turns off, on the Monster layer the cart's hit check asks for.
-                root.AddComponent<CartControl>();
-                Cart cart = root.AddComponent<Cart>();
-                root.tag = "Player";
-                root.AddComponent<Rigidbody2D>();
-                Scenes.Child(root, "body", typeof(SkinnedMeshRenderer));
-                Scenes.Child(root, "MonsterCollider", typeof(BoxCollider2D)).layer = LayerMask.NameToLayer("Monster");
-                // Its stop-point mark (a placeholder would be one without sprites).
-                typeof(Cart).GetField("m_StopPointEff", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cart, Scenes.StopPointMark(root, "m_StopPointEff"));
-            });
+            Register(Scene + "InDungeon/IGCart", Cart);
             Add(Scene + "InDungeon/IGEFFont", typeof(EFFont));
             Add(Scene + "InDungeon/IGEffectEvade");
             Add(Scene + "InDungeon/IGEffectHPUp");
@@ -261,6 +248,22 @@ namespace Player
             return null;
         }
 
+        // The cart (the stage's prefab, the boss raid's scene object): its animation control on its
+        // root, its skinned body on a child; its body for contacts on the root, and the box monsters
+        // hit on the child that the invincibility turns off, on the Monster layer the cart's hit
+        // check asks for.
+        public static void Cart(GameObject root)
+        {
+            root.AddComponent<CartControl>();
+            Cart cart = root.AddComponent<Cart>();
+            root.tag = "Player";
+            root.AddComponent<Rigidbody2D>();
+            Scenes.Child(root, "body", typeof(SkinnedMeshRenderer));
+            Scenes.Child(root, "MonsterCollider", typeof(BoxCollider2D)).layer = LayerMask.NameToLayer("Monster");
+            // Its stop-point mark (a placeholder would be one without sprites).
+            typeof(Cart).GetField("m_StopPointEff", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cart, Scenes.StopPointMark(root, "m_StopPointEff"));
+        }
+
         // An item icon: one button for tap (the item's detail) and hold (its tooltip).
         static void ItemSlot(GameObject root, Type view)
         {
@@ -300,7 +303,7 @@ namespace Player
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.FieldType.IsArray || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
+                    if (!f.FieldType.IsArray || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type element = f.FieldType.GetElementType();
                     if (element != typeof(GameObject) && element != typeof(Transform) && !typeof(Component).IsAssignableFrom(element)) continue;

@@ -77,17 +77,6 @@ namespace Player
             f.SetValue(owner, array);
         }
 
-        // The engine's inspector makes an object for each field of a [Serializable] plain class.
-        public static void NewSerializable(Component owner)
-        {
-            foreach (System.Reflection.FieldInfo f in owner.GetType().GetFields())
-            {
-                Type t = f.FieldType;
-                if (f.GetValue(owner) == null && t.IsClass && t.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
-                    f.SetValue(owner, Activator.CreateInstance(t));
-            }
-        }
-
         // The stop-point mark with its two (blank) sprites, blue and yellow.
         public static GameObject StopPointMark(GameObject parent, string name)
         {
@@ -183,6 +172,9 @@ namespace Player
 
         static void BuildBossRaid()
         {
+            // First: its Start puts the stage in raid mode before the cart's Start reads the mode.
+            GameObject scene = Child(null, "BossRaidScene", typeof(BossRaidScene));
+            SizeArray(scene.GetComponent<BossRaidScene>(), "bossEffect", 15);
             StageCamera();
             GameObject ui = UIRootObject();
             Child(ui, "HpBar", typeof(HpBar));
@@ -190,11 +182,8 @@ namespace Player
             Child(world, "Monsters").tag = "MonsterRoot";
             Child(world, "HeroWayPoints").tag = "HeroWayPointRoot";
             Child(world, "Heroes").tag = "HeroRoot";
-            Child(world, "Cart", typeof(Cart)).tag = "Player";
+            PrefabList.Cart(Child(world, "Cart"));
             Child(world, "WayPoints").tag = "WayPointRoot";
-            GameObject scene = Child(null, "BossRaidScene", typeof(BossRaidScene));
-            NewSerializable(scene.GetComponent<BossRaidScene>());
-            SizeArray(scene.GetComponent<BossRaidScene>(), "bossEffect", 15);
         }
 
         static void BuildInGame()

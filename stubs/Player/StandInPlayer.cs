@@ -39,6 +39,10 @@ namespace Player
                 System.Collections.IList list = f.GetValue(null) as System.Collections.IList;
                 if (list != null) list.Clear();
             }
+            // The stage's singletons, which keep the prefabs they loaded.
+            foreach (Type singleton in new[] { typeof(StageManager), typeof(HeroObjectManager) })
+                foreach (FieldInfo f in singleton.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                    if (f.FieldType == singleton) f.SetValue(null, null);
         }
 
         public string SceneName { get { return SceneManager.GetActiveScene().name; } }

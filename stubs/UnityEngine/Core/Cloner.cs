@@ -26,7 +26,7 @@ namespace UnityEngine
 
         static bool IsSerialized(FieldInfo f)
         {
-            if (f.IsStatic || f.IsLiteral || f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
+            if (f.IsStatic || f.IsLiteral || f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField), true);
         }
 
@@ -69,7 +69,7 @@ namespace UnityEngine
         internal static bool IsUserClass(Type t)
         {
             if (!t.IsClass || t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t)) return false;
-            if ((t.Attributes & TypeAttributes.Serializable) == 0 && !t.IsDefined(typeof(SerializableAttribute), false)) return false;
+            if (!t.IsDefined(typeof(SerializableAttribute), false)) return false;
             string ns = t.Namespace ?? "";
             return t.Assembly != typeof(object).Assembly && !ns.StartsWith("System", StringComparison.Ordinal);
         }
@@ -90,7 +90,7 @@ namespace UnityEngine
                 return !e.IsArray && !IsList(e) && IsStorable(e, depth + 1);
             }
             if (t.IsValueType)
-                return t.Assembly == typeof(Object).Assembly || ((t.Attributes & TypeAttributes.Serializable) != 0 && !t.IsGenericType);
+                return t.Assembly == typeof(Object).Assembly || (t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericType);
             return IsUserClass(t);
         }
 

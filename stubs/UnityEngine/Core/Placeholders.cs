@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: placeholders for unwritten scene and prefab content. A null
 // serialized GameObject/Transform/Component field of a built object gets a child object named after
-// the field, and a null [Serializable] class field a new instance; on such placeholder objects
-// GetComponent and transform.Find make what they are asked for.
+// the field, and a null array, list or [Serializable] class field an empty one; on such placeholder
+// objects GetComponent and transform.Find make what they are asked for.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -50,12 +50,15 @@ namespace UnityEngine
 
         static void Fill(Component c, List<Type> path, int depth)
         {
-            // A [Serializable] class field is never null on a built object: the engine makes one.
+            // A serialized array, list or [Serializable] class field is never null on a built
+            // object: the engine makes an empty one.
             foreach (FieldInfo f in Serialization.SerializedFields(c.GetType()))
             {
-                if (f.DeclaringType.Assembly == typeof(Object).Assembly || !Serialization.IsUserClass(f.FieldType)) continue;
-                if (f.GetValue(c) == null && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
-                    f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                Type ft = f.FieldType;
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(c) != null) continue;
+                if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                else if ((Serialization.IsList(ft) || Serialization.IsUserClass(ft)) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    f.SetValue(c, Activator.CreateInstance(ft));
             }
             if (depth >= MaxDepth) return;
             foreach (FieldInfo f in FieldsOf(c.GetType()))
