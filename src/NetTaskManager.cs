@@ -43,6 +43,9 @@ public class NetTaskManager : MonoBehaviour
 		NetworkPacket packet = new NetworkPacket();
 
 		GameObject go = new GameObject("HttpController");
+		// Outlives a scene change like the queue waiting for it; destroyed with the packet in
+		// flight, it would never answer and every later packet would wait behind it.
+		DontDestroyOnLoad(go);
 		packet.http = go.AddComponent<HttpController>();
 
 		packet.http.SetData(url, Encoding.ASCII.GetBytes(postData), OnComplete, OnException);

@@ -8,8 +8,9 @@ namespace hive
     /// login type is GUEST until a login and AUTO after it, kept in PlayerPrefs with the kind of
     /// the last login, so the next start resumes it. A guest login gives an account with a numeric
     /// vid made once and kept, and no uid; an account login gives the same vid and a numeric uid,
-    /// also made once and kept. The SDK's own dialogs answer as when the player closes them.
-    /// Callbacks are called before the call returns.
+    /// also made once and kept, unless the account was played with another vid (usedVid): then it
+    /// answers SELECT with both accounts and signs nobody new in. The SDK's own dialogs answer as
+    /// when the player closes them. Callbacks are called before the call returns.
     /// </summary>
     public static class Auth
     {
@@ -29,6 +30,13 @@ namespace hive
         private const string AccountSession = "ACCOUNT";
 
         private static Account account = null;
+
+        /// <summary>
+        /// The vid the signed-in provider account was last played with, or null (the default) for
+        /// an account that has played only here. Nothing in the game or the start sets it; only a
+        /// test's own call may.
+        /// </summary>
+        public static string usedVid = null;
 
         public static void initialize(onAuthInitialize listener)
         {
@@ -66,6 +74,14 @@ namespace hive
                     break;
 
                 case LoginType.ACCOUNT:
+                    if (usedVid != null && usedVid != keptNumber(VidKey))
+                    {
+                        // The player is to choose between this device's account and the one played before.
+                        Account current = account ?? new Account { vid = keptNumber(VidKey), did = keptNumber(DidKey) };
+                        Account used = new Account { vid = usedVid, uid = keptNumber(UidKey), did = keptNumber(DidKey) };
+                        listener(ResultAPI.Success(), LoginType.SELECT, current, used);
+                        break;
+                    }
                     signIn(AccountSession);
                     listener(ResultAPI.Success(), LoginType.ACCOUNT, account, null);
                     break;

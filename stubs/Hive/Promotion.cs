@@ -3,12 +3,18 @@ namespace hive
 {
     /// <summary>
     /// Each view answers as when the player closes it: CLOSE. The exit view closed that way means
-    /// the player chose to stay, so it never answers EXIT. Callbacks are called before the call
-    /// returns.
+    /// the player chose to stay; it answers EXIT only when a test chooses so (exitAnswer).
+    /// Callbacks are called before the call returns.
     /// </summary>
     public static class Promotion
     {
         public delegate void onPromotionView(ResultAPI result, PromotionEventType promotionEventType);
+
+        /// <summary>
+        /// What the exit view answers: CLOSE unless a test's own call sets EXIT, the player's choice
+        /// to quit. Nothing in the game or the start sets it.
+        /// </summary>
+        public static PromotionEventType exitAnswer = PromotionEventType.CLOSE;
 
         public static void showPromotion(PromotionType promotionType, bool isForced, onPromotionView listener)
         {
@@ -22,7 +28,7 @@ namespace hive
 
         public static void showExit(onPromotionView listener)
         {
-            listener(ResultAPI.Success(), PromotionEventType.CLOSE);
+            listener(ResultAPI.Success(), exitAnswer);
         }
 
         public static void showReview(onPromotionView listener)

@@ -112,7 +112,8 @@ namespace Player
             Register(Scene + "InDungeon/UISummaryResultRewardSlot", root => ItemSlot(root, typeof(StageSelectRewardSlot)));
             Register(Scene + "InDungeon/UITutorial", root =>
             {
-                Scenes.SizeArray(root.AddComponent<TutorialView>(), "showObject", 3);
+                // A page for each of the four guide texts.
+                Scenes.SizeArray(root.AddComponent<TutorialView>(), "showObject", 4);
             });
 
             Add(Scene + "Inventory/UIInventoryPopup", typeof(InventoryView));
@@ -162,7 +163,14 @@ namespace Player
             Add(Scene + "TombRob/UITombStageEnterPopUp", typeof(TombEnterPopup));
             Add(Scene + "TombRob/UITombWarn");
 
-            Add(Scene + "Town/UIGameAlarmSetPopUp", typeof(AlarmSetPopupView));
+            Register(Scene + "Town/UIGameAlarmSetPopUp", root =>
+            {
+                // The night row (shown in Korean only) holds its toggle and mark.
+                AlarmSetPopupView view = root.AddComponent<AlarmSetPopupView>();
+                view.objectNight = Scenes.Child(root, "objectNight");
+                view.buttonNight = Scenes.Child(view.objectNight, "buttonNight", typeof(UIButton)).GetComponent<UIButton>();
+                view.spriteNight = Scenes.Child(view.objectNight, "spriteNight", typeof(UISprite)).GetComponent<UISprite>();
+            });
             Add(Scene + "Town/UIOptionPopUp", typeof(OptionPopupView));
             Add(Scene + "Town/UIPanelDialog", typeof(DialogPopup));
             Register(Scene + "Town/UITown", root =>
