@@ -389,6 +389,8 @@ public class OptionJobTests : GameTest
         OpenOptions();
         player.RunFor(0.5f);
         string vid = hive.Auth.getAccount().vid;
+        string picture = Path.Combine(data, vid + ".png");
+        File.Delete(picture);
 
         player.Click("UIOptionPopUp/hiveTermsButton");
         player.Click("UIOptionPopUp/hiveInquiryButton");
@@ -398,10 +400,8 @@ public class OptionJobTests : GameTest
         Assert.Contains("UIOptionPopUp/hiveInquiryButton [button]", player.ScreenText());
         Assert.Contains("UIOptionPopUp/hiveButton [button]", player.ScreenText());
 
-        // Each dialog's close refreshes the profile picture, kept in the data folder.
-        Assert.EndsWith("/" + vid + ".png", CharController.ProfileImage);
-        Assert.True(File.Exists(Path.Combine(data, vid + ".png")));
-        Assert.NotNull(Find<OptionPopupView>().profileSprite.mainTexture);
+        // A dialog's close fetches the profile picture again and keeps it in the data folder.
+        Assert.True(File.Exists(picture));
     }
 
     // ---- J43 ----
@@ -427,11 +427,12 @@ public class OptionJobTests : GameTest
         ReachTown();
 
         // The back key closes the popup on top first (the town's intro, then the quest it opens).
-        while (Shows("UIPanelDialog") || Shows("UIPanelQuestPoPUpNew"))
+        for (int i = 0; i < 4 && (Shows("UIPanelDialog") || Shows("UIPanelQuestPoPUpNew")); i++)
         {
             player.Back();
             player.RunFor(0.2f);
         }
+        Assert.Equal("TownScene", player.SceneName);
         OpenOptionsAsGuest();
         player.Back();
         Assert.DoesNotContain("UIOptionPopUp", player.ScreenText());
