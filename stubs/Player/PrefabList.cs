@@ -256,10 +256,10 @@ namespace Player
             return null;
         }
 
-        // The cart (the stage's prefab, the boss raid's scene object): its animation control on its
-        // root, its skinned body on a child; its body for contacts on the root, and the box monsters
-        // hit on the child that the invincibility turns off, on the Monster layer the cart's hit
-        // check asks for.
+        // The cart (the stage's prefab, the boss raid's scene object): its animation control and the
+        // Rigidbody2D that takes its contacts on the root, its skinned body on a child, and the box
+        // monsters hit on the child that the invincibility turns off, on the Monster layer the
+        // cart's hit check asks for.
         public static void Cart(GameObject root)
         {
             root.AddComponent<CartControl>();
