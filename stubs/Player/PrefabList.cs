@@ -33,12 +33,51 @@ namespace Player
             });
 
             Add(Scene + "Artifact/UIArtifactBox_effect", typeof(UIPanel), typeof(ArtifactBoxEffect));
-            Add(Scene + "Artifact/UIArtifactInven", typeof(ArtifactInventoryView));
+            Register(Scene + "Artifact/UIArtifactInven", root =>
+            {
+                // The selected artifact's details and buttons sit in its detail panel, hidden while
+                // none is owned.
+                ArtifactInventoryView view = root.AddComponent<ArtifactInventoryView>();
+                view.ItemDetail = Scenes.Child(root, "ItemDetail");
+                view.equipBtn = Under<UIButton>(view.ItemDetail, "equipBtn");
+                view.levelUpBtn = Under<UIButton>(view.ItemDetail, "levelUpBtn");
+                view.maxLevelBtn = Under<UIButton>(view.ItemDetail, "maxLevelBtn");
+                view.levelLabel = Under<UILabel>(view.ItemDetail, "levelLabel");
+                view.goldLabel = Under<UILabel>(view.ItemDetail, "goldLabel");
+                view.lvUpCountLabel = Under<UILabel>(view.ItemDetail, "lvUpCountLabel");
+                view.itemNameLabel = Under<UILabel>(view.ItemDetail, "itemNameLabel");
+                view.effectLabel = Under<UILabel>(view.ItemDetail, "effectLabel");
+                view.effectScriptLabel = Under<UILabel>(view.ItemDetail, "effectScriptLabel");
+            });
             Add(Scene + "Artifact/UIArtifactLevelUpComplete", typeof(ArtifactLevelUpCompletePopUp));
             Add(Scene + "Artifact/UIArtifactLevelUpPopUp", typeof(ArtifactLevelUpPopUp));
             Add(Scene + "Artifact/UIArtifactSlotOpen", typeof(ArtifactSlotOpenPopup));
             Add(Scene + "Artifact/UIPanelArtifact", typeof(ArtifactInvenSlot), typeof(UIButton));
-            Add(Scene + "Artifact/UIPanelArtifactView", typeof(ArtifactInfoView));
+            Register(Scene + "Artifact/UIPanelArtifactView", root =>
+            {
+                // Three slots. Each slot's name and level, and its effect with the copies gauge, sit
+                // on the two backgrounds it shows only for an equipped artifact; the empty and
+                // closed texts are on the equip and open buttons; the max-level mark starts hidden.
+                ArtifactInfoView view = root.AddComponent<ArtifactInfoView>();
+                Scenes.SizeArray(view, "artifactSlotList", 3);
+                foreach (ArtifactSlotView slot in view.artifactSlotList)
+                {
+                    GameObject go = slot.gameObject;
+                    slot.NameLevelSprite = Scenes.Child(go, "NameLevelSprite");
+                    slot.itemNameLabel = Under<UILabel>(slot.NameLevelSprite, "itemNameLabel");
+                    slot.levelLabel = Under<UILabel>(slot.NameLevelSprite, "levelLabel");
+                    slot.DesBgSprite = Scenes.Child(go, "DesBgSprite");
+                    slot.itemEffectLabel = Under<UILabel>(slot.DesBgSprite, "itemEffectLabel");
+                    slot.itemScriptLabel = Under<UILabel>(slot.DesBgSprite, "itemScriptLabel");
+                    slot.countSlider = Under<UISlider>(slot.DesBgSprite, "countSlider");
+                    slot.lvUpCountLabel = Under<UILabel>(slot.DesBgSprite, "lvUpCountLabel");
+                    slot.equipArtifactButton = Under<UIButton>(go, "equipArtifactButton");
+                    slot.equipScriptLabel = Under<UILabel>(slot.equipArtifactButton.gameObject, "equipScriptLabel");
+                    slot.openSlotButton = Under<UIButton>(go, "openSlotButton");
+                    slot.openScriptLabel = Under<UILabel>(slot.openSlotButton.gameObject, "openScriptLabel");
+                    slot.lvUpMaxButton = Scenes.Hidden<UIButton>(go, "lvUpMaxButton");
+                }
+            });
             Add(Scene + "CharInfo/UICharInfo", typeof(CharInfoView));
             Add(Scene + "CharInfo/UIUpgradeComplete", typeof(CharLvUpCompletePopUp));
 
@@ -255,6 +294,12 @@ namespace Player
         public static void NoCloseButton(MonoPopupBehaviour view)
         {
             view.closeButton = Scenes.Hidden<UIButton>(view.gameObject, "closeButton");
+        }
+
+        // A child carrying T.
+        static T Under<T>(GameObject parent, string name) where T : Component
+        {
+            return Scenes.Child(parent, name, typeof(T)).GetComponent<T>();
         }
 
         static void Add(string path, params Type[] components)
