@@ -39,6 +39,12 @@ public class ArtifactJobTests : GameTest
         Settle();
     }
 
+    // No game packet on its way (the game's loading popup is down).
+    static bool Idle()
+    {
+        return Object.FindObjectOfType<HttpController>() == null;
+    }
+
     void Settle()
     {
         Assert.True(player.RunUntil(Idle, 30f), "a packet got no answer");

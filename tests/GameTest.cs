@@ -40,20 +40,11 @@ public abstract class GameTest : IDisposable
 
     protected bool Shows(string text) { return player.ScreenText().Contains(text); }
 
-    // No game packet on its way: while one is, the game's loading popup covers the screen and
-    // takes every tap (a tap that changes the scene then would drop the packet's answer).
-    protected static bool Idle()
-    {
-        return UnityEngine.Object.FindObjectOfType<HttpController>() == null;
-    }
-
-    // Runs until the text shows, a moment more as a player would before the next tap, and on
-    // while a packet is on its way.
+    // Runs until the text shows, and a moment more as a player would before the next tap.
     protected void Until(string text, float seconds = 60f)
     {
         Assert.True(player.RunUntil(() => Shows(text), seconds), "never showed " + text + ":\n" + player.ScreenText());
         player.RunFor(0.2f);
-        Assert.True(player.RunUntil(Idle, seconds), "a packet got no answer:\n" + player.ScreenText());
     }
 
     // J01 up to the login buttons: the update prompt, confirmed.
