@@ -20,7 +20,7 @@ public class ArtifactJobTests : GameTest
         server.Record.Slots[0].Locked = false;
         server.Record.Slots[3].Locked = false;
         foreach (int[] a in owned)
-            server.Record.Artifacts[a[0]] = new ArtifactRecord { Id = a[0], Count = a[1], Level = a.Length > 2 ? a[2] : 1 };
+            server.Record.Artifacts[a[0]] = new ArtifactRecord { Id = a[0], Count = a[1], Level = a[2] };
     }
 
     static int[] Owned(int id, int count, int level = 1) { return new[] { id, count, level }; }
@@ -86,6 +86,11 @@ public class ArtifactJobTests : GameTest
         Tap(Info + "artifactPopUpButton");
         Assert.Contains(Slots + "[1]/equipArtifactButton/equipScriptLabel: " + Text("ARTIFACT_EMPTY"), player.ScreenText());
         Assert.Contains(Slots + "[2]/openSlotButton/openScriptLabel: " + Text("ARTIFACT_SLOTOPEN"), player.ScreenText());
+
+        // The new slot takes an artifact, but with none owned the list has nothing to equip.
+        Tap(Slots + "[1]/equipArtifactButton");
+        Assert.Contains(Inven + "closeButton [button]", player.ScreenText());
+        Assert.DoesNotContain("equipBtn", player.ScreenText());
     }
 
     [Fact]
