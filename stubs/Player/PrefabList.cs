@@ -33,12 +33,51 @@ namespace Player
             });
 
             Add(Scene + "Artifact/UIArtifactBox_effect", typeof(UIPanel), typeof(ArtifactBoxEffect));
-            Add(Scene + "Artifact/UIArtifactInven", typeof(ArtifactInventoryView));
+            Register(Scene + "Artifact/UIArtifactInven", root =>
+            {
+                // The selected artifact's details and buttons sit in its detail panel, hidden while
+                // none is owned.
+                ArtifactInventoryView view = root.AddComponent<ArtifactInventoryView>();
+                view.ItemDetail = Scenes.Child(root, "ItemDetail");
+                view.equipBtn = Under<UIButton>(view.ItemDetail, "equipBtn");
+                view.levelUpBtn = Under<UIButton>(view.ItemDetail, "levelUpBtn");
+                view.maxLevelBtn = Under<UIButton>(view.ItemDetail, "maxLevelBtn");
+                view.levelLabel = Under<UILabel>(view.ItemDetail, "levelLabel");
+                view.goldLabel = Under<UILabel>(view.ItemDetail, "goldLabel");
+                view.lvUpCountLabel = Under<UILabel>(view.ItemDetail, "lvUpCountLabel");
+                view.itemNameLabel = Under<UILabel>(view.ItemDetail, "itemNameLabel");
+                view.effectLabel = Under<UILabel>(view.ItemDetail, "effectLabel");
+                view.effectScriptLabel = Under<UILabel>(view.ItemDetail, "effectScriptLabel");
+            });
             Add(Scene + "Artifact/UIArtifactLevelUpComplete", typeof(ArtifactLevelUpCompletePopUp));
             Add(Scene + "Artifact/UIArtifactLevelUpPopUp", typeof(ArtifactLevelUpPopUp));
             Add(Scene + "Artifact/UIArtifactSlotOpen", typeof(ArtifactSlotOpenPopup));
             Add(Scene + "Artifact/UIPanelArtifact", typeof(ArtifactInvenSlot), typeof(UIButton));
-            Add(Scene + "Artifact/UIPanelArtifactView", typeof(ArtifactInfoView));
+            Register(Scene + "Artifact/UIPanelArtifactView", root =>
+            {
+                // Three slots. Each slot's name and level, and its effect with the copies gauge, sit
+                // on the two backgrounds it shows only for an equipped artifact; the empty and
+                // closed texts are on the equip and open buttons; the max-level mark starts hidden.
+                ArtifactInfoView view = root.AddComponent<ArtifactInfoView>();
+                Scenes.SizeArray(view, "artifactSlotList", 3);
+                foreach (ArtifactSlotView slot in view.artifactSlotList)
+                {
+                    GameObject go = slot.gameObject;
+                    slot.NameLevelSprite = Scenes.Child(go, "NameLevelSprite");
+                    slot.itemNameLabel = Under<UILabel>(slot.NameLevelSprite, "itemNameLabel");
+                    slot.levelLabel = Under<UILabel>(slot.NameLevelSprite, "levelLabel");
+                    slot.DesBgSprite = Scenes.Child(go, "DesBgSprite");
+                    slot.itemEffectLabel = Under<UILabel>(slot.DesBgSprite, "itemEffectLabel");
+                    slot.itemScriptLabel = Under<UILabel>(slot.DesBgSprite, "itemScriptLabel");
+                    slot.countSlider = Under<UISlider>(slot.DesBgSprite, "countSlider");
+                    slot.lvUpCountLabel = Under<UILabel>(slot.DesBgSprite, "lvUpCountLabel");
+                    slot.equipArtifactButton = Under<UIButton>(go, "equipArtifactButton");
+                    slot.equipScriptLabel = Under<UILabel>(slot.equipArtifactButton.gameObject, "equipScriptLabel");
+                    slot.openSlotButton = Under<UIButton>(go, "openSlotButton");
+                    slot.openScriptLabel = Under<UILabel>(slot.openSlotButton.gameObject, "openScriptLabel");
+                    slot.lvUpMaxButton = Scenes.Hidden<UIButton>(go, "lvUpMaxButton");
+                }
+            });
             Add(Scene + "CharInfo/UICharInfo", typeof(CharInfoView));
             Add(Scene + "CharInfo/UIUpgradeComplete", typeof(CharLvUpCompletePopUp));
 
@@ -67,19 +106,16 @@ namespace Player
             Add(Scene + "Forge/UIForgeNew", typeof(ForgeNewView));
             Add(Scene + "Forge/UIItemCreatePopup", typeof(CreateItemView));
 
-            Add(Scene + "InDungeon/IGArcherHero", typeof(Hero), typeof(HeroControl));
-            Add(Scene + "InDungeon/IGKnightHero", typeof(Hero), typeof(HeroControl));
-            Add(Scene + "InDungeon/IGMagicianHero", typeof(Hero), typeof(HeroControl));
-            Register(Scene + "InDungeon/IGCart", root =>
-            {
-                // The cart's animation control on its root, its skinned body on a child.
-                root.AddComponent<CartControl>();
-                Cart cart = root.AddComponent<Cart>();
-                root.tag = "Player";
-                Scenes.Child(root, "body", typeof(SkinnedMeshRenderer));
-                // Its stop-point mark (a placeholder would be one without sprites).
-                typeof(Cart).GetField("m_StopPointEff", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cart, Scenes.StopPointMark(root, "m_StopPointEff"));
-            });
+            // A stage hero: the cart meets it by its tag when their boxes touch.
+            foreach (string hero in new[] { "IGArcherHero", "IGKnightHero", "IGMagicianHero" })
+                Register(Scene + "InDungeon/" + hero, root =>
+                {
+                    root.AddComponent<Hero>();
+                    root.AddComponent<HeroControl>();
+                    root.AddComponent<BoxCollider2D>();
+                    root.tag = "Hero";
+                });
+            Register(Scene + "InDungeon/IGCart", Cart);
             Add(Scene + "InDungeon/IGEFFont", typeof(EFFont));
             Add(Scene + "InDungeon/IGEffectEvade");
             Add(Scene + "InDungeon/IGEffectHPUp");
@@ -106,13 +142,17 @@ namespace Player
             Add(Scene + "InDungeon/UIPanelPausePopup", typeof(PausePopUpControl));
             Register(Scene + "InDungeon/UISummaryPopUp", root =>
             {
-                // Its test-loop button shows only in that mode.
-                root.AddComponent<SummaryPopUpControl>().btnTestLoop = Scenes.Hidden<UIButton>(root, "btnTestLoop");
+                // Its test-loop button shows only in that mode; its ways out are its three
+                // buttons and the back key, no close button.
+                SummaryPopUpControl summary = root.AddComponent<SummaryPopUpControl>();
+                summary.btnTestLoop = Scenes.Hidden<UIButton>(root, "btnTestLoop");
+                NoCloseButton(summary);
             });
             Register(Scene + "InDungeon/UISummaryResultRewardSlot", root => ItemSlot(root, typeof(StageSelectRewardSlot)));
             Register(Scene + "InDungeon/UITutorial", root =>
             {
-                Scenes.SizeArray(root.AddComponent<TutorialView>(), "showObject", 3);
+                // A page for each of the four guide texts.
+                Scenes.SizeArray(root.AddComponent<TutorialView>(), "showObject", 4);
             });
 
             Add(Scene + "Inventory/UIInventoryPopup", typeof(InventoryView));
@@ -162,7 +202,14 @@ namespace Player
             Add(Scene + "TombRob/UITombStageEnterPopUp", typeof(TombEnterPopup));
             Add(Scene + "TombRob/UITombWarn");
 
-            Add(Scene + "Town/UIGameAlarmSetPopUp", typeof(AlarmSetPopupView));
+            Register(Scene + "Town/UIGameAlarmSetPopUp", root =>
+            {
+                // The night row (shown in Korean only) holds its toggle and mark.
+                AlarmSetPopupView view = root.AddComponent<AlarmSetPopupView>();
+                view.objectNight = Scenes.Child(root, "objectNight");
+                view.buttonNight = Scenes.Child(view.objectNight, "buttonNight", typeof(UIButton)).GetComponent<UIButton>();
+                view.spriteNight = Scenes.Child(view.objectNight, "spriteNight", typeof(UISprite)).GetComponent<UISprite>();
+            });
             Add(Scene + "Town/UIOptionPopUp", typeof(OptionPopupView));
             Add(Scene + "Town/UIPanelDialog", typeof(DialogPopup));
             Register(Scene + "Town/UITown", root =>
@@ -195,6 +242,12 @@ namespace Player
                 // Three floors a dungeon; the navigation has a mark for each of the four dungeons.
                 DungeonSlot slot = root.AddComponent<DungeonSlot>();
                 Scenes.SizeArray(slot, "stageList", 3);
+                // A stage's start button shows with its open look only.
+                foreach (StageHeroSlot stage in slot.stageList)
+                {
+                    stage.openUI = Scenes.Child(stage.gameObject, "openUI");
+                    stage.gameEnterBtn = Scenes.Child(stage.openUI, "gameEnterBtn", typeof(UIButton)).GetComponent<UIButton>();
+                }
                 DungeonNavi navi = Scenes.Child(root, "navi", typeof(DungeonNavi)).GetComponent<DungeonNavi>();
                 slot.navi = navi;
                 Scenes.SizeArray(navi, "spriteOn", 4);
@@ -246,6 +299,22 @@ namespace Player
             return null;
         }
 
+        // The cart (the stage's prefab, the boss raid's scene object): its animation control and the
+        // Rigidbody2D that takes its contacts on the root, its skinned body on a child, and the box
+        // monsters hit on the child that the invincibility turns off, on the Monster layer the
+        // cart's hit check asks for.
+        public static void Cart(GameObject root)
+        {
+            root.AddComponent<CartControl>();
+            Cart cart = root.AddComponent<Cart>();
+            root.tag = "Player";
+            root.AddComponent<Rigidbody2D>();
+            Scenes.Child(root, "body", typeof(SkinnedMeshRenderer));
+            Scenes.Child(root, "MonsterCollider", typeof(BoxCollider2D)).layer = LayerMask.NameToLayer("Monster");
+            // Its stop-point mark (a placeholder would be one without sprites).
+            typeof(Cart).GetField("m_StopPointEff", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cart, Scenes.StopPointMark(root, "m_StopPointEff"));
+        }
+
         // An item icon: one button for tap (the item's detail) and hold (its tooltip).
         static void ItemSlot(GameObject root, Type view)
         {
@@ -268,6 +337,12 @@ namespace Player
         public static void NoCloseButton(MonoPopupBehaviour view)
         {
             view.closeButton = Scenes.Hidden<UIButton>(view.gameObject, "closeButton");
+        }
+
+        // A child carrying T.
+        static T Under<T>(GameObject parent, string name) where T : Component
+        {
+            return Scenes.Child(parent, name, typeof(T)).GetComponent<T>();
         }
 
         static void Add(string path, params Type[] components)
@@ -294,7 +369,7 @@ namespace Player
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.FieldType.IsArray || f.GetCustomAttribute<NonSerializedAttribute>() != null) continue;
+                    if (!f.FieldType.IsArray || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type element = f.FieldType.GetElementType();
                     if (element != typeof(GameObject) && element != typeof(Transform) && !typeof(Component).IsAssignableFrom(element)) continue;

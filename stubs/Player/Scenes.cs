@@ -47,7 +47,12 @@ namespace Player
 
         static GameObject MainCamera(params Type[] components)
         {
-            GameObject go = Child(null, "Main Camera", typeof(Camera));
+            return MainCamera(null, components);
+        }
+
+        static GameObject MainCamera(GameObject parent, params Type[] components)
+        {
+            GameObject go = Child(parent, "Main Camera", typeof(Camera));
             go.tag = "MainCamera";
             foreach (Type t in components) go.AddComponent(t);
             return go;
@@ -70,17 +75,6 @@ namespace Player
                 else array.SetValue(go.GetComponent(element) ?? go.AddComponent(element), i);
             }
             f.SetValue(owner, array);
-        }
-
-        // The engine's inspector makes an object for each field of a [Serializable] plain class.
-        public static void NewSerializable(Component owner)
-        {
-            foreach (System.Reflection.FieldInfo f in owner.GetType().GetFields())
-            {
-                Type t = f.FieldType;
-                if (f.GetValue(owner) == null && t.IsClass && t.IsSerializable && !typeof(UnityEngine.Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
-                    f.SetValue(owner, Activator.CreateInstance(t));
-            }
         }
 
         // The stop-point mark with its two (blank) sprites, blue and yellow.
@@ -147,9 +141,15 @@ namespace Player
 
         // ---- Dungeon ----
 
+        // The stage camera shakes its root (CameraSetControl.DamageEffect) when the cart is hit.
+        static GameObject StageCamera()
+        {
+            return MainCamera(Child(null, "CameraRoot", typeof(Animation)), typeof(CameraSetControl));
+        }
+
         static void BuildDungeon()
         {
-            MainCamera(typeof(CameraSetControl));
+            StageCamera();
             GameObject ui = UIRootObject();
             Child(ui, "HpBar", typeof(HpBar));
 
@@ -172,23 +172,23 @@ namespace Player
 
         static void BuildBossRaid()
         {
-            MainCamera(typeof(CameraSetControl));
+            // First: its Start puts the stage in raid mode before the cart's Start reads the mode.
+            GameObject scene = Child(null, "BossRaidScene", typeof(BossRaidScene));
+            SizeArray(scene.GetComponent<BossRaidScene>(), "bossEffect", 15);
+            StageCamera();
             GameObject ui = UIRootObject();
             Child(ui, "HpBar", typeof(HpBar));
             GameObject world = Child(null, "World_Root");
             Child(world, "Monsters").tag = "MonsterRoot";
             Child(world, "HeroWayPoints").tag = "HeroWayPointRoot";
             Child(world, "Heroes").tag = "HeroRoot";
-            Child(world, "Cart", typeof(Cart)).tag = "Player";
+            PrefabList.Cart(Child(world, "Cart"));
             Child(world, "WayPoints").tag = "WayPointRoot";
-            GameObject scene = Child(null, "BossRaidScene", typeof(BossRaidScene));
-            NewSerializable(scene.GetComponent<BossRaidScene>());
-            SizeArray(scene.GetComponent<BossRaidScene>(), "bossEffect", 15);
         }
 
         static void BuildInGame()
         {
-            MainCamera(typeof(CameraSetControl));
+            StageCamera();
             GameObject ui = UIRootObject();
             Child(ui, "HpBar", typeof(HpBar));
             GameObject world = Child(null, "World_Root");
