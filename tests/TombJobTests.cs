@@ -26,17 +26,19 @@ public class TombJobTests : GameTest
         server.Record.Inventory.Add(new ItemStack { Uid = server.Record.NewUid(), ItemId = itemId, Count = count });
     }
 
-    // The tomb opens with stage 20003 cleared.
+    // The tomb opens with stage 20003 cleared; the first main quest (clear 20001) is claimed, so
+    // the town opens on no quest notice.
     void ReachTownWithTombOpen()
     {
         Cleared(20001, 20002, 20003);
+        server.Record.MainQuestId = 2;
         ReachTown();
     }
 
     static string Text(string key) { return TextLoader.GetText(key); }
 
-    // The scene object (active or not) whose path, as `show` prints it, ends with path.
-    static GameObject Object(string path)
+    // The scene object (active or not) whose path, as `show` prints it, ends with path; null if none.
+    static GameObject Find(string path)
     {
         foreach (GameObject root in StandInHost.RootObjects)
             foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
@@ -44,8 +46,14 @@ public class TombJobTests : GameTest
                 string full = StandInPlayer.PathOf(t.gameObject);
                 if (full == path || full.EndsWith("/" + path)) return t.gameObject;
             }
-        Assert.Fail("no object " + path);
         return null;
+    }
+
+    static GameObject Object(string path)
+    {
+        GameObject found = Find(path);
+        Assert.True(found != null, "no object " + path);
+        return found;
     }
 
     static bool Active(string path) { return Object(path).activeInHierarchy; }
@@ -188,4 +196,173 @@ public class TombJobTests : GameTest
         Until("UIDifficultyNoticePopUp/enterBtn [button]");
         Assert.Equal(101, server.Record.Tomb.CurrentLevel);
     }
+
+    const int Gold = 101, Ticket = 105, Crystal = 201, TombReward = 1001, FirstFloor = 40101;
+
+    // J28 and J29: the tomb, its first door, the notice and the floor map.
+    void ReachTombMap()
+    {
+        ReachTownWithTombOpen();
+        player.Click("UITown/btnTomb");
+        Until("UITombDifficultySelectPoPUP/BtnArray[0] [button]");
+        player.Click("UITombDifficultySelectPoPUP/BtnArray[0]");
+        Until("UIDifficultyNoticePopUp/enterBtn [button]");
+        player.Click("UIDifficultyNoticePopUp/enterBtn");
+        Until("UITombListSlot/tombSlot[0]/startButton [button]");
+    }
+
+    // The first floor's enter popup, its start, and OK on the no-tomb-artifact question.
+    void StartFirstFloor()
+    {
+        player.Click("UITombListSlot/tombSlot[0]/startButton");
+        Until("UITombStageEnterPopUp/gameStartBtn [button]");
+        player.Click("UITombStageEnterPopUp/gameStartBtn");
+        Until("UIBasicPopUp/labelBody: " + Text("TOMB_ARTIFACT_EMPTY"));
+        player.Click("UIBasicPopUp/closeButton");
+    }
+
+    // The Dungeon scene in tomb mode, loaded: the cart set off under the monster warning.
+    bool InTomb()
+    {
+        GameObject warn = Find("UI Root/UITombWarn");
+        return player.SceneName == "Dungeon" && StageManager.Instance.m_GameMode == StageManager.GameMode.Tomb && warn != null && warn.activeSelf;
+    }
+
+    [Fact]
+    public void J30_PlayTombFloorWithTicket()
+    {
+        ReachTombMap();
+        int gold = server.Record.Asset(Gold), tickets = server.Record.Asset(Ticket);
+        player.Click("UITombListSlot/tombSlot[0]/startButton");
+        Until("UITombStageEnterPopUp/gameStartBtn [button]");
+        string screen = player.ScreenText();
+        Assert.Contains("UITombStageEnterPopUp/labelStageName: " + Text("TOMB_NAME_1"), screen);
+        Assert.Contains("UITombStageEnterPopUp/labelEnergy: 1", screen);
+        Assert.Contains("UITombStageEnterPopUp/labelRewardCount: 3", screen);
+        player.Click("UITombStageEnterPopUp/gameStartBtn");
+        Until("UIBasicPopUp/labelBody: " + Text("TOMB_ARTIFACT_EMPTY"));
+        player.Click("UIBasicPopUp/closeButton");
+
+        // The cart sets off by itself under the monster warning; held, it passes the stop point
+        // and reaches the end before the boss.
+        Assert.True(player.RunUntil(InTomb, 30f), player.ScreenText());
+        Assert.Contains("inGameUIControl/buttonPause [button]", player.ScreenText());
+        Assert.Equal(tickets - 1, server.Record.Asset(Ticket));
+        player.Touch(true);
+        Until("UITombResultPopUp/DungeonName: " + Text("TOMB_NAME_1"), 30f);
+        player.Touch(false);
+        screen = player.ScreenText();
+        Assert.Contains("UITombResultPopUp/rewardGoldLabel: 100", screen);
+        Assert.Contains("UITombResultPopUp/RewardCountLabel: 3", screen);
+        Assert.True(Active("UITombResultPopUp/ClearObj"));
+        Assert.False(Active("UITombResultPopUp/FailedObj"));
+        Assert.False(Active("UITombResultPopUp/NotFirstClearObj"));
+        Assert.True(server.Record.Tomb.Cleared);
+        Assert.Equal(FirstFloor, server.Record.Tomb.TombId);
+        Assert.Equal(gold + 100, server.Record.Asset(Gold));
+        Assert.Equal(3, server.Record.ItemCount(TombReward));
+
+        // Back in the town on the tomb map, the floor cleared.
+        player.Click("UITombResultPopUp/oKBtn");
+        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITombListSlot/tombSlot[0]/startButton [button]"), 30f), player.ScreenText());
+        Assert.True(Active("UITombListSlot/tombSlot[0]/ClearObj"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    // Left standing at the stop point, the cart is caught by the tomb's boss: a lost run, nothing
+    // cleared, the ticket spent; the back key leaves for the tomb map.
+    [Fact]
+    public void J30_CaughtByTheBossLoses()
+    {
+        ReachTombMap();
+        int gold = server.Record.Asset(Gold), tickets = server.Record.Asset(Ticket);
+        StartFirstFloor();
+        Assert.True(player.RunUntil(InTomb, 30f), player.ScreenText());
+        Until("UITombResultPopUp/DungeonName: " + Text("TOMB_NAME_1"), 40f);
+        Assert.True(Active("UITombResultPopUp/FailedObj"));
+        Assert.False(Active("UITombResultPopUp/ClearObj"));
+        Assert.DoesNotContain("UITombResultPopUp/rewardGoldLabel", player.ScreenText());
+        Assert.True(UnityEngine.Object.FindObjectOfType<Cart>().m_IsDie);
+        Assert.False(server.Record.Tomb.Cleared);
+        Assert.Empty(server.Record.FirstClearedTombs);
+        Assert.Equal(gold, server.Record.Asset(Gold));
+        Assert.Equal(tickets - 1, server.Record.Asset(Ticket));
+
+        player.Back();
+        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITombListSlot/tombSlot[0]/startButton [button]"), 30f), player.ScreenText());
+        Assert.False(Active("UITombListSlot/tombSlot[0]/ClearObj"));
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    // No tickets left: the deficit popup offers a crystal start, which the server charges in
+    // crystals. With a tomb artifact equipped there is no question first, and the cart takes it.
+    [Fact]
+    public void J30_CrystalStartWhenNoTickets()
+    {
+        server.Record.Assets[Ticket] = 0;
+        server.Record.Artifacts[30001] = new ArtifactRecord { Id = 30001, Count = 1 };
+        server.Record.Slots[0].Locked = server.Record.Slots[3].Locked = false;
+        server.Record.Slots[3].ArtifactId = 30001;
+        ReachTombMap();
+        int crystals = server.Record.Asset(Crystal), price = server.Gateway.Tables.SysCommon.CrystalForThombMode;
+
+        player.Click("UITombListSlot/tombSlot[0]/startButton");
+        Until("UITombStageEnterPopUp/gameStartBtn [button]");
+        player.Click("UITombStageEnterPopUp/gameStartBtn");
+        Until("UITombDeficitPopUp/crystalLabel: " + price);
+        Assert.DoesNotContain("UIBasicPopUp", player.ScreenText());
+        Assert.Equal("TownScene", player.SceneName);
+        player.Click("UITombDeficitPopUp/buyButton");
+        Assert.True(player.RunUntil(InTomb, 30f), player.ScreenText());
+        Assert.Equal(crystals - price, server.Record.Asset(Crystal));
+        Assert.Equal(0, server.Record.Asset(Ticket));
+        Assert.NotEqual(0f, UnityEngine.Object.FindObjectOfType<Cart>().m_function1);
+    }
+
+    // Too few crystals for a start without tickets: asked about the missing tomb artifact, Cancel
+    // stays on the map; OK and the crystal start then say crystals are short, and nothing is sent.
+    [Fact]
+    public void J30_CancelAndTooFewCrystals()
+    {
+        server.Record.Assets[Ticket] = 0;
+        server.Record.Assets[Crystal] = 5;
+        ReachTombMap();
+        player.Click("UITombListSlot/tombSlot[0]/startButton");
+        Until("UITombStageEnterPopUp/gameStartBtn [button]");
+        player.Click("UITombStageEnterPopUp/gameStartBtn");
+        Until("UIBasicPopUp/anotherButton [button]");
+        player.Click("UIBasicPopUp/anotherButton");
+        player.RunFor(0.5f);
+        Assert.DoesNotContain("UIBasicPopUp", player.ScreenText());
+        Assert.DoesNotContain("UITombDeficitPopUp", player.ScreenText());
+
+        player.Click("UITombStageEnterPopUp/gameStartBtn");
+        Until("UIBasicPopUp/labelBody: " + Text("TOMB_ARTIFACT_EMPTY"));
+        player.Click("UIBasicPopUp/closeButton");
+        Until("UITombDeficitPopUp/buyButton [button]");
+        player.Click("UITombDeficitPopUp/buyButton");
+        Until("UIBasicAlertPopup/labelBody: " + Text("SYSTEM_NEEDCRYSTAL"));
+        Assert.Contains("UIBasicAlertPopup/labelTitle: " + Text("CHAR_LVUP_NEEDCRYSTAL_HEADER"), player.ScreenText());
+        player.RunFor(1f);
+        Assert.Equal("TownScene", player.SceneName);
+        Assert.Equal(5, server.Record.Asset(Crystal));
+    }
+
+    // The tomb reset after the map was opened: the start is refused, the game says so and goes
+    // back to the town; no ticket is spent.
+    [Fact]
+    public void J30_TombResetBeforeStart()
+    {
+        ReachTombMap();
+        int tickets = server.Record.Asset(Ticket);
+        server.Record.Tomb.ResetAt = System.DateTime.UtcNow.AddSeconds(-1);
+        StartFirstFloor();
+        Until("UICommonAlertPopUp/labelBody: " + Text("UI_SYSTEM_TOMB_RESET"), 30f);
+        Assert.Equal("Dungeon", player.SceneName);
+        player.Click("UICommonAlertPopUp/closeButton");
+        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        Assert.Equal(tickets, server.Record.Asset(Ticket));
+        Assert.Equal(0, server.Record.Tomb.CurrentLevel);
+    }
 }
+

@@ -123,7 +123,15 @@ namespace Player
             Add(Scene + "InDungeon/IGEffectInvincibleLoopBlue");
             Add(Scene + "InDungeon/IGEffectRevive");
             Add(Scene + "InDungeon/IGEffectSPDUp");
-            Add(Scene + "InDungeon/IGFollowMonster", typeof(FollowMonster));
+            Register(Scene + "InDungeon/IGFollowMonster", root =>
+            {
+                // The tomb's boss: its sprite on a child; the cart knows it by its tag when their
+                // boxes touch.
+                root.AddComponent<FollowMonster>();
+                root.AddComponent<BoxCollider2D>();
+                root.tag = "BossMonster";
+                Scenes.Child(root, "body", typeof(SpriteRenderer));
+            });
             Add(Scene + "InDungeon/IGfxbind");
             Add(Scene + "InDungeon/IGfxfreeze01");
             Add(Scene + "InDungeon/IGfxpoison01");
@@ -197,7 +205,8 @@ namespace Player
                 Scenes.SizeArray(view, "BtnInactiveArray", 3);
                 Scenes.SizeArray(view, "DoorSpriteArray", 3);
             });
-            Add(Scene + "TombRob/UITombResultPopUp", typeof(TombResultPopUp));
+            // Its ways out are its two buttons and the back key, no close button.
+            Register(Scene + "TombRob/UITombResultPopUp", root => NoCloseButton(root.AddComponent<TombResultPopUp>()));
             Add(Scene + "TombRob/UITombScroll", typeof(TombMapview));
             Add(Scene + "TombRob/UITombStageEnterPopUp", typeof(TombEnterPopup));
             Add(Scene + "TombRob/UITombWarn");
