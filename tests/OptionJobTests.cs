@@ -401,7 +401,7 @@ public class OptionJobTests : GameTest
         Assert.Contains("UIOptionPopUp/hiveButton [button]", player.ScreenText());
 
         // A dialog's close fetches the profile picture again and keeps it in the data folder.
-        Assert.True(File.Exists(picture));
+        Assert.True(player.RunUntil(() => File.Exists(picture), 10f));
     }
 
     // ---- J43 ----

@@ -126,7 +126,7 @@ namespace hive
             product.title = title;
             product.displayPrice = displayPrice;
             product.productDescription = description;
-            product.productImageUrl = "http://127.0.0.1/iap/" + gamePid + ".png";
+            product.productImageUrl = "http://images.example/iap/" + gamePid + ".png";
             return product;
         }
     }

@@ -28,7 +28,7 @@ namespace hive
             profile.identifier = "player" + (account.uid ?? account.vid);
             profile.country = "KR";
             // The game keeps the image under the URL's last segment; nothing serves it here.
-            profile.profileImageUrl = "http://127.0.0.1/profile/" + account.vid + ".png";
+            profile.profileImageUrl = "http://images.example/profile/" + account.vid + ".png";
 
             List<ProfileHive> profiles = new List<ProfileHive>();
             profiles.Add(profile);
