@@ -47,7 +47,7 @@ namespace Player
             Add(Scene + "Common/UICommonAlertPopUp", typeof(UIPanel), typeof(CommonAlertPopUp));
             Add(Scene + "Common/UICommonPopUp", typeof(UIPanel), typeof(CommonAlertPopUp));
             Add(Scene + "Common/UINickName_ArletPopUp", typeof(UIPanel), typeof(CommonAlertPopUp));
-            Add(Scene + "Common/UIKeyRewardPopup", typeof(KeyRewardEffect));
+            Add(Scene + "Common/UIKeyRewardPopup", typeof(UIPanel), typeof(KeyRewardEffect));
             Add(Scene + "Common/UILevelUpPopUp", typeof(CharLevelPopUpView));
             Register(Scene + "Common/UILoadingPopup", root =>
             {
@@ -131,12 +131,28 @@ namespace Player
 
             Add(Scene + "Quest/UIDungeonShortcutPopUp", typeof(DungeonShortcutPopup));
             Add(Scene + "Quest/UISpriteDungeonBox", typeof(DungeonShortcutSlot));
-            Add(Scene + "Quest/UIPanelQuestPoPUpNew", typeof(QuestNewPopup));
+            Register(Scene + "Quest/UIPanelQuestPoPUpNew", root =>
+            {
+                // The sub-quest steps: segments on a bar, under the object shown for sub-quests.
+                QuestNewPopup popup = root.AddComponent<QuestNewPopup>();
+                popup.stepObject = Scenes.Child(root, "stepObject");
+                popup.progressStep = ProgressSteps(popup.stepObject);
+            });
             Add(Scene + "Quest/UIQuestRenewNoticePopUp", typeof(QuestRenewNoticePopup));
             Add(Scene + "Quest/UIQuestReward_CompletePopUp", typeof(QuestCompletePopup));
             Add(Scene + "Quest/UISpriteQuestSlotBox", typeof(UIWidget), typeof(QuestSlotBox));
-            Add(Scene + "Quest/UISpriteSubQuestSummaryBox", typeof(SubQuestSummaryBoxView));
-            Add(Scene + "Quest/UISubQuest_RewardFinalPopUp", typeof(SubQuestRewardFinalPopup));
+            Register(Scene + "Quest/UISpriteSubQuestSummaryBox", root =>
+            {
+                // A visitor comes in from the left edge, left of where it wanders, and walks back
+                // there when it leaves.
+                SubQuestSummaryBoxView visitor = root.AddComponent<SubQuestSummaryBoxView>();
+                visitor.startPosition = new Vector3(-600, 0, 0);
+                visitor.speed = 300;
+            });
+            Register(Scene + "Quest/UISubQuest_RewardFinalPopUp", root =>
+            {
+                root.AddComponent<SubQuestRewardFinalPopup>().progressStep = ProgressSteps(root);
+            });
 
             Add(Scene + "Shop/UIArtifactOpenPopUp", typeof(ArtifactOpenPopUp));
             Add(Scene + "Shop/UIArtifactOpenResultPopUp", typeof(ArtifactOpenResultPopUp));
@@ -172,8 +188,11 @@ namespace Player
                 TownMainView town = root.AddComponent<TownMainView>();
                 NoCloseButton(town);
                 town.btnTestLoop = Scenes.Hidden<UIButton>(root, "btnTestLoop");
-                GameObject summary = Scenes.Child(root, "QuestSummaryView", typeof(QuestSummaryView));
-                Scenes.SizeArray(summary.GetComponent<QuestSummaryView>(), "subQuestPostion", 4);
+                // The places sit in the visitors' grid, where the view looks for the visitors.
+                QuestSummaryView summary = Scenes.Child(root, "QuestSummaryView", typeof(QuestSummaryView)).GetComponent<QuestSummaryView>();
+                summary.gridSubQuest = Scenes.Child(summary.gameObject, "gridSubQuest");
+                summary.subQuestPostion = new Transform[4];
+                for (int i = 0; i < 4; i++) summary.subQuestPostion[i] = Scenes.Child(summary.gridSubQuest, "subQuestPostion[" + i + "]").transform;
             });
             Add(Scene + "Town/UITreasureBox_open", typeof(CloseDurationPopup));
             Add(Scene + "UIToolTipBox", typeof(DescriptionTooltip));
@@ -202,8 +221,8 @@ namespace Player
             Add(Scene + "WorldMap/UIHeroUpgradePopUp", typeof(DungeonHeroDetailView));
             Add(Scene + "WorldMap/UIInventoryMaxPopup", typeof(InventoryMaxPopup));
             Add(Scene + "WorldMap/UIRewardItemSlot", typeof(RewardItemSlot));
-            Add(Scene + "WorldMap/UIRewardSlot", typeof(RewardSlot));
-            Add(Scene + "WorldMap/UIStageRewardSlot", typeof(RewardSlot));
+            Register(Scene + "WorldMap/UIRewardSlot", root => ItemSlot(root, typeof(RewardSlot)));
+            Register(Scene + "WorldMap/UIStageRewardSlot", root => ItemSlot(root, typeof(RewardSlot)));
             Add(Scene + "WorldMap/UIStageSelect", typeof(WorldMapStep2));
             Register(Scene + "WorldMap/UIStageSelectRewardSlot", root => ItemSlot(root, typeof(StageSelectRewardSlot)));
             Register(Scene + "WorldMap/UITombListSlot", root =>
@@ -251,6 +270,21 @@ namespace Player
             root.AddComponent<ItemToolTip>().button = button;
         }
 
+        // A progress bar of five step segments, hidden until a step is done; each segment's width
+        // is a share of the bar's.
+        static GameObject[] ProgressSteps(GameObject parent)
+        {
+            GameObject bar = Scenes.Child(parent, "progressBar", typeof(UISprite));
+            bar.GetComponent<UISprite>().width = 400;
+            GameObject[] steps = new GameObject[5];
+            for (int i = 0; i < steps.Length; i++)
+            {
+                steps[i] = Scenes.Child(bar, "progressStep[" + i + "]", typeof(UISprite));
+                steps[i].SetActive(false);
+            }
+            return steps;
+        }
+
         // A view that has no close button: the field's object is there but hidden.
         public static void NoCloseButton(MonoPopupBehaviour view)
         {
@@ -281,7 +315,7 @@ namespace Player
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.FieldType.IsArray || f.IsNotSerialized) continue;
+                    if (!f.FieldType.IsArray || (f.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type element = f.FieldType.GetElementType();
                     if (element != typeof(GameObject) && element != typeof(Transform) && !typeof(Component).IsAssignableFrom(element)) continue;

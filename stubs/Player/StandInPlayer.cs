@@ -28,7 +28,8 @@ namespace Player
         }
 
         // A fresh start in this process (tests): the engine's objects go, and so do the caches the
-        // game keeps in statics across scenes, which a new run of the app would not have.
+        // game keeps in statics across scenes, which a new run of the app would not have: the
+        // resource caches and the data managers (made anew on first use).
         public static void Reset()
         {
             StandInHost.Reset();
@@ -38,6 +39,12 @@ namespace Player
                 if (dictionary != null) dictionary.Clear();
                 System.Collections.IList list = f.GetValue(null) as System.Collections.IList;
                 if (list != null) list.Clear();
+            }
+            foreach (Type t in typeof(DDResource).Assembly.GetTypes())
+            {
+                Type manager = t.BaseType;
+                if (manager != null && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(DataManager<>))
+                    manager.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             }
         }
 
