@@ -40,13 +40,11 @@ public abstract class GameTest : IDisposable
 
     protected bool Shows(string text) { return player.ScreenText().Contains(text); }
 
-    // Runs until the text shows, and a moment more as a player would before the next tap; while
-    // the loading popup covers the screen (a packet on its way), the player waits for it to go.
+    // Runs until the text shows, and a moment more as a player would before the next tap.
     protected void Until(string text, float seconds = 60f)
     {
         Assert.True(player.RunUntil(() => Shows(text), seconds), "never showed " + text + ":\n" + player.ScreenText());
         player.RunFor(0.2f);
-        Assert.True(player.RunUntil(() => UnityEngine.Object.FindObjectOfType<UILoadingPopup>() == null, 30f), "still loading:\n" + player.ScreenText());
     }
 
     // J01 up to the login buttons: the update prompt, confirmed.

@@ -83,11 +83,11 @@ public class QuestJobTests : GameTest
         player.Click("UIAttendancePopup/closeButton");
         Assert.True(InTown(), player.ScreenText());
         // The reward (day 1: 500 gold) waits in the mailbox, not yet in the purse.
+        player.Click("UITown/btnPost");
+        Until("UIPostBox/gridView/UIPostSlot/countLabel: 500");
         MailRecord mail = Assert.Single(server.Record.Mail);
         Assert.Equal(new[] { Gold, 500, (int)PostType.ATTEND }, new[] { mail.ItemId, mail.Count, mail.MessageType });
         Assert.Equal(1000, server.Record.Asset(Gold));
-        player.Click("UITown/btnPost");
-        Until("UIPostBox/gridView/UIPostSlot/countLabel: 500");
     }
 
     [Fact]
@@ -96,6 +96,7 @@ public class QuestJobTests : GameTest
         DateTime now = new DateTime(2030, 5, 1, 12, 0, 0, DateTimeKind.Utc);
         server.Gateway.Clock = () => now;
         ReachTown();
+        Assert.True(player.RunUntil(() => server.Record.Mail.Count == 1, 10f));
 
         // Again the same day: start goes straight to the town, and no second reward is mailed.
         Restart();
@@ -109,6 +110,7 @@ public class QuestJobTests : GameTest
         Until("UIAttendancePopup/mintScriptLabel: " + Text("DAILYREW_SCRIPT_2"));
         player.Click("UIAttendancePopup/closeButton");
         Assert.True(InTown(), player.ScreenText());
+        Assert.True(player.RunUntil(() => server.Record.Mail.Count == 2, 10f));
         Assert.Equal(new[] { Gold, 103 }, server.Record.Mail.Select(m => m.ItemId));
         Assert.Equal(server.Gateway.Tables.DailyRewards[1].count, server.Record.Mail[1].Count);
     }
@@ -200,9 +202,9 @@ public class QuestJobTests : GameTest
         Until("UISubQuest_RewardFinalPopUp/stepCountLabel: 2/2");
         Assert.Contains("UISubQuest_RewardFinalPopUp/pointLable: 3", player.ScreenText());
         Assert.Contains("UISubQuest_RewardFinalPopUp/description: " + Text("SUBQUEST_COMPLETE_1"), player.ScreenText());
+        Assert.True(player.RunUntil(() => server.Record.Asset(Star) == 13, 10f), "no 3 stars paid");
         Assert.Equal(0, server.Record.ItemCount(Wood));
         Assert.Equal(1200, server.Record.Asset(Gold));
-        Assert.Equal(13, server.Record.Asset(Star));
         player.Click("UISubQuest_RewardFinalPopUp/closeButton");
 
         // The visitor walks out and a new one is asked for in his place.
@@ -293,10 +295,9 @@ public class QuestJobTests : GameTest
         visitor.StateTimestamp -= 700;
         Restart();
         Assert.True(InTown(), player.ScreenText());
+        Assert.True(player.RunUntil(() => server.Record.SubQuests.Count == 1 && server.Record.SubQuests[0].Uid != visitor.Uid, 10f));
+        Assert.Equal(1, server.Record.SubQuests[0].State);
         Until("UISpriteSubQuestSummaryBox/buttonBox [button]");
-        SubQuestRecord next = Assert.Single(server.Record.SubQuests);
-        Assert.NotEqual(visitor.Uid, next.Uid);
-        Assert.Equal(1, next.State);
     }
 
     [Fact]
