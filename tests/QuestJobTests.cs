@@ -152,7 +152,7 @@ public class QuestJobTests : GameTest
         // Quest 2 takes the iron bar and gives crystals and the key of floor 3, shown on its own.
         Until("UIPanelQuestPoPUpNew/description: " + Text("MAINQUEST_SUGGEST_2"));
         player.Click("UIPanelQuestPoPUpNew/buttonComplete");
-        Until("UIQuestReward_CompletePopUp/rewardGrid/UIPanelItems/itemCount: 1-3");
+        Until("UIQuestReward_CompletePopUp/rewardGrid/UIPanelItems#2/itemCount: 1-3");
         player.Click("UIQuestReward_CompletePopUp/closeButton");
         Until("UIKeyRewardPopup/heroNameLabel: 3.");
         Assert.Equal(0, server.Record.ItemCount(IronBar));

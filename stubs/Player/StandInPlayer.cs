@@ -223,7 +223,12 @@ namespace Player
             {
                 string n = t.gameObject.name;
                 int slash = n.LastIndexOf('/');
-                parts.Insert(0, slash >= 0 ? n.Substring(slash + 1) : n);
+                string part = slash >= 0 ? n.Substring(slash + 1) : n;
+                // Later active siblings of the same name (list items) are told apart as name#2, ...
+                int same = 0;
+                for (int i = 0; t.parent != null && i < t.GetSiblingIndex(); i++)
+                    if (t.parent.GetChild(i).gameObject.name == n && t.parent.GetChild(i).gameObject.activeSelf) same++;
+                parts.Insert(0, same > 0 ? part + "#" + (same + 1) : part);
             }
             return string.Join("/", parts);
         }
