@@ -54,7 +54,7 @@ public class ItemToolTip : MonoBehaviour
         // Vertical offset: half the slot height (scaled) plus half the label height plus 10 puts
         // the tooltip just above the slot.
         float myHalfHeight = gameObject.GetComponentInChildren<UISprite>().height * gameObject.transform.localScale.y / 2;
-        float toolTipHalfHeight = toolTipObj.GetComponentInChildren<UILabel>().height / 2;
+        float toolTipHalfHeight = toolTipObj.GetComponentInChildren<UILabel>(true).height / 2;
         toolTipObj.transform.position = gameObject.transform.position;
         int offset = 10;
         toolTipObj.transform.localPosition += Vector3.up * (myHalfHeight + toolTipHalfHeight + offset);
@@ -64,7 +64,7 @@ public class ItemToolTip : MonoBehaviour
         int sideOffset = uiRoot.manualWidth / 2;
 
         float toolTipX = toolTipObj.transform.localPosition.x;
-        int halfToolTipWidth = toolTipObj.GetComponentInChildren<UISprite>().width / 2;
+        int halfToolTipWidth = toolTipObj.GetComponentInChildren<UISprite>(true).width / 2;
         // E.g. at x = -300 with half-width 100 and edge 320, side = -80, so it moves right by 80.
         if (toolTipX - halfToolTipWidth < -sideOffset)
         {

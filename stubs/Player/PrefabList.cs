@@ -39,7 +39,15 @@ namespace Player
             Add(Scene + "Artifact/UIArtifactSlotOpen", typeof(ArtifactSlotOpenPopup));
             Add(Scene + "Artifact/UIPanelArtifact", typeof(ArtifactInvenSlot), typeof(UIButton));
             Add(Scene + "Artifact/UIPanelArtifactView", typeof(ArtifactInfoView));
-            Add(Scene + "CharInfo/UICharInfo", typeof(CharInfoView));
+            Register(Scene + "CharInfo/UICharInfo", root =>
+            {
+                // A max-level button shows only in place of its upgrade button, at the last level.
+                CharInfoView view = root.AddComponent<CharInfoView>();
+                view.hpMaxLvButton = Scenes.Hidden<UIButton>(root, "hpMaxLvButton");
+                view.spdMaxLvButton = Scenes.Hidden<UIButton>(root, "spdMaxLvButton");
+                view.saleBonusMaxLvButton = Scenes.Hidden<UIButton>(root, "saleBonusMaxLvButton");
+                view.potionMaxLvButton = Scenes.Hidden<UIButton>(root, "potionMaxLvButton");
+            });
             Add(Scene + "CharInfo/UIUpgradeComplete", typeof(CharLvUpCompletePopUp));
 
             Add(Scene + "Common/UIBasicAlertPopup", typeof(UIPanel), typeof(CommonAlertPopUp));
@@ -62,9 +70,32 @@ namespace Player
 
             Add(Scene + "Forge/UICraftSlotItem", typeof(CraftItemSlot));
             Add(Scene + "Forge/UIForgeCraftCompletePopUp", typeof(CompletePopUpView));
-            Add(Scene + "Forge/UIForgeCraftSuccessPopUp", typeof(CompletePopUpView));
-            Add(Scene + "Forge/UIForgeItemInfoPopUp", typeof(ItemDetailPopup));
-            Add(Scene + "Forge/UIForgeNew", typeof(ForgeNewView));
+            Register(Scene + "Forge/UIForgeCraftSuccessPopUp", root =>
+            {
+                CompletePopUpView view = root.AddComponent<CompletePopUpView>();
+                view.craftItemGrid = GridInScrollView(root, "craftItemGrid");
+            });
+            Register(Scene + "Forge/UIForgeItemInfoPopUp", root =>
+            {
+                ItemDetailPopup view = root.AddComponent<ItemDetailPopup>();
+                view.craftItemGrid = GridInScrollView(root, "craftItemGrid");
+            });
+            Register(Scene + "Forge/UIForgeNew", root =>
+            {
+                // Each tab's first child is its selected mark; each of the three material slots is
+                // an icon button with its "have/need" label.
+                ForgeNewView view = root.AddComponent<ForgeNewView>();
+                view.goodsButton = Tab(root, "goodsButton");
+                view.weaponButton = Tab(root, "weaponButton");
+                view.armorButton = Tab(root, "armorButton");
+                view.accessoryButton = Tab(root, "accessoryButton");
+                Scenes.SizeArray(view, "materialList", 3, typeof(UISprite), typeof(UIButton));
+                // Four recipes a row (the view scrolls to a recipe's row).
+                view.gridView = Scenes.Child(root, "gridView", typeof(UIGrid)).GetComponent<UIGrid>();
+                view.gridView.maxPerLine = 4;
+                view.gridView.cellWidth = view.gridView.cellHeight = 130f;
+                foreach (GameObject slot in view.materialList) Scenes.Child(slot, "countLabel", typeof(UILabel));
+            });
             Add(Scene + "Forge/UIItemCreatePopup", typeof(CreateItemView));
 
             Add(Scene + "InDungeon/IGArcherHero", typeof(Hero), typeof(HeroControl));
@@ -176,7 +207,12 @@ namespace Player
                 Scenes.SizeArray(summary.GetComponent<QuestSummaryView>(), "subQuestPostion", 4);
             });
             Add(Scene + "Town/UITreasureBox_open", typeof(CloseDurationPopup));
-            Add(Scene + "UIToolTipBox", typeof(DescriptionTooltip));
+            Register(Scene + "UIToolTipBox", root =>
+            {
+                // The text on its box.
+                root.AddComponent<DescriptionTooltip>();
+                Scenes.Child(root, "box", typeof(UISprite));
+            });
 
             Register(Scene + "WorldMap/UIAttendancePopup", root =>
             {
@@ -249,6 +285,21 @@ namespace Player
             UIButtonEx button = root.AddComponent<UIButtonEx>();
             root.AddComponent(view);
             root.AddComponent<ItemToolTip>().button = button;
+        }
+
+        // A grid that sits in a scroll view, as the code resets the grid's parent.
+        static UIGrid GridInScrollView(GameObject root, string name)
+        {
+            GameObject scroll = Scenes.Child(root, "scrollView", typeof(UIScrollView));
+            return Scenes.Child(scroll, name, typeof(UIGrid)).GetComponent<UIGrid>();
+        }
+
+        // A tab button with its selected mark as first child.
+        static UIButton Tab(GameObject root, string name)
+        {
+            GameObject tab = Scenes.Child(root, name, typeof(UIButton));
+            Scenes.Child(tab, "selected", typeof(UISprite));
+            return tab.GetComponent<UIButton>();
         }
 
         // A view that has no close button: the field's object is there but hidden.

@@ -93,9 +93,11 @@ namespace UnityEngine
         }
 
         public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-        public Component GetComponentInChildren(Type type)
+        public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
+        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
+        public Component GetComponentInChildren(Type type, bool includeInactive)
         {
-            foreach (Component c in Engine.ComponentsInChildren(this, type, false)) return c;
+            foreach (Component c in Engine.ComponentsInChildren(this, type, includeInactive)) return c;
             if (m_IsPlaceholder) return Placeholders.AddOnDemand(this, type);
             return null;
         }
