@@ -255,13 +255,14 @@ public class TownJobTests : GameTest
         string screen = player.ScreenText();
         Assert.Contains("UIInventoryPopup/countLabel: 6/30", screen);
         Assert.Contains("UIInventoryPopup/gridView/UIPanelItems/itemCount: 5", screen);
-        Assert.Contains("UIInventoryPopup/gridView/UIPanelItems/itemCount: 1", screen);
+        Assert.Contains("UIInventoryPopup/gridView/UIPanelItems#2/itemCount: 1", screen);
 
         // Ore: what it makes (two recipes) and where it drops; no recipe of its own.
         TapIcon(Ore);
         screen = player.ScreenText();
         Assert.Contains("UIForgeItemInfoPopUp/materialName: " + TextLoader.GetText("ITEM_NAME_1001"), screen);
-        Assert.Equal(2, screen.Split('\n').Count(l => l.StartsWith("UI Root/UIForgeItemInfoPopUp/scrollView/craftItemGrid/UIPanelItems [button]")));
+        Assert.Contains("UIForgeItemInfoPopUp/scrollView/craftItemGrid/UIPanelItems#2 [button]", screen);
+        Assert.DoesNotContain("UIForgeItemInfoPopUp/scrollView/craftItemGrid/UIPanelItems#3", screen);
         Assert.Contains("UIForgeItemInfoPopUp/dungeonButton [button]", screen);
         Assert.DoesNotContain("UIForgeItemInfoPopUp/makeButton", screen);
         Tap("UIForgeItemInfoPopUp/closeButton");

@@ -28,7 +28,8 @@ namespace Player
         }
 
         // A fresh start in this process (tests): the engine's objects go, and so do the caches the
-        // game keeps in statics across scenes, which a new run of the app would not have.
+        // game keeps in statics across scenes, which a new run of the app would not have: the
+        // resource caches, the data managers (made anew on first use) and the stage's singletons.
         public static void Reset()
         {
             StandInHost.Reset();
@@ -38,6 +39,16 @@ namespace Player
                 if (dictionary != null) dictionary.Clear();
                 System.Collections.IList list = f.GetValue(null) as System.Collections.IList;
                 if (list != null) list.Clear();
+            }
+            // The stage's singletons, which keep the prefabs they loaded.
+            foreach (Type singleton in new[] { typeof(StageManager), typeof(HeroObjectManager) })
+                foreach (FieldInfo f in singleton.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                    if (f.FieldType == singleton) f.SetValue(null, null);
+            foreach (Type t in typeof(DDResource).Assembly.GetTypes())
+            {
+                Type manager = t.BaseType;
+                if (manager != null && manager.IsGenericType && manager.GetGenericTypeDefinition() == typeof(DataManager<>))
+                    manager.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             }
         }
 
@@ -212,7 +223,12 @@ namespace Player
             {
                 string n = t.gameObject.name;
                 int slash = n.LastIndexOf('/');
-                parts.Insert(0, slash >= 0 ? n.Substring(slash + 1) : n);
+                string part = slash >= 0 ? n.Substring(slash + 1) : n;
+                // Later active siblings of the same name (list items) are told apart as name#2, ...
+                int same = 0;
+                for (int i = 0; t.parent != null && i < t.GetSiblingIndex(); i++)
+                    if (t.parent.GetChild(i).gameObject.name == n && t.parent.GetChild(i).gameObject.activeSelf) same++;
+                parts.Insert(0, same > 0 ? part + "#" + (same + 1) : part);
             }
             return string.Join("/", parts);
         }
