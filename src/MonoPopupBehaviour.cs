@@ -27,6 +27,9 @@ public class MonoPopupBehaviour : MonoBehaviour
 
     Action onClose;
     Action onDestroy;
+    // The same close handler at every showing: a close callback that shows this pooled popup again
+    // resets the list while its click still runs it, and a new handler there would run at once.
+    EventDelegate closeHandler;
 
     public static MonoPopupBehaviour Create(string path, Transform parent, Action onClose = null)
     {
@@ -88,7 +91,11 @@ public class MonoPopupBehaviour : MonoBehaviour
         // Reset on every showing, so a pooled popup doesn't keep the handlers of its last use.
         if (closeButton != null)
         {
-            EventDelegate.Set(closeButton.onClick, OnCloseButton);
+            if (closeHandler == null)
+            {
+                closeHandler = new EventDelegate(OnCloseButton);
+            }
+            EventDelegate.Set(closeButton.onClick, closeHandler);
         }
     }
 

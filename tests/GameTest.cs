@@ -40,11 +40,13 @@ public abstract class GameTest : IDisposable
 
     protected bool Shows(string text) { return player.ScreenText().Contains(text); }
 
-    // Runs until the text shows, and a moment more as a player would before the next tap.
+    // Runs until the text shows, and a moment more as a player would before the next tap: no tap
+    // while a packet is on its way (its loading popup covers the screen).
     protected void Until(string text, float seconds = 60f)
     {
         Assert.True(player.RunUntil(() => Shows(text), seconds), "never showed " + text + ":\n" + player.ScreenText());
         player.RunFor(0.2f);
+        Assert.True(player.RunUntil(() => UnityEngine.Object.FindObjectOfType<HttpController>() == null, seconds), "a packet never came back");
     }
 
     // J01 up to the login buttons: the update prompt, confirmed.

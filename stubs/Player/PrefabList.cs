@@ -57,8 +57,16 @@ namespace Player
             Add(Scene + "Common/UINetworkAlertPopup", typeof(UIPanel), typeof(NetworkAlertPopUp));
             // A nickname must be chosen: no way to close it.
             Register(Scene + "Common/UINickName_Popup", root => NoCloseButton(root.AddComponent<NicknamePopupView>()));
-            Add(Scene + "Common/UIPackagePopUp", typeof(PackagePopupView));
-            Add(Scene + "Common/UIRetentionBox_PopUp", typeof(GiftBoxPopup));
+            // Its refund button is part of the refund guide.
+            Register(Scene + "Common/UIPackagePopUp", root => Inside(root.AddComponent<PackagePopupView>(), "refundGuide", "refundButton"));
+            Register(Scene + "Common/UIRetentionBox_PopUp", root =>
+            {
+                // The reward, the cooldown and the message each show with their own widgets.
+                GiftBoxPopup popup = root.AddComponent<GiftBoxPopup>();
+                Inside(popup, "objReward", "spriteItem", "labelAmount", "buttonConfirm");
+                Inside(popup, "objCoolTime", "labelTime", "buttonOpen", "labelCost");
+                Inside(popup, "objMessage", "labelMessage", "buttonOK");
+            });
 
             Add(Scene + "Forge/UICraftSlotItem", typeof(CraftItemSlot));
             Add(Scene + "Forge/UIForgeCraftCompletePopUp", typeof(CompletePopUpView));
@@ -139,12 +147,24 @@ namespace Player
             Add(Scene + "Quest/UISubQuest_RewardFinalPopUp", typeof(SubQuestRewardFinalPopup));
 
             Add(Scene + "Shop/UIArtifactOpenPopUp", typeof(ArtifactOpenPopUp));
-            Add(Scene + "Shop/UIArtifactOpenResultPopUp", typeof(ArtifactOpenResultPopUp));
-            Add(Scene + "Shop/UIPanelShopView", typeof(ShopView));
+            Add(Scene + "Shop/UIArtifactOpenResultPopUp", typeof(UIPanel), typeof(ArtifactOpenResultPopUp));
+            Register(Scene + "Shop/UIPanelShopView", root =>
+            {
+                // Its refund button is part of the refund guide, which shows only where the gem tab
+                // shows it.
+                ShopView shop = root.AddComponent<ShopView>();
+                Inside(shop, "reFundGuide", "RefundButton");
+                shop.reFundGuide.SetActive(false);
+            });
             Add(Scene + "Shop/UIShopPropertyOpenPopUp", typeof(ShopItemOpenPopUp));
-            Add(Scene + "Shop/UISpriteShopArtifacBox", typeof(ShopGemBox));
-            Add(Scene + "Shop/UISpriteShopBox", typeof(ShopGemBox));
-            Add(Scene + "Shop/UISpriteShopHumbleBox", typeof(ShopHumbleBox));
+            // The price with its currency icons, hidden while box tickets show instead.
+            Register(Scene + "Shop/UISpriteShopArtifacBox", root => Inside(root.AddComponent<ShopGemBox>(), "gemPriceObj", "gemPriceLabel", "gemSprite", "goldSprite"));
+            Register(Scene + "Shop/UISpriteShopBox", root => Inside(root.AddComponent<ShopGemBox>(), "gemPriceObj", "gemPriceLabel", "gemSprite", "goldSprite"));
+            Register(Scene + "Shop/UISpriteShopHumbleBox", root =>
+            {
+                // Its waiting button, shown instead of the claim button during the cooldown, does nothing.
+                root.AddComponent<ShopHumbleBox>().btnWait = Scenes.Child(root, "btnWait", typeof(UIButton));
+            });
 
             Add(Scene + "TombRob/UIDifficultyNoticeNbtPopUp", typeof(TombHelpPopup));
             Add(Scene + "TombRob/UIDifficultyNoticePopUp", typeof(TombHelpPopup));
@@ -172,6 +192,8 @@ namespace Player
                 TownMainView town = root.AddComponent<TownMainView>();
                 NoCloseButton(town);
                 town.btnTestLoop = Scenes.Hidden<UIButton>(root, "btnTestLoop");
+                // One new-mail badge on the mail button serves both fields.
+                town.spriteNewPost = town.postNewSprite = Scenes.Child(root, "spriteNewPost", typeof(UISprite)).GetComponent<UISprite>();
                 GameObject summary = Scenes.Child(root, "QuestSummaryView", typeof(QuestSummaryView));
                 Scenes.SizeArray(summary.GetComponent<QuestSummaryView>(), "subQuestPostion", 4);
             });
@@ -251,6 +273,20 @@ namespace Player
             root.AddComponent<ItemToolTip>().button = button;
         }
 
+        // A part of the prefab (a GameObject field) and the fields whose objects sit inside it, so
+        // that they show and hide with it.
+        static void Inside(Component owner, string part, params string[] fields)
+        {
+            GameObject parent = Scenes.Child(owner.gameObject, part);
+            owner.GetType().GetField(part).SetValue(owner, parent);
+            foreach (string name in fields)
+            {
+                FieldInfo f = owner.GetType().GetField(name);
+                GameObject go = Scenes.Child(parent, name);
+                f.SetValue(owner, f.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(f.FieldType));
+            }
+        }
+
         // A view that has no close button: the field's object is there but hidden.
         public static void NoCloseButton(MonoPopupBehaviour view)
         {
@@ -281,7 +317,7 @@ namespace Player
             {
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!f.FieldType.IsArray || f.IsNotSerialized) continue;
+                    if (!f.FieldType.IsArray || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     Type element = f.FieldType.GetElementType();
                     if (element != typeof(GameObject) && element != typeof(Transform) && !typeof(Component).IsAssignableFrom(element)) continue;
