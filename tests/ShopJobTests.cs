@@ -26,6 +26,13 @@ public class ShopJobTests : GameTest
         Settle();
     }
 
+    // Until the text shows, and its packet is back.
+    void See(string text)
+    {
+        Until(text);
+        Settle();
+    }
+
     // A moment for what a tap started, and for its packet to come back.
     void Settle()
     {
@@ -80,7 +87,7 @@ public class ShopJobTests : GameTest
 
         // Artifact slot 1 is still closed: the shop opens on the gold tab.
         player.Click("UITown/btnShop");
-        Until("UIPanelShopView/goldButtonOn [button]");
+        See("UIPanelShopView/goldButtonOn [button]");
         Assert.Contains("UISpriteShopBox/labelTitle: " + Text("SHOP_NAME_2001"), player.ScreenText());
         Assert.Contains("UISpriteShopBox/gemPriceObj/gemPriceLabel: 10", player.ScreenText());
 
@@ -88,7 +95,7 @@ public class ShopJobTests : GameTest
         Assert.Contains("UIShopPropertyOpenPopUp/scriptLabel: " + string.Format(Text("SHOP_PURCHASE_CONFIRM"), 10), player.ScreenText());
         Assert.Contains("UIShopPropertyOpenPopUp/itemAmountLabel: 1000", player.ScreenText());
         player.Click("UIShopPropertyOpenPopUp/puchaseButton");
-        Until("UICommonAlertPopUp/labelBody: " + Text("SHOP_PURCHASE_COMPLETE"));
+        See("UICommonAlertPopUp/labelBody: " + Text("SHOP_PURCHASE_COMPLETE"));
 
         Assert.Equal(gold + 1000, server.Record.Asset(Gold));
         Assert.Equal(crystals - 10, server.Record.Asset(Crystal));
@@ -101,13 +108,13 @@ public class ShopJobTests : GameTest
         server.Record.Assets[Crystal] = 5;
         Town();
         player.Click("UITown/btnShop");
-        Until("UIPanelShopView/goldButtonOn [button]");
+        See("UIPanelShopView/goldButtonOn [button]");
         int sent = Sent;
 
         // Cancel: the notice closes, nothing is sent.
         BuySlot(Text("SHOP_NAME_2001"));
         player.Click("UIShopPropertyOpenPopUp/puchaseButton");
-        Until("UIBasicPopUp/labelBody: " + Text("CHAR_LVUP_NEEDCRYSTAL_DES"));
+        See("UIBasicPopUp/labelBody: " + Text("CHAR_LVUP_NEEDCRYSTAL_DES"));
         Assert.DoesNotContain("UIShopPropertyOpenPopUp", player.ScreenText());
         player.Click("UIBasicPopUp/anotherButton");
         player.RunFor(0.5f);
@@ -117,9 +124,9 @@ public class ShopJobTests : GameTest
         // OK: on to the crystal tab.
         BuySlot(Text("SHOP_NAME_2001"));
         player.Click("UIShopPropertyOpenPopUp/puchaseButton");
-        Until("UIBasicPopUp/labelBody: " + Text("CHAR_LVUP_NEEDCRYSTAL_DES"));
+        See("UIBasicPopUp/labelBody: " + Text("CHAR_LVUP_NEEDCRYSTAL_DES"));
         player.Click("UIBasicPopUp/closeButton");
-        Until("UIPanelShopView/gemButtonOn [button]");
+        See("UIPanelShopView/gemButtonOn [button]");
 
         Assert.Equal(sent, Sent);
         Assert.Equal(5, server.Record.Asset(Crystal));
@@ -134,20 +141,20 @@ public class ShopJobTests : GameTest
         server.Record.Assets[Crystal] = 200;
         Town();
         player.Click("UITown/btnShop");
-        Until("UIPanelShopView/artifactButtonOn [button]");
+        See("UIPanelShopView/artifactButtonOn [button]");
 
         BuySlot(Text("SHOP_NAME_1012"));
         Assert.Contains("UIArtifactOpenPopUp/scriptLabel: " + Text("SHOP_ARTIFACT_C_OPEN_DES"), player.ScreenText());
         Assert.Contains("UIArtifactOpenPopUp/priceLabel: 120", player.ScreenText());
         Assert.Contains("UIArtifactOpenPopUp/amountLabel: x5", player.ScreenText());
         player.Click("UIArtifactOpenPopUp/artifactOpenButton");
-        Until("UIArtifactBox_effect/backgroundButton [button]");
+        See("UIArtifactBox_effect/backgroundButton [button]");
         player.Click("UIArtifactBox_effect/backgroundButton");
 
         // One result a draw, each shown when the last one closes.
         for (int i = 0; i < 5; i++)
         {
-            Until("UIArtifactOpenResultPopUp/artifactAmountLabel: x1");
+            See("UIArtifactOpenResultPopUp/artifactAmountLabel: x1");
             Assert.Single(player.Show().Where(l => l.Contains("UIArtifactOpenResultPopUp/artifactNameLabel")));
             player.Click("UIArtifactOpenResultPopUp/closeButton");
             player.RunFor(0.2f);
@@ -168,14 +175,14 @@ public class ShopJobTests : GameTest
         Town();
         int crystals = server.Record.Asset(Crystal);
         player.Click("UITown/btnShop");
-        Until("UISpriteShopArtifacBox/ticketLabel: " + Text("SHOP_ARTIFACT_B_NOWBOX") + " x2");
+        See("UISpriteShopArtifacBox/ticketLabel: " + Text("SHOP_ARTIFACT_B_NOWBOX") + " x2");
 
         BuySlot(Text("SHOP_NAME_1011"));
         Assert.DoesNotContain("UIArtifactOpenPopUp", player.ScreenText());
         player.Click("UIArtifactBox_effect/backgroundButton");
-        Until("UIArtifactOpenResultPopUp/artifactAmountLabel: x1");
+        See("UIArtifactOpenResultPopUp/artifactAmountLabel: x1");
         player.Click("UIArtifactOpenResultPopUp/closeButton");
-        Until("UISpriteShopArtifacBox/ticketLabel: " + Text("SHOP_ARTIFACT_B_NOWBOX") + " x1");
+        See("UISpriteShopArtifacBox/ticketLabel: " + Text("SHOP_ARTIFACT_B_NOWBOX") + " x1");
 
         Assert.Equal(1, server.Record.Asset(ArtifactTicket));
         Assert.Equal(crystals, server.Record.Asset(Crystal));
@@ -187,10 +194,10 @@ public class ShopJobTests : GameTest
     {
         Town();
         player.Click("UITown/btnShop");
-        Until("UIPanelShopView/goldButtonOn [button]");
+        See("UIPanelShopView/goldButtonOn [button]");
         player.Click("UIPanelShopView/artifactButton");
         var stage = server.Gateway.Tables.Stages.First(s => s.iFirstArtifactSlotOn == 1);
-        Until("UICommonAlertPopUp/labelBody: " + string.Format(Text("SHOP_ARTIFACT_SLOT1"), Text(stage.dungeonName) + " " + stage.floorNum));
+        See("UICommonAlertPopUp/labelBody: " + string.Format(Text("SHOP_ARTIFACT_SLOT1"), Text(stage.dungeonName) + " " + stage.floorNum));
         Assert.Contains("UIPanelShopView/goldButtonOn [button]", player.ScreenText());
     }
 
@@ -202,18 +209,18 @@ public class ShopJobTests : GameTest
         server.Record.Assets[Crystal] = 20;
         Town();
         player.Click("UITown/btnShop");
-        Until("UIPanelShopView/artifactButtonOn [button]");
+        See("UIPanelShopView/artifactButtonOn [button]");
         int sent = Sent;
 
         BuySlot(Text("SHOP_NAME_1013"));
         player.Click("UIArtifactOpenPopUp/artifactOpenButton");
-        Until("UIBasicPopUp/labelBody: " + Text("CHAR_LVUP_NEEDGOLD_DES"));
+        See("UIBasicPopUp/labelBody: " + Text("CHAR_LVUP_NEEDGOLD_DES"));
         Assert.DoesNotContain("UIBasicPopUp/anotherButton", player.ScreenText());
         player.Click("UIBasicPopUp/closeButton");
 
         BuySlot(Text("SHOP_NAME_1011"));
         player.Click("UIArtifactOpenPopUp/artifactOpenButton");
-        Until("UIBasicPopUp/labelBody: " + Text("CHAR_LVUP_NEEDCRYSTAL_DES"));
+        See("UIBasicPopUp/labelBody: " + Text("CHAR_LVUP_NEEDCRYSTAL_DES"));
         player.Click("UIBasicPopUp/anotherButton");
         player.RunFor(0.5f);
 
@@ -232,10 +239,10 @@ public class ShopJobTests : GameTest
         OpenArtifactSlot();
         Town();
         player.Click("UITown/btnShop");
-        Until("UISpriteShopHumbleBox/labelScript: " + Text("SHOP_ARTIFACT_NOWON"));
+        See("UISpriteShopHumbleBox/labelScript: " + Text("SHOP_ARTIFACT_NOWON"));
 
         BuySlot(Text("SHOP_IAP_ITEM_BOX00"));
-        Until("UIArtifactOpenResultPopUp/artifactCountLaebl: 1/2");
+        See("UIArtifactOpenResultPopUp/artifactCountLaebl: 1/2");
         ArtifactRecord drawn = server.Record.Artifacts.Values.Single();
         Assert.Equal(1, drawn.Count);
         Assert.Contains("UIArtifactOpenResultPopUp/artifactNameLabel: " + Text("ARTIFACT_NAME_" + drawn.Id), player.ScreenText());
@@ -255,7 +262,7 @@ public class ShopJobTests : GameTest
         server.Record.FreeArtifactNextAt = DateTime.UtcNow.AddHours(2);
         Town();
         player.Click("UITown/btnShop");
-        Until("UISpriteShopHumbleBox/labelScript: " + string.Format(Text("SHOP_ARTIFACT_REMAINTIME"), "01:59:5"));
+        See("UISpriteShopHumbleBox/labelScript: " + string.Format(Text("SHOP_ARTIFACT_REMAINTIME"), "01:59:5"));
         Assert.DoesNotContain("UISpriteShopHumbleBox/btnPurchase", player.ScreenText());
         int sent = Sent;
 
@@ -273,9 +280,9 @@ public class ShopJobTests : GameTest
     {
         Town();
         player.Click("UITown/btnShop");
-        Until("UIPanelShopView/goldButtonOn [button]");
+        See("UIPanelShopView/goldButtonOn [button]");
         player.Click("UIPanelShopView/gemButton");
-        Until("UISpriteShopBox/labelTitle: 100 Crystals");
+        See("UISpriteShopBox/labelTitle: 100 Crystals");
         Assert.Contains("UISpriteShopBox/labelPrice: $0.99", player.ScreenText());
         int sent = Sent, crystals = server.Record.Asset(Crystal);
 
@@ -288,11 +295,11 @@ public class ShopJobTests : GameTest
         // Paid, the store's server mails the crystals; the game tells where and fetches the mail.
         server.Gateway.SendMail(Crystal, 100, (int)PostType.CRYSTAL_1);
         Paying(hive.ResultAPI.ErrorCode.SUCCESS, () => BuySlot("100 Crystals"));
-        Until("UIBasicPopUp/labelBody: " + Text("SYSTEM_POSTBOX_GUIDE"));
+        See("UIBasicPopUp/labelBody: " + Text("SYSTEM_POSTBOX_GUIDE"));
         player.Click("UIBasicPopUp/closeButton");
         player.Click("UIPanelShopView/closeButton");
         player.Click("UITown/btnPost");
-        Until("UIPostSlot/nameLabel: " + Text("ITEM_NAME_201"));
+        See("UIPostSlot/nameLabel: " + Text("ITEM_NAME_201"));
         Assert.Contains("UIPostSlot/countLabel: 100", player.ScreenText());
         Assert.Equal(crystals, server.Record.Asset(Crystal));
     }
@@ -302,14 +309,14 @@ public class ShopJobTests : GameTest
     {
         Town();
         player.Click("UITown/btnShop");
-        Until("UIPanelShopView/goldButtonOn [button]");
+        See("UIPanelShopView/goldButtonOn [button]");
         player.Click("UIPanelShopView/gemButton");
-        Until("UISpriteShopBox/labelTitle: 100 Crystals");
+        See("UISpriteShopBox/labelTitle: 100 Crystals");
         int sent = Sent;
 
         // An unfinished purchase to restore, but nothing is owned.
         Paying(hive.ResultAPI.ErrorCode.NEED_RESTORE, () => BuySlot("100 Crystals"));
-        Until("UIBasicPopUp/labelBody: " + Text("ERROR_TEMPORARY"));
+        See("UIBasicPopUp/labelBody: " + Text("ERROR_TEMPORARY"));
         Assert.Equal(sent, Sent);
     }
 
@@ -323,7 +330,7 @@ public class ShopJobTests : GameTest
         Town();
         Assert.Contains("UITown/btnPackage1 [button]", player.ScreenText());
         player.Click("UITown/btnPackage1");
-        Until("UIPackagePopUp/labelBuy: $2.99");
+        See("UIPackagePopUp/labelBuy: $2.99");
         int sent = Sent;
 
         // Not paid: the offer stays and nothing is sent.
@@ -335,7 +342,7 @@ public class ShopJobTests : GameTest
 
         server.Gateway.SendMail(Crystal, 300, (int)PostType.STARTERPACK);
         Paying(hive.ResultAPI.ErrorCode.SUCCESS, () => player.Click("UIPackagePopUp/buttonBuy"));
-        Until("UIBasicPopUp/labelBody: " + Text("SYSTEM_POSTBOX_GUIDE"));
+        See("UIBasicPopUp/labelBody: " + Text("SYSTEM_POSTBOX_GUIDE"));
         Assert.DoesNotContain("UIPackagePopUp", player.ScreenText());
         Assert.DoesNotContain("btnPackage1", player.ScreenText());
         Assert.True(server.Record.Mail.Single(m => m.MessageType == (int)PostType.STARTERPACK).Delivered);
@@ -354,11 +361,11 @@ public class ShopJobTests : GameTest
         server.Record.MainQuestId = 2;
         Town();
         player.Click("UITown/btnPackage1");
-        Until("UIPackagePopUp/labelBuy: $2.99");
+        See("UIPackagePopUp/labelBuy: $2.99");
         int sent = Sent;
 
         Paying(hive.ResultAPI.ErrorCode.IN_PROGRESS, () => player.Click("UIPackagePopUp/buttonBuy"));
-        Until("UIBasicPopUp/labelBody: " + Text("ERROR_TEMPORARY"));
+        See("UIBasicPopUp/labelBody: " + Text("ERROR_TEMPORARY"));
         Assert.Contains("UIPackagePopUp/buttonBuy [button]", player.ScreenText());
         Assert.Contains("UITown/btnPackage1 [button]", player.ScreenText());
         Assert.Equal(sent, Sent);
@@ -375,7 +382,7 @@ public class ShopJobTests : GameTest
 
         // The free ticket.
         player.Click("UITown/btnGiftBox");
-        Until("UIRetentionBox_PopUp/objReward/buttonConfirm [button]");
+        See("UIRetentionBox_PopUp/objReward/buttonConfirm [button]");
         Assert.Equal(0, server.Record.Asset(GiftBoxTicket));
         player.Click("UIRetentionBox_PopUp/objReward/buttonConfirm");
         player.RunFor(0.5f);
@@ -383,10 +390,10 @@ public class ShopJobTests : GameTest
         // Then the cooldown, with the price of opening now.
         int crystals = server.Record.Asset(Crystal);
         player.Click("UITown/btnGiftBox");
-        Until("UIRetentionBox_PopUp/objCoolTime/labelTime: 00:59:5");
+        See("UIRetentionBox_PopUp/objCoolTime/labelTime: 00:59:5");
         Assert.Contains("UIRetentionBox_PopUp/objCoolTime/labelCost: 10", player.ScreenText());
         player.Click("UIRetentionBox_PopUp/objCoolTime/buttonOpen");
-        Until("UIRetentionBox_PopUp/objReward/buttonConfirm [button]");
+        See("UIRetentionBox_PopUp/objReward/buttonConfirm [button]");
         Assert.Equal(crystals - 10, server.Record.Asset(Crystal));
     }
 
@@ -397,7 +404,7 @@ public class ShopJobTests : GameTest
         int sent = Sent;
         player.Click("UITown/btnGiftBox");
         var stage = server.Gateway.Tables.Stages.First(s => s.iGiftBoxOn == 1);
-        Until("UIBasicAlertPopup/labelBody: " + string.Format(Text("GIFTBOX_NOTYET_MSG"), Text(stage.dungeonName), stage.floorNum));
+        See("UIBasicAlertPopup/labelBody: " + string.Format(Text("GIFTBOX_NOTYET_MSG"), Text(stage.dungeonName), stage.floorNum));
         Assert.Equal(sent, Sent);
     }
 
@@ -410,11 +417,11 @@ public class ShopJobTests : GameTest
         server.Record.Assets[Crystal] = 3;
         Town();
         player.Click("UITown/btnGiftBox");
-        Until("UIRetentionBox_PopUp/objCoolTime/buttonOpen [button]");
+        See("UIRetentionBox_PopUp/objCoolTime/buttonOpen [button]");
         int sent = Sent;
 
         player.Click("UIRetentionBox_PopUp/objCoolTime/buttonOpen");
-        Until("UIRetentionBox_PopUp/objMessage/labelMessage: " + string.Format(Text("GIFTBOX_NEED_MSG"), 10));
+        See("UIRetentionBox_PopUp/objMessage/labelMessage: " + string.Format(Text("GIFTBOX_NEED_MSG"), 10));
         Assert.Contains("UIRetentionBox_PopUp/objCoolTime/buttonOpen [button]", player.ScreenText());
         Assert.Equal(sent, Sent);
         Assert.Equal(3, server.Record.Asset(Crystal));
@@ -432,7 +439,7 @@ public class ShopJobTests : GameTest
         int gold = server.Record.Asset(Gold);
 
         player.Click("UITown/btnPost");
-        Until("UIPostSlot/nameLabel: " + Text("ITEM_NAME_1001"));
+        See("UIPostSlot/nameLabel: " + Text("ITEM_NAME_1001"));
         Assert.Contains("UIPostSlot/nameLabel: " + Text("ITEM_NAME_101"), player.ScreenText());
         Assert.Equal(2, player.Show().Count(l => l.EndsWith("UIPostSlot/receiveButton [button]")));
 
@@ -444,7 +451,7 @@ public class ShopJobTests : GameTest
         Assert.Equal(2, Held(IronOre));
 
         player.Click("UIPostBox/receiveAllButton");
-        Until("UIPostBox/receiveAllButton [button, disabled]");
+        See("UIPostBox/receiveAllButton [button, disabled]");
         Assert.DoesNotContain("UIPostSlot", player.ScreenText());
         Assert.Empty(server.Record.Mail);
         Assert.Equal(gold + 500, server.Record.Asset(Gold));
