@@ -296,6 +296,7 @@ public class ShopJobTests : GameTest
         server.Gateway.SendMail(Crystal, 100, (int)PostType.CRYSTAL_1);
         Paying(hive.ResultAPI.ErrorCode.SUCCESS, () => BuySlot("100 Crystals"));
         See("UIBasicPopUp/labelBody: " + Text("SYSTEM_POSTBOX_GUIDE"));
+        Assert.True(server.Record.Mail.Single(m => m.MessageType == (int)PostType.CRYSTAL_1).Delivered);
         player.Click("UIBasicPopUp/closeButton");
         player.Click("UIPanelShopView/closeButton");
         player.Click("UITown/btnPost");
