@@ -300,8 +300,8 @@ public class ShopJobTests : GameTest
         player.Click("UIBasicPopUp/closeButton");
         player.Click("UIPanelShopView/closeButton");
         player.Click("UITown/btnPost");
-        See("UIPostSlot/nameLabel: " + Text("ITEM_NAME_201"));
-        Assert.Contains("UIPostSlot/countLabel: 100", player.ScreenText());
+        See("/nameLabel: " + Text("ITEM_NAME_201"));
+        Assert.Contains("/countLabel: 100", player.ScreenText());
         Assert.Equal(crystals, server.Record.Asset(Crystal));
     }
 
@@ -394,7 +394,7 @@ public class ShopJobTests : GameTest
         See("UIRetentionBox_PopUp/objCoolTime/labelTime: 00:59:5");
         Assert.Contains("UIRetentionBox_PopUp/objCoolTime/labelCost: 10", player.ScreenText());
         player.Click("UIRetentionBox_PopUp/objCoolTime/buttonOpen");
-        See("UIRetentionBox_PopUp/objReward/buttonConfirm [button]");
+        See("UIRetentionBox_PopUp#2/objReward/buttonConfirm [button]");
         Assert.Equal(crystals - 10, server.Record.Asset(Crystal));
     }
 
@@ -422,7 +422,7 @@ public class ShopJobTests : GameTest
         int sent = Sent;
 
         player.Click("UIRetentionBox_PopUp/objCoolTime/buttonOpen");
-        See("UIRetentionBox_PopUp/objMessage/labelMessage: " + string.Format(Text("GIFTBOX_NEED_MSG"), 10));
+        See("UIRetentionBox_PopUp#2/objMessage/labelMessage: " + string.Format(Text("GIFTBOX_NEED_MSG"), 10));
         Assert.Contains("UIRetentionBox_PopUp/objCoolTime/buttonOpen [button]", player.ScreenText());
         Assert.Equal(sent, Sent);
         Assert.Equal(3, server.Record.Asset(Crystal));
@@ -440,9 +440,9 @@ public class ShopJobTests : GameTest
         int gold = server.Record.Asset(Gold);
 
         player.Click("UITown/btnPost");
-        See("UIPostSlot/nameLabel: " + Text("ITEM_NAME_1001"));
-        Assert.Contains("UIPostSlot/nameLabel: " + Text("ITEM_NAME_101"), player.ScreenText());
-        Assert.Equal(2, player.Show().Count(l => l.EndsWith("UIPostSlot/receiveButton [button]")));
+        See("/nameLabel: " + Text("ITEM_NAME_1001"));
+        Assert.Contains("/nameLabel: " + Text("ITEM_NAME_101"), player.ScreenText());
+        Assert.Equal(2, player.Show().Count(l => l.Contains("UIPostSlot") && l.EndsWith("/receiveButton [button]")));
 
         // The ore alone (the second slot).
         UICamera.Click(UnityEngine.Object.FindObjectsOfType<PostSlot>().Single(s => s.nameLabel.text == Text("ITEM_NAME_1001")).receiveButton.gameObject);
