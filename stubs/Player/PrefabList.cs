@@ -104,8 +104,16 @@ namespace Player
             Add(Scene + "Common/UINetworkAlertPopup", typeof(UIPanel), typeof(NetworkAlertPopUp));
             // A nickname must be chosen: no way to close it.
             Register(Scene + "Common/UINickName_Popup", root => NoCloseButton(root.AddComponent<NicknamePopupView>()));
-            Add(Scene + "Common/UIPackagePopUp", typeof(PackagePopupView));
-            Add(Scene + "Common/UIRetentionBox_PopUp", typeof(GiftBoxPopup));
+            // Its refund button is part of the refund guide.
+            Register(Scene + "Common/UIPackagePopUp", root => Inside(root.AddComponent<PackagePopupView>(), "refundGuide", "refundButton"));
+            Register(Scene + "Common/UIRetentionBox_PopUp", root =>
+            {
+                // The reward, the cooldown and the message each show with their own widgets.
+                GiftBoxPopup popup = root.AddComponent<GiftBoxPopup>();
+                Inside(popup, "objReward", "spriteItem", "labelAmount", "buttonConfirm");
+                Inside(popup, "objCoolTime", "labelTime", "buttonOpen", "labelCost");
+                Inside(popup, "objMessage", "labelMessage", "buttonOK");
+            });
 
             Add(Scene + "Forge/UICraftSlotItem", typeof(CraftItemSlot));
             Add(Scene + "Forge/UIForgeCraftCompletePopUp", typeof(CompletePopUpView));
@@ -226,12 +234,24 @@ namespace Player
             });
 
             Add(Scene + "Shop/UIArtifactOpenPopUp", typeof(ArtifactOpenPopUp));
-            Add(Scene + "Shop/UIArtifactOpenResultPopUp", typeof(ArtifactOpenResultPopUp));
-            Add(Scene + "Shop/UIPanelShopView", typeof(ShopView));
+            Add(Scene + "Shop/UIArtifactOpenResultPopUp", typeof(UIPanel), typeof(ArtifactOpenResultPopUp));
+            Register(Scene + "Shop/UIPanelShopView", root =>
+            {
+                // Its refund button is part of the refund guide, which shows only where the gem tab
+                // shows it.
+                ShopView shop = root.AddComponent<ShopView>();
+                Inside(shop, "reFundGuide", "RefundButton");
+                shop.reFundGuide.SetActive(false);
+            });
             Add(Scene + "Shop/UIShopPropertyOpenPopUp", typeof(ShopItemOpenPopUp));
-            Add(Scene + "Shop/UISpriteShopArtifacBox", typeof(ShopGemBox));
-            Add(Scene + "Shop/UISpriteShopBox", typeof(ShopGemBox));
-            Add(Scene + "Shop/UISpriteShopHumbleBox", typeof(ShopHumbleBox));
+            // The price with its currency icons, hidden while box tickets show instead.
+            Register(Scene + "Shop/UISpriteShopArtifacBox", root => Inside(root.AddComponent<ShopGemBox>(), "gemPriceObj", "gemPriceLabel", "gemSprite", "goldSprite"));
+            Register(Scene + "Shop/UISpriteShopBox", root => Inside(root.AddComponent<ShopGemBox>(), "gemPriceObj", "gemPriceLabel", "gemSprite", "goldSprite"));
+            Register(Scene + "Shop/UISpriteShopHumbleBox", root =>
+            {
+                // Its waiting button, shown instead of the claim button during the cooldown, does nothing.
+                root.AddComponent<ShopHumbleBox>().btnWait = Scenes.Child(root, "btnWait", typeof(UIButton));
+            });
 
             Add(Scene + "TombRob/UIDifficultyNoticeNbtPopUp", typeof(TombHelpPopup));
             Add(Scene + "TombRob/UIDifficultyNoticePopUp", typeof(TombHelpPopup));
@@ -266,6 +286,8 @@ namespace Player
                 TownMainView town = root.AddComponent<TownMainView>();
                 NoCloseButton(town);
                 town.btnTestLoop = Scenes.Hidden<UIButton>(root, "btnTestLoop");
+                // One new-mail badge on the mail button serves both fields.
+                town.spriteNewPost = town.postNewSprite = Scenes.Child(root, "spriteNewPost", typeof(UISprite)).GetComponent<UISprite>();
                 // The places sit in the visitors' grid, where the view looks for the visitors.
                 QuestSummaryView summary = Scenes.Child(root, "QuestSummaryView", typeof(QuestSummaryView)).GetComponent<QuestSummaryView>();
                 summary.gridSubQuest = Scenes.Child(summary.gameObject, "gridSubQuest");
@@ -388,6 +410,20 @@ namespace Player
             GameObject tab = Scenes.Child(root, name, typeof(UIButton));
             Scenes.Child(tab, "selected", typeof(UISprite));
             return tab.GetComponent<UIButton>();
+        }
+
+        // A part of the prefab (a GameObject field) and the fields whose objects sit inside it, so
+        // that they show and hide with it.
+        static void Inside(Component owner, string part, params string[] fields)
+        {
+            GameObject parent = Scenes.Child(owner.gameObject, part);
+            owner.GetType().GetField(part).SetValue(owner, parent);
+            foreach (string name in fields)
+            {
+                FieldInfo f = owner.GetType().GetField(name);
+                GameObject go = Scenes.Child(parent, name);
+                f.SetValue(owner, f.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(f.FieldType));
+            }
         }
 
         // A progress bar of five step segments, hidden until a step is done; each segment's width
