@@ -395,7 +395,8 @@ public class ShopJobTests : GameTest
         Assert.Contains("UIRetentionBox_PopUp/objCoolTime/labelCost: 10", player.ScreenText());
         player.Click("UIRetentionBox_PopUp/objCoolTime/buttonOpen");
         See("UIRetentionBox_PopUp#2/objReward/buttonConfirm [button]");
-        Assert.Equal(crystals - 10, server.Record.Asset(Crystal));
+        // 10 spent; the box itself may draw 5 crystals back (tb_shopgamble).
+        Assert.Contains(crystals - server.Record.Asset(Crystal), new[] { 10, 5 });
     }
 
     [Fact]
