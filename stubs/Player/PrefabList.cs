@@ -78,7 +78,15 @@ namespace Player
                     slot.lvUpMaxButton = Scenes.Hidden<UIButton>(go, "lvUpMaxButton");
                 }
             });
-            Add(Scene + "CharInfo/UICharInfo", typeof(CharInfoView));
+            Register(Scene + "CharInfo/UICharInfo", root =>
+            {
+                // A max-level button shows only in place of its upgrade button, at the last level.
+                CharInfoView view = root.AddComponent<CharInfoView>();
+                view.hpMaxLvButton = Scenes.Hidden<UIButton>(root, "hpMaxLvButton");
+                view.spdMaxLvButton = Scenes.Hidden<UIButton>(root, "spdMaxLvButton");
+                view.saleBonusMaxLvButton = Scenes.Hidden<UIButton>(root, "saleBonusMaxLvButton");
+                view.potionMaxLvButton = Scenes.Hidden<UIButton>(root, "potionMaxLvButton");
+            });
             Add(Scene + "CharInfo/UIUpgradeComplete", typeof(CharLvUpCompletePopUp));
 
             Add(Scene + "Common/UIBasicAlertPopup", typeof(UIPanel), typeof(CommonAlertPopUp));
@@ -96,14 +104,45 @@ namespace Player
             Add(Scene + "Common/UINetworkAlertPopup", typeof(UIPanel), typeof(NetworkAlertPopUp));
             // A nickname must be chosen: no way to close it.
             Register(Scene + "Common/UINickName_Popup", root => NoCloseButton(root.AddComponent<NicknamePopupView>()));
-            Add(Scene + "Common/UIPackagePopUp", typeof(PackagePopupView));
-            Add(Scene + "Common/UIRetentionBox_PopUp", typeof(GiftBoxPopup));
+            // Its refund button is part of the refund guide.
+            Register(Scene + "Common/UIPackagePopUp", root => Inside(root.AddComponent<PackagePopupView>(), "refundGuide", "refundButton"));
+            Register(Scene + "Common/UIRetentionBox_PopUp", root =>
+            {
+                // The reward, the cooldown and the message each show with their own widgets.
+                GiftBoxPopup popup = root.AddComponent<GiftBoxPopup>();
+                Inside(popup, "objReward", "spriteItem", "labelAmount", "buttonConfirm");
+                Inside(popup, "objCoolTime", "labelTime", "buttonOpen", "labelCost");
+                Inside(popup, "objMessage", "labelMessage", "buttonOK");
+            });
 
             Add(Scene + "Forge/UICraftSlotItem", typeof(CraftItemSlot));
             Add(Scene + "Forge/UIForgeCraftCompletePopUp", typeof(CompletePopUpView));
-            Add(Scene + "Forge/UIForgeCraftSuccessPopUp", typeof(CompletePopUpView));
-            Add(Scene + "Forge/UIForgeItemInfoPopUp", typeof(ItemDetailPopup));
-            Add(Scene + "Forge/UIForgeNew", typeof(ForgeNewView));
+            Register(Scene + "Forge/UIForgeCraftSuccessPopUp", root =>
+            {
+                CompletePopUpView view = root.AddComponent<CompletePopUpView>();
+                view.craftItemGrid = GridInScrollView(root, "craftItemGrid");
+            });
+            Register(Scene + "Forge/UIForgeItemInfoPopUp", root =>
+            {
+                ItemDetailPopup view = root.AddComponent<ItemDetailPopup>();
+                view.craftItemGrid = GridInScrollView(root, "craftItemGrid");
+            });
+            Register(Scene + "Forge/UIForgeNew", root =>
+            {
+                // Each tab's first child is its selected mark; each of the three material slots is
+                // an icon button with its "have/need" label.
+                ForgeNewView view = root.AddComponent<ForgeNewView>();
+                view.goodsButton = Tab(root, "goodsButton");
+                view.weaponButton = Tab(root, "weaponButton");
+                view.armorButton = Tab(root, "armorButton");
+                view.accessoryButton = Tab(root, "accessoryButton");
+                Scenes.SizeArray(view, "materialList", 3, typeof(UISprite), typeof(UIButton));
+                // Four recipes a row (the view scrolls to a recipe's row).
+                view.gridView = Scenes.Child(root, "gridView", typeof(UIGrid)).GetComponent<UIGrid>();
+                view.gridView.maxPerLine = 4;
+                view.gridView.cellWidth = view.gridView.cellHeight = 130f;
+                foreach (GameObject slot in view.materialList) Scenes.Child(slot, "countLabel", typeof(UILabel));
+            });
             Add(Scene + "Forge/UIItemCreatePopup", typeof(CreateItemView));
 
             // A stage hero: the cart meets it by its tag when their boxes touch.
@@ -203,12 +242,24 @@ namespace Player
             });
 
             Add(Scene + "Shop/UIArtifactOpenPopUp", typeof(ArtifactOpenPopUp));
-            Add(Scene + "Shop/UIArtifactOpenResultPopUp", typeof(ArtifactOpenResultPopUp));
-            Add(Scene + "Shop/UIPanelShopView", typeof(ShopView));
+            Add(Scene + "Shop/UIArtifactOpenResultPopUp", typeof(UIPanel), typeof(ArtifactOpenResultPopUp));
+            Register(Scene + "Shop/UIPanelShopView", root =>
+            {
+                // Its refund button is part of the refund guide, which shows only where the gem tab
+                // shows it.
+                ShopView shop = root.AddComponent<ShopView>();
+                Inside(shop, "reFundGuide", "RefundButton");
+                shop.reFundGuide.SetActive(false);
+            });
             Add(Scene + "Shop/UIShopPropertyOpenPopUp", typeof(ShopItemOpenPopUp));
-            Add(Scene + "Shop/UISpriteShopArtifacBox", typeof(ShopGemBox));
-            Add(Scene + "Shop/UISpriteShopBox", typeof(ShopGemBox));
-            Add(Scene + "Shop/UISpriteShopHumbleBox", typeof(ShopHumbleBox));
+            // The price with its currency icons, hidden while box tickets show instead.
+            Register(Scene + "Shop/UISpriteShopArtifacBox", root => Inside(root.AddComponent<ShopGemBox>(), "gemPriceObj", "gemPriceLabel", "gemSprite", "goldSprite"));
+            Register(Scene + "Shop/UISpriteShopBox", root => Inside(root.AddComponent<ShopGemBox>(), "gemPriceObj", "gemPriceLabel", "gemSprite", "goldSprite"));
+            Register(Scene + "Shop/UISpriteShopHumbleBox", root =>
+            {
+                // Its waiting button, shown instead of the claim button during the cooldown, does nothing.
+                root.AddComponent<ShopHumbleBox>().btnWait = Scenes.Child(root, "btnWait", typeof(UIButton));
+            });
 
             Add(Scene + "TombRob/UIDifficultyNoticeNbtPopUp", typeof(TombHelpPopup));
             Add(Scene + "TombRob/UIDifficultyNoticePopUp", typeof(TombHelpPopup));
@@ -244,6 +295,8 @@ namespace Player
                 TownMainView town = root.AddComponent<TownMainView>();
                 NoCloseButton(town);
                 town.btnTestLoop = Scenes.Hidden<UIButton>(root, "btnTestLoop");
+                // One new-mail badge on the mail button serves both fields.
+                town.spriteNewPost = town.postNewSprite = Scenes.Child(root, "spriteNewPost", typeof(UISprite)).GetComponent<UISprite>();
                 // The places sit in the visitors' grid, where the view looks for the visitors.
                 QuestSummaryView summary = Scenes.Child(root, "QuestSummaryView", typeof(QuestSummaryView)).GetComponent<QuestSummaryView>();
                 summary.gridSubQuest = Scenes.Child(summary.gameObject, "gridSubQuest");
@@ -251,7 +304,12 @@ namespace Player
                 for (int i = 0; i < 4; i++) summary.subQuestPostion[i] = Scenes.Child(summary.gridSubQuest, "subQuestPostion[" + i + "]").transform;
             });
             Add(Scene + "Town/UITreasureBox_open", typeof(CloseDurationPopup));
-            Add(Scene + "UIToolTipBox", typeof(DescriptionTooltip));
+            Register(Scene + "UIToolTipBox", root =>
+            {
+                // The text on its box.
+                root.AddComponent<DescriptionTooltip>();
+                Scenes.Child(root, "box", typeof(UISprite));
+            });
 
             Register(Scene + "WorldMap/UIAttendancePopup", root =>
             {
@@ -359,6 +417,35 @@ namespace Player
             DungeonHeroDetailView view = root.AddComponent<DungeonHeroDetailView>();
             GameObject cost = Scenes.Child(root, "lvUpStar");
             view.lvUpStarLabel = Scenes.Child(cost, "lvUpStarLabel", typeof(UILabel)).GetComponent<UILabel>();
+        }
+
+        // A grid that sits in a scroll view, as the code resets the grid's parent.
+        static UIGrid GridInScrollView(GameObject root, string name)
+        {
+            GameObject scroll = Scenes.Child(root, "scrollView", typeof(UIScrollView));
+            return Scenes.Child(scroll, name, typeof(UIGrid)).GetComponent<UIGrid>();
+        }
+
+        // A tab button with its selected mark as first child.
+        static UIButton Tab(GameObject root, string name)
+        {
+            GameObject tab = Scenes.Child(root, name, typeof(UIButton));
+            Scenes.Child(tab, "selected", typeof(UISprite));
+            return tab.GetComponent<UIButton>();
+        }
+
+        // A part of the prefab (a GameObject field) and the fields whose objects sit inside it, so
+        // that they show and hide with it.
+        static void Inside(Component owner, string part, params string[] fields)
+        {
+            GameObject parent = Scenes.Child(owner.gameObject, part);
+            owner.GetType().GetField(part).SetValue(owner, parent);
+            foreach (string name in fields)
+            {
+                FieldInfo f = owner.GetType().GetField(name);
+                GameObject go = Scenes.Child(parent, name);
+                f.SetValue(owner, f.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(f.FieldType));
+            }
         }
 
         // A progress bar of five step segments, hidden until a step is done; each segment's width
