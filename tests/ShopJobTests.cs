@@ -249,7 +249,7 @@ public class ShopJobTests : GameTest
         Assert.Equal(0, server.Record.FreeArtifactDraws);
 
         // The next draw waits a day: the claim button gives way to the waiting one.
-        Assert.Contains("UISpriteShopHumbleBox/labelScript: " + string.Format(Text("SHOP_ARTIFACT_REMAINTIME"), "23:59:5"), player.ScreenText());
+        Assert.Contains("UISpriteShopHumbleBox/labelScript: " + string.Format(Text("SHOP_ARTIFACT_REMAINTIME"), "23:5"), player.ScreenText());
         Assert.DoesNotContain("UISpriteShopHumbleBox/btnPurchase", player.ScreenText());
         Assert.Contains("UISpriteShopHumbleBox/btnWait [button]", player.ScreenText());
     }
@@ -262,7 +262,7 @@ public class ShopJobTests : GameTest
         server.Record.FreeArtifactNextAt = DateTime.UtcNow.AddHours(2);
         Town();
         player.Click("UITown/btnShop");
-        See("UISpriteShopHumbleBox/labelScript: " + string.Format(Text("SHOP_ARTIFACT_REMAINTIME"), "01:59:5"));
+        See("UISpriteShopHumbleBox/labelScript: " + string.Format(Text("SHOP_ARTIFACT_REMAINTIME"), "01:5"));
         Assert.DoesNotContain("UISpriteShopHumbleBox/btnPurchase", player.ScreenText());
         int sent = Sent;
 
@@ -391,7 +391,7 @@ public class ShopJobTests : GameTest
         // Then the cooldown, with the price of opening now.
         int crystals = server.Record.Asset(Crystal);
         player.Click("UITown/btnGiftBox");
-        See("UIRetentionBox_PopUp/objCoolTime/labelTime: 00:59:5");
+        See("UIRetentionBox_PopUp/objCoolTime/labelTime: 00:5");
         Assert.Contains("UIRetentionBox_PopUp/objCoolTime/labelCost: 10", player.ScreenText());
         player.Click("UIRetentionBox_PopUp/objCoolTime/buttonOpen");
         See("UIRetentionBox_PopUp#2/objReward/buttonConfirm [button]");

@@ -294,6 +294,20 @@ public class TombJobTests : GameTest
         Assert.Equal(1f, Time.timeScale);
     }
 
+    // The pause menu's exit leaves the tomb floor for the town, as it leaves a stage (J07).
+    [Fact]
+    public void J30_LeaveFloorFromPause()
+    {
+        ReachTombMap();
+        StartFirstFloor();
+        Assert.True(player.RunUntil(InTomb, 30f), player.ScreenText());
+        player.Click("inGameUIControl/buttonPause");
+        Until("UIPanelPausePopup/exitButton [button]");
+        player.Click("UIPanelPausePopup/exitButton");
+        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        Assert.False(server.Record.Tomb.Cleared);
+    }
+
     // No tickets left: the deficit popup offers a crystal start, which the server charges in
     // crystals. With a tomb artifact equipped there is no question first, and the cart takes it.
     [Fact]

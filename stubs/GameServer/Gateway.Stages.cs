@@ -39,6 +39,9 @@ namespace GameServer
         EndGameResPacket EndGame(GatewayRequest r)
         {
             EndGameReqData req = r.DataAs<EndGameReqData>();
+            // The pause menu's exit ends a tomb floor this way too: a quit, nothing to grant.
+            if (req.result != 1 && Tables.Tomb(req.stageId) != null)
+                return new EndGameResPacket { returnData = new EndGameResData { reward = new ClearReward[0] } };
             StageInfoTableInfo info = Tables.Stage(req.stageId);
             StageRecord stage = Record.Stage(req.stageId);
             if (info == null) throw Fail(NetErrorCode.GAME_DATA_NOT_EXIST, "unknown stage");
