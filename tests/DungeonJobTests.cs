@@ -62,7 +62,7 @@ public class DungeonJobTests : GameTest
         Assert.Equal(1, server.Record.ItemCount(1001));
 
         player.Click("UISummaryPopUp/buttonGoLobby");
-        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        Assert.True(InTown(), player.ScreenText());
         Assert.Equal(1f, Time.timeScale);
     }
 
@@ -150,7 +150,7 @@ public class DungeonJobTests : GameTest
         player.Back();
         Until("UIPanelPausePopup/exitButton [button]");
         player.Click("UIPanelPausePopup/exitButton");
-        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        Assert.True(InTown(), player.ScreenText());
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, server.Record.Stage(FirstStage).ClearCount);
     }

@@ -76,12 +76,24 @@ public abstract class GameTest : IDisposable
     protected void ReachTown()
     {
         GuestLogin();
+        EnterTown();
+    }
+
+    // From the nickname popup of a first login: Trader7 registered, start, the attendance closed.
+    protected void EnterTown()
+    {
         RegisterNickname("Trader7");
         player.Click("UINickName_ArletPopUp/closeButton");
         Until("TitleView/startBtn [button]");
         player.Click("TitleView/startBtn");
         Until("UIAttendancePopup/closeButton [button]");
         player.Click("UIAttendancePopup/closeButton");
-        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        Assert.True(InTown(), player.ScreenText());
+    }
+
+    // Runs until the town shows Trader7's name.
+    protected bool InTown()
+    {
+        return player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f);
     }
 }

@@ -34,7 +34,7 @@ public class OptionJobTests : GameTest
     {
         Assert.True(player.RunUntil(() => player.SceneName == "TitleScene" && Shows("TitleView/startBtn [button]"), 60f), player.ScreenText());
         player.Click("TitleView/startBtn");
-        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        Assert.True(InTown(), player.ScreenText());
         player.RunFor(0.2f);
     }
 
@@ -73,13 +73,7 @@ public class OptionJobTests : GameTest
         player.Click("TitleView/hiveLoginBtn");
         Until("UINickName_Popup/input [input]");
         Assert.DoesNotContain("guestLoginBtn", player.ScreenText());
-        RegisterNickname("Trader7");
-        player.Click("UINickName_ArletPopUp/closeButton");
-        Until("TitleView/startBtn [button]");
-        player.Click("TitleView/startBtn");
-        Until("UIAttendancePopup/closeButton [button]");
-        player.Click("UIAttendancePopup/closeButton");
-        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        EnterTown();
         Assert.Equal("Trader7", server.Record.Nickname);
 
         // Signed in: the options name the account and offer logout instead of the sign-in prompt.

@@ -55,11 +55,6 @@ public class QuestJobTests : GameTest
         player.Click("TitleView/startBtn");
     }
 
-    bool InTown()
-    {
-        return player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f);
-    }
-
     [Fact]
     public void J05_AttendanceRewardGoesToTheMailbox()
     {

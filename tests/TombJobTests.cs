@@ -304,7 +304,7 @@ public class TombJobTests : GameTest
         player.Click("inGameUIControl/buttonPause");
         Until("UIPanelPausePopup/exitButton [button]");
         player.Click("UIPanelPausePopup/exitButton");
-        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        Assert.True(InTown(), player.ScreenText());
         Assert.False(server.Record.Tomb.Cleared);
     }
 
@@ -374,7 +374,7 @@ public class TombJobTests : GameTest
         Until("UICommonAlertPopUp/labelBody: " + Text("UI_SYSTEM_TOMB_RESET"), 30f);
         Assert.Equal("Dungeon", player.SceneName);
         player.Click("UICommonAlertPopUp/closeButton");
-        Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UITown/userNameLabel: Trader7"), 30f), player.ScreenText());
+        Assert.True(InTown(), player.ScreenText());
         Assert.Equal(tickets, server.Record.Asset(Ticket));
         Assert.Equal(0, server.Record.Tomb.CurrentLevel);
     }

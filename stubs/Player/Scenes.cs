@@ -149,6 +149,16 @@ namespace Player
 
         static void BuildDungeon()
         {
+            GameObject world = StageWorld();
+            StopPointMark(world, "Effect_objUi01");
+
+            // Last: its Awake starts the round.
+            Child(null, "DungeonScene", typeof(DungeonScene));
+        }
+
+        // The camera, the HP bar and the world a stage map is laid out in (StageManager, Cart).
+        static GameObject StageWorld()
+        {
             StageCamera();
             GameObject ui = UIRootObject();
             Child(ui, "HpBar", typeof(HpBar));
@@ -162,10 +172,7 @@ namespace Player
             Child(world, "WayPoints").tag = "WayPointRoot";
             Child(world, "HeroWayPoints").tag = "HeroWayPointRoot";
             Child(world, "Heroes").tag = "HeroRoot";
-            StopPointMark(world, "Effect_objUi01");
-
-            // Last: its Awake starts the round.
-            Child(null, "DungeonScene", typeof(DungeonScene));
+            return world;
         }
 
         // ---- scene scripts never loaded by name ----
@@ -188,18 +195,7 @@ namespace Player
 
         static void BuildInGame()
         {
-            StageCamera();
-            GameObject ui = UIRootObject();
-            Child(ui, "HpBar", typeof(HpBar));
-            GameObject world = Child(null, "World_Root");
-            GameObject stage = Child(world, "Stage");
-            Child(stage, "backtile");
-            Child(stage, "walltile");
-            Child(stage, "effecttile");
-            Child(world, "Monsters");
-            Child(world, "WayPoints").tag = "WayPointRoot";
-            Child(world, "HeroWayPoints").tag = "HeroWayPointRoot";
-            Child(world, "Heroes").tag = "HeroRoot";
+            StageWorld();
             Child(null, "InGameScene", typeof(InGameScene));
         }
     }
