@@ -426,7 +426,7 @@ public class DungeonController
             }
 
             // reward is dereferenced without a null check; the test-loop result built in EndGame
-            // sets reward to null and is not passed through this method.
+            // passes through this method too, with an empty reward array.
             for (int i = 0; i < returnData.reward.Length; i++)
             {
                 inventoryManager.Add(returnData.reward[i].item_id, returnData.reward[i].item_count, returnData.reward[i].item_uid);
@@ -760,7 +760,7 @@ public class DungeonController
             resData.clearedStageId = 20001;
             resData.rewardGold = 10;
             resData.bonusRewardGold = 0;
-            resData.reward = null;
+            resData.reward = new ClearReward[0];
             resPacket.returnData = resData;
             OnResultPopup(resPacket);
 

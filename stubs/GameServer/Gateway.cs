@@ -139,6 +139,11 @@ namespace GameServer
             {
                 try
                 {
+                    // Only the patch check and the login come before a login: any other request
+                    // must name the one player the record keeps (uid 0 from a client that never
+                    // logged in has no record).
+                    if (request.ApiName != "GetCdnInfo" && request.ApiName != "Login" && request.UserUid != Record.UserUid)
+                        throw Fail(NetErrorCode.USER_DATA_NOT_EXIST, "no such user");
                     response = handler(request);
                     response.result.code = NetErrorCode.SUCCESS;
                     response.result.msg = "success";

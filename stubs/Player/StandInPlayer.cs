@@ -29,10 +29,13 @@ namespace Player
 
         // A fresh start in this process (tests): the engine's objects go, and so do the caches the
         // game keeps in statics across scenes, which a new run of the app would not have: the
-        // resource caches, the data managers (made anew on first use) and the stage's singletons.
+        // resource caches, the data managers (made anew on first use), the stage's singletons and
+        // the login the packets carry.
         public static void Reset()
         {
             StandInHost.Reset();
+            RequestPacket.staticUserUid = 0L;
+            RequestPacket.staticSessionKey = string.Empty;
             foreach (FieldInfo f in typeof(DDResource).GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 System.Collections.IDictionary dictionary = f.GetValue(null) as System.Collections.IDictionary;

@@ -5,9 +5,10 @@ using System.Text;
 namespace UnityEngine
 {
     // Answers only the Java calls the game makes (current activity, its intent action, the
-    // package name and the package signature); anything else is logged in one line and gives
-    // the default value (a blank object where an object is asked for, so a chain of calls on it
-    // goes on answering the same way).
+    // package name, the package signature, and the test loop's ExitScenario, which ends the
+    // scenario: the app quits, as the test harness closes it); anything else is logged in one
+    // line and gives the default value (a blank object where an object is asked for, so a chain
+    // of calls on it goes on answering the same way).
     internal static class AndroidDevice
     {
         internal const string PackageName = "com.standin.player";
@@ -57,6 +58,9 @@ namespace UnityEngine
                         return null;
                     }
                     break;
+                case ActivityClass + ".ExitScenario":
+                    Application.Quit();
+                    return null;
                 case IntentClass + ".getAction":
                     string action = Environment.GetEnvironmentVariable("STANDIN_INTENT_ACTION");
                     return string.IsNullOrEmpty(action) ? "android.intent.action.MAIN" : action;
