@@ -155,7 +155,7 @@ public class ShopJobTests : GameTest
         for (int i = 0; i < 5; i++)
         {
             See("UIArtifactOpenResultPopUp/artifactAmountLabel: x1");
-            Assert.Single(player.Show().Where(l => l.Contains("UIArtifactOpenResultPopUp/artifactNameLabel")));
+            Assert.Single(player.Show(), l => l.Contains("UIArtifactOpenResultPopUp/artifactNameLabel"));
             player.Click("UIArtifactOpenResultPopUp/closeButton");
             player.RunFor(0.2f);
         }
