@@ -25,7 +25,8 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("STANDIN_DATA", data);
         Environment.SetEnvironmentVariable("STANDIN_LANGUAGE", "English");
         Environment.SetEnvironmentVariable("STANDIN_HOSTS",
-            "gateway.example=" + server.BaseUrl + ",connectivity-check.example=" + server.BaseUrl);
+            "gateway.example=" + server.BaseUrl + ",connectivity-check.example=" + server.BaseUrl +
+            ",hub.qpyou.cn=" + server.BaseUrl);
         StandInPlayer.Register();
         StandInPlayer.Reset();
         player.Open("TitleScene");

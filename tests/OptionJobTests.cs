@@ -401,15 +401,25 @@ public class OptionJobTests : GameTest
     // ---- J43 ----
 
     [Fact]
-    public void J43_NewsOffline()
+    public void J43_News()
     {
-        // The news' connectivity check names an outside host, which nothing maps here.
         ReachTown();
+        // The town's own packets done, the cover is the news' alone.
+        Assert.True(player.RunUntil(() => Find<HttpController>() == null, 10f));
+        player.Click("UITown/btnNews");
+        Until("HiveNewsView/closeButton [button]");
+        Assert.NotNull(Find<UILoadingPopup>());
+        player.Click("HiveNewsView/closeButton");
+        player.RunFor(0.2f);
+        Assert.Null(Find<UILoadingPopup>());
+        Assert.DoesNotContain("HiveNewsView", player.ScreenText());
+        Assert.DoesNotContain("UIBasicAlertPopup", player.ScreenText());
+
+        // A failed connectivity check gives the network alert and no news.
+        server.Stop();
         player.Click("UITown/btnNews");
         Until("UIBasicAlertPopup/labelBody: " + TextLoader.GetText("ERROR_NETWORK_CONNECT_HEADER"));
-        player.Click("UIBasicAlertPopup/closeButton");
-        player.RunFor(0.2f);
-        Assert.DoesNotContain("UIBasicAlertPopup", player.ScreenText());
+        Assert.DoesNotContain("HiveNewsView", player.ScreenText());
         Assert.Equal("TownScene", player.SceneName);
     }
 

@@ -4,7 +4,8 @@ namespace hive
     /// <summary>
     /// Each view answers as when the player closes it: CLOSE. The exit view closed that way means
     /// the player chose to stay; it answers EXIT only when a test chooses so (exitAnswer).
-    /// Callbacks are called before the call returns.
+    /// Callbacks are called before the call returns, except the news': its view (HiveNewsView, a
+    /// plain close button over the game) answers when the player closes it.
     /// </summary>
     public static class Promotion
     {
@@ -18,6 +19,18 @@ namespace hive
 
         public static void showPromotion(PromotionType promotionType, bool isForced, onPromotionView listener)
         {
+            if (promotionType == PromotionType.NEWS)
+            {
+                UnityEngine.GameObject view = new UnityEngine.GameObject("HiveNewsView");
+                UnityEngine.GameObject close = new UnityEngine.GameObject("closeButton");
+                close.transform.parent = view.transform;
+                EventDelegate.Add(close.AddComponent<UIButton>().onClick, () =>
+                {
+                    UnityEngine.Object.Destroy(view);
+                    listener(ResultAPI.Success(), PromotionEventType.CLOSE);
+                });
+                return;
+            }
             listener(ResultAPI.Success(), PromotionEventType.CLOSE);
         }
 
