@@ -162,6 +162,10 @@ public class QuestJobTests : GameTest
         player.Click("UIPanelQuestPoPUpNew/buttonComplete");
         Until("UIQuestReward_CompletePopUp/description: " + Text("MAINQUEST_COMPLETE_3"));
         Assert.True(server.Record.MainQuestCleared);
+        // The artifact shown is the one the server granted.
+        InventoryItem shown = UnityEngine.Object.FindObjectsOfType<InventoryItem>()
+            .Single(i => i.gameObject.activeInHierarchy && StandInPlayer.PathOf(i.gameObject).Contains("UIQuestReward_CompletePopUp"));
+        Assert.Equal(server.Record.Artifacts.Keys.Single(), shown.itemTable.ItemID);
         player.Click("UIQuestReward_CompletePopUp/closeButton");
         Assert.True(player.RunUntil(() => !Shows("UIPanelQuestPoPUpNew"), 5f), player.ScreenText());
         player.Click("QuestSummaryView/buttonMainQuest");
