@@ -27,7 +27,7 @@ public class DungeonJobTests : GameTest
         Assert.True(player.RunUntil(() => player.SceneName == "Dungeon" && Shows("UITutorial/buttonNext [button]"), 30f), player.ScreenText());
         Assert.Contains("inGameUIControl/m_LabelTimer: 00 : 00 : 0", player.ScreenText());
         while (Shows("UITutorial/buttonNext [button]")) player.Click("UITutorial/buttonNext");
-        Assert.Contains("UITutorial/labelLastDesc: " + TextLoader.GetText("GAMEGUIDE_04"), player.ScreenText());
+        Assert.Contains("UITutorial/showObject[3]/labelLastDesc: " + TextLoader.GetText("GAMEGUIDE_04"), player.ScreenText());
         player.Click("UITutorial/closeButton");
         player.RunFor(0.2f);
     }

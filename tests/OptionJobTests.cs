@@ -295,10 +295,11 @@ public class OptionJobTests : GameTest
         Assert.Contains("UITutorial/buttonPrev [button]", player.ScreenText());
         player.Click("UITutorial/buttonNext");
         player.Click("UITutorial/buttonNext");
-        Until("UITutorial/labelLastDesc: " + TextLoader.GetText("GAMEGUIDE_04"));
+        Until("UITutorial/showObject[3]/labelLastDesc: " + TextLoader.GetText("GAMEGUIDE_04"));
         Assert.DoesNotContain("buttonNext", player.ScreenText());
         player.Click("UITutorial/buttonPrev");
         Until("UITutorial/labelDesc: " + TextLoader.GetText("GAMEGUIDE_03"));
+        Assert.DoesNotContain("labelLastDesc", player.ScreenText());
 
         // The back key doesn't close it; its close button does, and time runs again.
         player.Back();
@@ -487,6 +488,8 @@ public class OptionJobTests : GameTest
         Environment.SetEnvironmentVariable("STANDIN_HOSTS",
             "gateway.example=http://127.0.0.1:" + closedPort + ",connectivity-check.example=" + server.BaseUrl);
         Until("UINetworkAlertPopup/labelBody: " + TextLoader.GetText("ERROR_NETWORK_CONNECT_DES"));
+        // Its reset button is its only way on.
+        Assert.Single(player.Show(), l => l.Contains("UINetworkAlertPopup/") && l.Contains("[button"));
         Environment.SetEnvironmentVariable("STANDIN_HOSTS",
             "gateway.example=" + server.BaseUrl + ",connectivity-check.example=" + server.BaseUrl);
         player.Click("UINetworkAlertPopup/resetButton");

@@ -182,13 +182,13 @@ public class QuestJobTests : GameTest
         EnterTown();
         TapVisitor();
         Assert.Contains("UIPanelQuestPoPUpNew/description: " + Text("SUBQUEST_BEFORE_1"), player.ScreenText());
-        Assert.Contains("UIPanelQuestPoPUpNew/stepLabel: 0/2", player.ScreenText());
+        Assert.Contains("UIPanelQuestPoPUpNew/stepObject/stepLabel: 0/2", player.ScreenText());
 
         // Step 1: the ore for 100 gold; the visitor then asks for wood.
         player.Click("UIPanelQuestPoPUpNew/buttonComplete");
         Until("UIQuestReward_CompletePopUp/description: " + Text("SUBQUEST_AFTER_1"));
         player.Click("UIQuestReward_CompletePopUp/closeButton");
-        Until("UIPanelQuestPoPUpNew/stepLabel: 1/2");
+        Until("UIPanelQuestPoPUpNew/stepObject/stepLabel: 1/2");
         Assert.Contains("UIPanelQuestPoPUpNew/description: " + Text("SUBQUEST_BEFORE_2"), player.ScreenText());
         Assert.True(visitor.Members[0].Cleared);
         Assert.Equal(0, server.Record.ItemCount(IronOre));
@@ -278,7 +278,7 @@ public class QuestJobTests : GameTest
         TapVisitor();
         SubQuestMemberInfo first = server.Gateway.Tables.SubQuestMembers[server.Gateway.Tables.SubQuestGroups[quest.QuestId].subQuests[0]];
         Assert.Contains("UIPanelQuestPoPUpNew/description: " + Text(first.iDialogueBefore), player.ScreenText());
-        Assert.Contains("UIPanelQuestPoPUpNew/stepLabel: 0/" + quest.Members.Count, player.ScreenText());
+        Assert.Contains("UIPanelQuestPoPUpNew/stepObject/stepLabel: 0/" + quest.Members.Count, player.ScreenText());
     }
 
     [Fact]

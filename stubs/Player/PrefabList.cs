@@ -101,7 +101,14 @@ namespace Player
                 root.AddComponent<UIPanel>();
                 NoCloseButton(root.AddComponent<UILoadingPopup>());
             });
-            Add(Scene + "Common/UINetworkAlertPopup", typeof(UIPanel), typeof(NetworkAlertPopUp));
+            Register(Scene + "Common/UINetworkAlertPopup", root =>
+            {
+                // Blocking: its reset button is the only way on.
+                root.AddComponent<UIPanel>();
+                NetworkAlertPopUp popup = root.AddComponent<NetworkAlertPopUp>();
+                NoCloseButton(popup);
+                popup.anotherButton = Scenes.Hidden<UIButton>(root, "anotherButton");
+            });
             // A nickname must be chosen: no way to close it.
             Register(Scene + "Common/UINickName_Popup", root => NoCloseButton(root.AddComponent<NicknamePopupView>()));
             // Its refund button is part of the refund guide.
@@ -198,8 +205,10 @@ namespace Player
             Register(Scene + "InDungeon/UISummaryResultRewardSlot", root => ItemSlot(root, typeof(StageSelectRewardSlot)));
             Register(Scene + "InDungeon/UITutorial", root =>
             {
-                // A page for each of the four guide texts.
-                Scenes.SizeArray(root.AddComponent<TutorialView>(), "showObject", 4);
+                // A page for each of the four guide texts; the last page's text sits on that page.
+                TutorialView view = root.AddComponent<TutorialView>();
+                Scenes.SizeArray(view, "showObject", 4);
+                view.labelLastDesc = Under<UILabel>(view.showObject[3], "labelLastDesc");
             });
 
             Add(Scene + "Inventory/UIInventoryPopup", typeof(InventoryView));
@@ -220,9 +229,10 @@ namespace Player
             Add(Scene + "Quest/UISpriteDungeonBox", typeof(DungeonShortcutSlot));
             Register(Scene + "Quest/UIPanelQuestPoPUpNew", root =>
             {
-                // The sub-quest steps: segments on a bar, under the object shown for sub-quests.
+                // The sub-quest steps: segments on a bar and the step labels, under the object shown
+                // for sub-quests.
                 QuestNewPopup popup = root.AddComponent<QuestNewPopup>();
-                popup.stepObject = Scenes.Child(root, "stepObject");
+                Inside(popup, "stepObject", "stepLabel", "finalRewardCountLabel");
                 popup.progressStep = ProgressSteps(popup.stepObject);
             });
             Add(Scene + "Quest/UIQuestRenewNoticePopUp", typeof(QuestRenewNoticePopup));
