@@ -405,8 +405,8 @@ public class OptionJobTests : GameTest
     public void J43_News()
     {
         ReachTown();
-        // The town's own packets done, the cover is the news' alone.
-        Assert.True(player.RunUntil(() => Find<HttpController>() == null, 10f));
+        // The town's own requests answered (its visitor in), the cover is the news' alone.
+        Until("UISpriteSubQuestSummaryBox/buttonBox [button]");
         player.Click("UITown/btnNews");
         Until("HiveNewsView/closeButton [button]");
         Assert.NotNull(Find<UILoadingPopup>());
