@@ -248,8 +248,9 @@ public class ShopJobTests : GameTest
         Assert.Contains("UIArtifactOpenResultPopUp/artifactNameLabel: " + Text("ARTIFACT_NAME_" + drawn.Id), player.ScreenText());
         Assert.Equal(0, server.Record.FreeArtifactDraws);
 
-        // The next draw waits a day: the claim button gives way to the waiting one.
-        Assert.Contains("UISpriteShopHumbleBox/labelScript: " + string.Format(Text("SHOP_ARTIFACT_REMAINTIME"), "23:5"), player.ScreenText());
+        // The next draw waits a day: the claim button gives way to the waiting one. (A full day
+        // left shows as 00:00:00 until the countdown's next second.)
+        Until("UISpriteShopHumbleBox/labelScript: " + string.Format(Text("SHOP_ARTIFACT_REMAINTIME"), "23:5"));
         Assert.DoesNotContain("UISpriteShopHumbleBox/btnPurchase", player.ScreenText());
         Assert.Contains("UISpriteShopHumbleBox/btnWait [button]", player.ScreenText());
     }
