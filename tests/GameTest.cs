@@ -24,12 +24,19 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(data);
         Environment.SetEnvironmentVariable("STANDIN_DATA", data);
         Environment.SetEnvironmentVariable("STANDIN_LANGUAGE", "English");
-        Environment.SetEnvironmentVariable("STANDIN_HOSTS",
-            "gateway.example=" + server.BaseUrl + ",connectivity-check.example=" + server.BaseUrl +
-            ",hub.qpyou.cn=" + server.BaseUrl);
+        MapHosts(server.BaseUrl);
         StandInPlayer.Register();
         StandInPlayer.Reset();
         player.Open("TitleScene");
+    }
+
+    // The hosts the code names, on this machine: the game's gateway at the given address, the
+    // connectivity checks at the server stand-in.
+    protected void MapHosts(string gateway)
+    {
+        Environment.SetEnvironmentVariable("STANDIN_HOSTS",
+            "gateway.example=" + gateway + ",connectivity-check.example=" + server.BaseUrl +
+            ",hub.qpyou.cn=" + server.BaseUrl);
     }
 
     public void Dispose()

@@ -98,8 +98,7 @@ public class OptionJobTests : GameTest
         player.RunFor(0.5f);
         Assert.Contains("TitleView/guestLoginBtn [button]", player.ScreenText());
         Assert.Contains("TitleView/hiveLoginBtn [button]", player.ScreenText());
-        Environment.SetEnvironmentVariable("STANDIN_HOSTS",
-            "gateway.example=" + server.BaseUrl + ",connectivity-check.example=" + server.BaseUrl);
+        MapHosts(server.BaseUrl);
 
         // An account played before with another vid: the choice closed without choosing keeps
         // the title as it was.
@@ -485,13 +484,11 @@ public class OptionJobTests : GameTest
         probe.Start();
         int closedPort = ((IPEndPoint)probe.LocalEndpoint).Port;
         probe.Stop();
-        Environment.SetEnvironmentVariable("STANDIN_HOSTS",
-            "gateway.example=http://127.0.0.1:" + closedPort + ",connectivity-check.example=" + server.BaseUrl);
+        MapHosts("http://127.0.0.1:" + closedPort);
         Until("UINetworkAlertPopup/labelBody: " + TextLoader.GetText("ERROR_NETWORK_CONNECT_DES"));
         // Its reset button is its only way on.
         Assert.Single(player.Show(), l => l.Contains("UINetworkAlertPopup/") && l.Contains("[button"));
-        Environment.SetEnvironmentVariable("STANDIN_HOSTS",
-            "gateway.example=" + server.BaseUrl + ",connectivity-check.example=" + server.BaseUrl);
+        MapHosts(server.BaseUrl);
         player.Click("UINetworkAlertPopup/resetButton");
         Until("UpdateConfirm/confirmBtn [button]");
         Assert.DoesNotContain("UINetworkAlertPopup", player.ScreenText());
