@@ -417,8 +417,8 @@ public class ArtifactController
             // 레벨이 다르면 상관없다. 장착됬는지에 대한 여부만 판단한다.
             artifactManager.SetStat(IdNum, GetArtifactStat(IdNum));
             // The negative value here is a delta that uses up the duplicates. In
-            // OnArtifactLvUpSuccess the same call receives the count from the server instead.
-            artifactManager.SetArtifactCount(IdNum, -needCount);
+            // OnArtifactLvUpSuccess SetArtifactCount receives the count from the server instead.
+            artifactManager.AddArtifactCount(IdNum, -needCount);
             inventoryManager.Remove(needAsset);
             OnArtifactLvUpCompletePopUp();
         }
