@@ -6,6 +6,8 @@ public class BasePopupBehaviour : MonoBehaviour
 {
     protected Action OnDisableCallback;
 
+    private static int openCount;
+
     protected TweenScale tweenScale;
 
     /// <summary>
@@ -30,7 +32,8 @@ public class BasePopupBehaviour : MonoBehaviour
             tweenScale.ResetToBeginning();
             tweenScale.enabled = true;
         }
-        // Pauses the game. OnDisable sets the scale back to 1 even if another popup is still open.
+        // Pauses the game. OnDisable sets the scale back to 1 once no popup is still open.
+        openCount++;
         Time.timeScale = 0.0f;
         DDDebug.Log(">>>>>>> OnEnable " + gameObject.name);
     }
@@ -40,7 +43,7 @@ public class BasePopupBehaviour : MonoBehaviour
         // The callback is not cleared after firing. It runs on every later disable until
         // Show(Action) replaces it.
         if (null != OnDisableCallback) OnDisableCallback();
-        Time.timeScale = 1.0f;
+        if (--openCount == 0) Time.timeScale = 1.0f;
         DDDebug.Log(">>>>>>> OnDisable " + gameObject.name);
     }
 
