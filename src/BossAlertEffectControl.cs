@@ -33,9 +33,9 @@ public class BossAlertEffectControl : MonoBehaviour
 			Vector3 pos = collider.gameObject.transform.position;
 			Vector2 half = size / 2f;
 
-			// Bottom-left tile centre: position minus offset minus half size, plus 0.5; a 3x2 box
+			// Bottom-left tile centre: position plus offset minus half size, plus 0.5; a 3x2 box
 			// at the origin gives (-1, -0.5).
-			Vector2 position = new Vector2 (pos.x - offset.x - half.x + 0.5f, pos.y - offset.y - half.y + 0.5f);
+			Vector2 position = new Vector2 (pos.x + offset.x - half.x + 0.5f, pos.y + offset.y - half.y + 0.5f);
 			
 			// A size is treated as a whole number of tiles; a fractional size like 2.5 rounds up
 			// to 3 tiles.
@@ -63,7 +63,7 @@ public class BossAlertEffectControl : MonoBehaviour
 			Vector3 pos = collider.gameObject.transform.position;
 			Vector2 half = size / 2f;
 			
-			Vector2 position = new Vector2 (pos.x - offset.x - half.x + 0.5f, pos.y - offset.y - half.y + 0.5f);
+			Vector2 position = new Vector2 (pos.x + offset.x - half.x + 0.5f, pos.y + offset.y - half.y + 0.5f);
 
 			for (int j=0; j<size.x; j++) {
 				for (int k=0; k<size.y; k++) {
