@@ -25,7 +25,7 @@ namespace Player
             Add(SessionExpire, typeof(SessionExpireView));
             // Resources paths of section 8.
             Add("SoundCommon", typeof(SoundManager));
-            Register("BossMonster/", root =>
+            Register("BossMonster/BossMonster", root =>
             {
                 root.AddComponent<BoxCollider2D>();
                 root.AddComponent<BossMonster>();

@@ -41,6 +41,19 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
+        // Every registered asset of type T in the folder at path and its subfolders.
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            string folder = Prefabs.Key(path) + "/";
+            List<T> found = new List<T>();
+            foreach (string key in Prefabs.Keys())
+            {
+                T asset = key.StartsWith(folder, StringComparison.Ordinal) ? Load<T>(key) : null;
+                if (asset != null) found.Add(asset);
+            }
+            return found.ToArray();
+        }
+
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation op = new AsyncOperation();
@@ -69,6 +82,14 @@ namespace UnityEngine
         {
             if (path == null) return "";
             return path.Replace('\\', '/').Trim().Trim('/');
+        }
+
+        internal static List<string> Keys()
+        {
+            List<string> keys = new List<string>(s_Builders.Keys);
+            keys.AddRange(s_Texts.Keys);
+            keys.Sort(StringComparer.Ordinal);
+            return keys;
         }
 
         internal static void Register(string path, Action<GameObject> build)
