@@ -393,7 +393,7 @@ public class Cart : MonoBehaviour
         Vector3 reverseDir = (targetPos - newPos).normalized;
 
         //도착, 이동
-        if (!m_MoveDir.Equals(reverseDir) || Vector3.Distance(newPos, targetPos) < 0.1f)
+        if (Vector3.Dot(m_MoveDir, reverseDir) <= 0f || Vector3.Distance(newPos, targetPos) < 0.1f)
         {
             m_Transform.localPosition = targetPos;
             CheckMoreMoving();
