@@ -37,8 +37,8 @@ public class CommonLoadingUI : MonoPopupBehaviour {
   /// </summary>
   IEnumerator Loading () {
     yield return new WaitForEndOfFrame();
-    // Rotates about 500 degrees per second of deltaTime.
-    loadingCount += 500f * Time.deltaTime;
+    // Rotates about 500 degrees per second of unscaledDeltaTime.
+    loadingCount += 500f * Time.unscaledDeltaTime;
     loading.transform.eulerAngles = new Vector3(0f,0f,loadingCount);
 
     if(isActive) {
