@@ -65,7 +65,7 @@ public class CraftItemSlot : MonoBehaviour, IuiGridItem {
 		if(!craftButton.GetComponent<UIButton>().isEnabled)
 		{
 			craftButton.GetComponent<UIButton>().enabled = true;
-			craftInactiveButton.gameObject.SetActive(true);
+			craftInactiveButton.gameObject.SetActive(false);
 			craftButton.GetComponentInChildren<UILabel>().text = TextLoader.GetText("FORGE_008");
 		}
 		rwdItemID = uiData.RwdItemID;
