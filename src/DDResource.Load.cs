@@ -118,6 +118,11 @@ public partial class DDResource :  MonoBehaviour {
 			WWW www = new WWW(imageUrl);
 			yield return www;
 
+			if(!string.IsNullOrEmpty(www.error)) {
+				DDDebug.Log(www.error);
+				yield break;
+			}
+
 			if(textureToApply != null)
 				textureToApply.mainTexture = www.texture;
 			

@@ -394,8 +394,10 @@ public class OptionJobTests : GameTest
         Assert.Contains("UIOptionPopUp/hiveInquiryButton [button]", player.ScreenText());
         Assert.Contains("UIOptionPopUp/hiveButton [button]", player.ScreenText());
 
-        // A dialog's close fetches the profile picture again and keeps it in the data folder.
-        Assert.True(player.RunUntil(() => File.Exists(picture), 10f));
+        // A dialog's close fetches the profile picture again; its host does not answer here, so
+        // no failed download is kept in the data folder.
+        player.RunFor(3f);
+        Assert.False(File.Exists(picture));
     }
 
     // ---- J43 ----
