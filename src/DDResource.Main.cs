@@ -67,7 +67,7 @@ public partial class DDResource  {
 		// The first inactive instance is reused. Its MonoPopupBehaviour.Start runs again at the
 		// end of the frame, because Unity calls Start only once per component.
 		foreach(GameObject gameobject in found){
-			if(!gameobject.activeInHierarchy){
+			if(!gameobject.activeSelf){
 				go = gameobject;
 
 				onSendStartMessage = ()=>{
