@@ -35,10 +35,13 @@ public class DDString : IParsable
 	
 	#region Object Override
 	/// <summary>
-	/// Compares the value with obj itself, so a DDString equals a plain string with the same text.
+	/// Compares the value with obj, or with obj's value when obj is a DDString, so a DDString also equals a plain string with the same text.
 	/// </summary>
 	public override bool Equals (object obj)
 	{
+		DDString other = obj as DDString;
+		if (other != null)
+			return value.Equals (other.value);
 		return value.Equals (obj);
 	}
 	
