@@ -52,7 +52,19 @@ public class DLCDownloader : MonoBehaviour
 
 		// The remote version file is saved to persistent storage first and then read back from
 		// there.
-		yield return StartCoroutine(fileDownloader.DownloadFile(dlVersionUrl, versionPath, 0L, null, exceptionCallback, 0L));
+		bool versionFailed = false;
+		yield return StartCoroutine(fileDownloader.DownloadFile(dlVersionUrl, versionPath, 0L, null, e =>
+		{
+			versionFailed = true;
+			if (exceptionCallback != null)
+			{
+				exceptionCallback(e);
+			}
+		}, 0L));
+		if (versionFailed)
+		{
+			yield break;
+		}
 		versionNew = DLCBuilder.ReadFromJson<DLCVersion>(versionPath);
 
 		versionOld = DLCBuilder.ReadFromJson<DLCVersion>(logPath); // local
