@@ -86,7 +86,7 @@ public class DialogPopup : MonoPopupBehaviour
         {
             PlaySoundCloseButton();
             StopAllCoroutines();
-            label.text = Language.TextLoader.GetText(labelNumber[index]);
+            label.text = Language.TextLoader.GetText(labelNumber[index]).Replace("\\n", "\n");
             isEnd = true;
         }
     }
