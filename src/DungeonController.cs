@@ -86,8 +86,7 @@ public class DungeonController
         get
         {
             // The result is cached only when it is nonzero, so a failed roll (0) is rerolled on
-            // every read; a success sticks for the lifetime of this controller even if the
-            // selected dungeon changes.
+            // every read; a success sticks until the next tutorial ClearDungeon call resets it.
             if (artifactrewardnum == 0) artifactrewardnum = ArtifactFunction8(IngameDungeonContoller.SelectedDungeonID);
             return artifactrewardnum;
         }
@@ -364,6 +363,7 @@ public class DungeonController
         // the item rewards are skipped and false is returned.
         if (inventoryManager.Count < inventoryManager.Max)
         {
+            artifactrewardnum = 0;
             Dictionary<int, int> rewardItemCountDic = GetStageItemReward(dungeonID);
             foreach (KeyValuePair<int, int> item in rewardItemCountDic)
             {
@@ -849,10 +849,9 @@ public class DungeonController
         // rewardNumbers[7] of 99 or more always passes and 0 never does.
         if (UnityEngine.Random.Range(1, 100) <= (int)rewardNumbers[7])
         {
-            // Range(1, Count) - 1 yields 0..Count-2, so the last distinct reward item is never
-            // picked; with a single reward item Range(1, 1) returns 1 and index 0 is used. An
+            // Range(0, Count) yields 0..Count-1, so any distinct reward item can be picked. An
             // empty list (level 0) throws here once the roll passes.
-            result = rewardItemCountList[UnityEngine.Random.Range(1, rewardItemCountList.Count) - 1].Key;
+            result = rewardItemCountList[UnityEngine.Random.Range(0, rewardItemCountList.Count)].Key;
         }
 
         return result;
