@@ -259,7 +259,8 @@ public class DungeonManager : DataManager<DungeonManager>
         }
 
         StageInfoTableLoader loader = TableLoader<StageInfoTableLoader, StageInfoTableInfo>.Instance;
-        // data is dereferenced here even when the lookup above found nothing.
+        // Unknown ids stop here, so data is set from this point on.
+        if (data == null) return;
         StageInfoTableInfo nextStageInfo = loader.GetNextInfo(data.IdNum);
 
         if (nextStageInfo != null)
@@ -285,6 +286,7 @@ public class DungeonManager : DataManager<DungeonManager>
         }
 
         TombInfoTableLoader loader = TableLoader<TombInfoTableLoader, TombInfoTableInfo>.Instance;
+        if (data == null) return;
         TombInfoTableInfo nextStageInfo = loader.GetNextInfo(data.IdNum);
 
         if (nextStageInfo != null)
