@@ -64,7 +64,7 @@ public class HttpWebFileDownloader : MonoBehaviour
         yield return www;
 
         // download 처리
-        if (www.downloadedBytes > 0)
+        if (www.downloadedBytes > 0 && string.IsNullOrEmpty(www.error) && www.responseCode < 400)
         {
             FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write);
 
