@@ -183,7 +183,13 @@ public class InventoryItem : MonoBehaviour
     /// </summary>
     public void RefreshItem()
     {
-        itemTable = invenController.GetInventoryUIData(itemTable.Uid);
+        var current = invenController.GetInventoryUIData(itemTable.Uid);
+        if (current == null)
+        {
+            itemCount.text = "0";
+            return;
+        }
+        itemTable = current;
         itemCount.text = itemTable.Count.ToString();
     }
 
