@@ -438,10 +438,10 @@ public class InventoryManager : DataManager<InventoryManager>
             for (int i = 0; i < inventory.Length; i++)
             {
                 RENLAVO.Table.ItemTableInfo info = RENLAVO.Table.TableLoader<RENLAVO.Table.ItemTableLoader, RENLAVO.Table.ItemTableInfo>.Instance.GetInfo(inventory[i].item_id);
-                // An unknown item id stops the whole loop, so later items and the gamble data that
-                // follows are not loaded.
+                // An unknown item id is skipped, so later items and the gamble data that
+                // follows are still loaded.
                 if (info == null)
-                    return;
+                    continue;
                 Add(ItemFactory.Create(info, inventory[i].item_count, inventory[i].item_uid));
             }
         }
