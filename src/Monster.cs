@@ -77,7 +77,7 @@ public class Monster : MonoBehaviour
         // toward element 1.
         transform.localPosition = new Vector3(m_aMoveElementArray[elementCount].x, m_aMoveElementArray[elementCount].y, 0);
         elementCount ++;
-        m_eMonsterState = MonsterState.MoveNextElement;
+        m_eMonsterState = elementCount < m_aMoveElementArray.Length ? MonsterState.MoveNextElement : MonsterState.Idle;
 
         yield return null;
     }
