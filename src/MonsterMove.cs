@@ -161,9 +161,10 @@ public class MonsterMove : MonoBehaviour
             }
         }
 
-        // The timestamps are cleared so the next call does not subtract the same freeze again.
+        // The freeze timestamp is cleared so the next call does not subtract the same freeze again,
+        // and the move start is reset to now.
         m_FreezeStartTime = 0;
-        m_MoveStartTime = 0;
+        m_MoveStartTime = Time.time;
 
         yield return new WaitForSeconds(moveTime);
 
@@ -367,6 +368,18 @@ public class MonsterMove : MonoBehaviour
         if (m_aMoveElementArray[elementCount].speed >= 9999)
         {
             transform.localPosition = targetPos;
+            if (m_aMoveElementArray[elementCount].repeat != "null")
+            {
+                elementCount = System.Convert.ToInt32(m_aMoveElementArray[elementCount].repeat);
+            }
+            else
+            {
+                elementCount++;
+                if (elementCount >= m_aMoveElementArray.Length && m_eMonsterState == MonsterState.MoveNextElement)
+                {
+                    m_eMonsterState = MonsterState.Idle;
+                }
+            }
             yield break;
         }
 
@@ -389,7 +402,7 @@ public class MonsterMove : MonoBehaviour
                 else
                 {
                     elementCount++;
-                    if (elementCount >= m_aMoveElementArray.Length)
+                    if (elementCount >= m_aMoveElementArray.Length && m_eMonsterState == MonsterState.MoveNextElement)
                     {
                         m_eMonsterState = MonsterState.Idle;
                     }
@@ -449,6 +462,7 @@ public class MonsterMove : MonoBehaviour
         m_FreezeTime = freezeTime;
         m_IsFreeze = true;
         StopAllCoroutines();
+        moveTime = 0;
 
         StartCoroutine(Freeze_Col());
     }
