@@ -23,7 +23,16 @@ public class NetworkController<T>
     public void OnComplete(string body)
     {
         DDDebug.LogFormat("http recieved : {0}", body);
-        var obj = JsonReader.Deserialize<T>(body);
+        T obj;
+        try
+        {
+            obj = JsonReader.Deserialize<T>(body);
+        }
+        catch (Exception e)
+        {
+            OnException(e);
+            return;
+        }
       
         OnSuccess(obj);
     }
