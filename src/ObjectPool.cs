@@ -116,7 +116,7 @@ where T : MonoBehaviour , ObjectPoolData
 	{
 		while (m_PoolStack.Count > 0)
 		{
-			Object.Destroy(m_PoolStack.Pop());
+			Object.Destroy(m_PoolStack.Pop().gameObject);
 		}
 	}
 
