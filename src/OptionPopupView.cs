@@ -188,10 +188,12 @@ public class OptionPopupView : MonoPopupBehaviour {
 	private void OnHiveLogout() {
 		hiveLogoutButton.isEnabled = false;
 
-		// Logout is only requested in the Windows editor and on iOS.
+		// The connection check before logout is only made in the Windows editor and on iOS.
 		if( Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.IPhonePlayer ) {
 			StartCoroutine(HiveLogout());
 
+		} else {
+			Auth.logout( onAuthLogoutCB );
 		}
 	}
 
@@ -396,6 +398,7 @@ public class OptionPopupView : MonoPopupBehaviour {
 			if( result.errorCode == ResultAPI.ErrorCode.CANCELED ) {
 				hiveLoginButton.isEnabled = true;
 			} else {
+				hiveLoginButton.isEnabled = true;
 				CommonAlertPopUp.Create("Prefab/ScenePrefab/Common/UICommonAlertPopUp", TextLoader.GetText("ERROR_HIVE_DES"), TextLoader.GetText("ERROR_HIVE_HEADER"), null, "COM_OK");
 			}
 		}

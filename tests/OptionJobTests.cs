@@ -366,12 +366,11 @@ public class OptionJobTests : GameTest
         OpenOptions();
         player.RunFor(0.5f);
 
-        // On Android the logout is not requested: the button only turns itself off.
+        // On Android the logout is requested at once, and the game goes back to the title.
         player.Click("UIOptionPopUp/hiveLogoutButton");
         player.RunFor(1f);
-        Assert.Contains("UIOptionPopUp/hiveLogoutButton [button, disabled]", player.ScreenText());
-        Assert.Equal("TownScene", player.SceneName);
-        Assert.NotNull(hive.Auth.getAccount().uid);
+        Assert.Equal("TitleScene", player.SceneName);
+        Assert.Null(hive.Auth.getAccount());
     }
 
     // ---- J41 ----
