@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Reflection;
 using UnityEngine;
 
@@ -36,7 +37,7 @@ namespace RENLAVO.Table
 				else if( obj is string )
 					fieldInfo.SetValue( this, text[i] );
 				else if( obj is float )
-					fieldInfo.SetValue( this, float.Parse( text[i] ) );
+					fieldInfo.SetValue( this, float.Parse( text[i], CultureInfo.InvariantCulture ) );
 				else if( obj is bool )
 					fieldInfo.SetValue( this, int.Parse(text[i]) == 0?false:true );
 				else if( obj is HeroClassType)
@@ -59,7 +60,7 @@ namespace RENLAVO.Table
 				{
 					var arr = obj as float[];
 					for(int j = 0 ; j < arr.Length ; ++j)
-						arr[j] = float.Parse( text[i+j] );
+						arr[j] = float.Parse( text[i+j], CultureInfo.InvariantCulture );
 					i += arr.Length-1;
 				}
 				else if( obj is bool[] )
