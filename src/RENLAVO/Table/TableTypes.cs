@@ -633,9 +633,9 @@ public class SubQuestGroupTableLoader : TableLoader<SubQuestGroupTableLoader, Su
             return null;
         }
 
-        // ChanceValue.Value receives the matching IDNum values themselves as its weights, so a
-        // larger IDNum changes the pick odds; the returned index points back into the same array.
-        var index = ChanceValue.Value(nums.ToArray());
+        // Every matching group has the same chance of being picked; the index points back into
+        // the same array.
+        var index = UnityEngine.Random.Range(0, nums.Count());
         return GetInfo(nums.ToArray()[index]);
     }
 
