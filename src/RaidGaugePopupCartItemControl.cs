@@ -33,6 +33,7 @@ public class RaidGaugePopupCartItemControl : MonoBehaviour {
         m_Button.enabled = !isLock;
         m_ActiveRender.enabled = !isLock;
         m_Dimmed.enabled = isLock;
+        m_Dimmed.fillAmount = 1.0f;
     }
 
     public void StartLock(float time) {
