@@ -25,8 +25,8 @@ public class ShopGemBox : MonoBehaviour
 	string imageUrl = string.Empty;
 
 	/// <summary>
-	/// Both callbacks default to no-ops, but SetUI overwrites OnNewSprite with null when the
-	/// argument is omitted, and the IAP success path invokes it.
+	/// Both callbacks default to no-ops, and SetUI keeps OnNewSprite a no-op when the
+	/// argument is omitted, since the IAP success path invokes it.
 	/// </summary>
 	System.Action OnGemTap = () => { return; };
 	System.Action OnNewSprite = () => { return; };
@@ -56,7 +56,7 @@ public class ShopGemBox : MonoBehaviour
 		spriteIcon.spriteName = uiData.ResName;
 		OnGemTap = onGem;
 		this.uiData = uiData;
-		OnNewSprite = onNewSprite;
+		OnNewSprite = onNewSprite ?? (() => { return; });
         
 		// Gem products take title, price and icon from the store product instead of the localized
 		// texts and the sprite atlas.
