@@ -78,8 +78,8 @@ public class ShopView : MonoPopupBehaviour
         // waits and shows whatever productList already holds.
         if(Application.platform == RuntimePlatform.Android||Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            // Cleared until onIAPShopInfoCB succeeds; GemUI spins on this flag, so a failed shop
-            // query leaves the gem tab waiting with the indicator up.
+            // Cleared until onIAPShopInfoCB answers; GemUI waits on this flag, and a failed shop
+            // query sets it too so the gem tab still builds.
             isShopInfo = false;
             NetTaskManager.instance.ShowLoadingIndicator(true);
 
@@ -350,6 +350,7 @@ public class ShopView : MonoPopupBehaviour
         }
         else
         {
+            isShopInfo = true;
             DDDebug.Log("HIVELOG shopInfo ShowLoadingIndicator false");
             NetTaskManager.instance.ShowLoadingIndicator(false);
              CommonAlertPopUp.Create(
