@@ -368,6 +368,11 @@ public class StageManager
         {
             DDDebug.Log(e.Message);
         }
+        if (stageInfo == null)
+        {
+            DDDebug.Log("stageInfo 정보가 없습니다.");
+            yield break;
+        }
         float timeTemp = Time.realtimeSinceStartup;
         DDDebug.Log("LoadStageObjects Start ======================= " + Time.realtimeSinceStartup + "===================");
 
