@@ -16,6 +16,7 @@ public class SubQuestData : ToStringBase
         iDNum = info.IDNum;
         currentQuestStep = 1;
         state = 1;
+        rewardNetDatas = new SubQuestRewardNetData[0];
 
         foreach (int id in info.subQuests)
         {
