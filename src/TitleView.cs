@@ -271,8 +271,10 @@ public class TitleView : MonoPopupBehaviour
 
         SoundManager.Instance.BGMSoundOff();
         SoundManager.Instance.EffectSoundOff();
-        StartCoroutine(ShowLogin());
+        showLoginRoutine = StartCoroutine(ShowLogin());
     }
+
+    private Coroutine showLoginRoutine;
 
     IEnumerator ShowLogin()
     {
@@ -466,8 +468,8 @@ public class TitleView : MonoPopupBehaviour
         loginTask.Request(packet, LoginOnSuccess, LoginOnFail);
 
 
-        // Both success and failure set this flag; on failure the alert popup quits the app, but
-        // the wait still ends and the nickname step starts.
+        // Only success sets this flag; on failure the alert popup quits the app and the wait
+        // does not end.
         while (isGameServerLoginComplete == false)
         {
             yield return null;
@@ -674,7 +676,7 @@ public class TitleView : MonoPopupBehaviour
         Language.TextLoader.GetText("ERROR_DATA_DES"),
         Language.TextLoader.GetText("ERROR_DATA_HEADER"),
         new System.Action(Application.Quit));
-        isGameServerLoginComplete = true;
+        isGameServerLoginComplete = false;
     }
 
     private void LoginOnSuccess(LoginResPacket obj)
@@ -772,7 +774,11 @@ public class TitleView : MonoPopupBehaviour
             // An invalid session restarts the login step from the beginning.
             if (result.errorCode == ResultAPI.ErrorCode.INVALID_SESSION)
             {
-                StartCoroutine(ShowLogin());
+                if (showLoginRoutine != null)
+                {
+                    StopCoroutine(showLoginRoutine);
+                }
+                showLoginRoutine = StartCoroutine(ShowLogin());
             }
             else if( result.errorCode == ResultAPI.ErrorCode.CANCELED
                     || result.errorCode == ResultAPI.ErrorCode.IN_PROGRESS )
