@@ -31,7 +31,9 @@ public class ToStringBase
 				object o = field.GetValue(this);
 				IList list = o as IList;
 				
-				// A null list field throws here.
+				// A null list field has no items to print.
+				if (list == null)
+					continue;
 				int count = ((ICollection)list).Count;
 				object[] array = new object[count];
 				
