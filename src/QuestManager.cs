@@ -198,12 +198,9 @@ public class QuestManager : DataManager<QuestManager>
 			return new SubQuestData(questInfo);
 		}
 
-		// The value returned by ChanceValue.Value is used as an index into questList, so it must
-		// lie in 0..Count-1.
-		var selectedList = questList.Select(obj => obj.IDNum);
-
-		// Chance Value 
-		int rnd = ChanceValue.Value(selectedList.ToArray());
+		// Every group left has the same chance of being picked; the value is an index into
+		// questList, in 0..Count-1.
+		int rnd = UnityEngine.Random.Range(0, questList.Count);
 		return (new SubQuestData(questList[rnd]));
 	}
 
