@@ -4,8 +4,8 @@ using RENLAVO.Language;
 using UnityEngine;
 using Xunit;
 
-// J11 open an extra artifact slot, J12 equip or swap, J13 unequip, J14 level up, J15 switch the
-// active set; all from the character panel (UICharInfo) that the town's player-info button opens.
+// Open an extra artifact slot, equip or swap, unequip, level up, switch the active set; all
+// from the character panel (UICharInfo) that the town's player-info button opens.
 // The first slot opens only by clearing stage 20001, so each test opens it in the record instead.
 public class ArtifactJobTests : GameTest
 {
@@ -65,7 +65,7 @@ public class ArtifactJobTests : GameTest
     static string SlotBackground(int i) { return Object.FindObjectOfType<CharInfoView>().artifactButton[i].normalSprite; }
 
     [Fact]
-    public void J11_OpenExtraSlotWithGold()
+    public void OpenExtraSlotWithGold()
     {
         FirstSlotOpen();
         server.Record.Assets[Gold] = 1000;
@@ -94,7 +94,7 @@ public class ArtifactJobTests : GameTest
     }
 
     [Fact]
-    public void J11_SlotsWaitForTheFirstSlot()
+    public void SlotsWaitForTheFirstSlot()
     {
         OpenCharInfo();
         string stage = Text("DUNGEON_NAME_1") + " 1";
@@ -111,7 +111,7 @@ public class ArtifactJobTests : GameTest
     }
 
     [Fact]
-    public void J11_NotEnoughGoldForTheThirdSlot()
+    public void NotEnoughGoldForTheThirdSlot()
     {
         FirstSlotOpen();
         server.Record.Assets[Gold] = 5500;
@@ -132,7 +132,7 @@ public class ArtifactJobTests : GameTest
     }
 
     [Fact]
-    public void J12_EquipIntoEmptySlot()
+    public void EquipIntoEmptySlot()
     {
         FirstSlotOpen(Owned(30001, 1));
         OpenCharInfo();
@@ -150,7 +150,7 @@ public class ArtifactJobTests : GameTest
     }
 
     [Fact]
-    public void J12_SwapAndTombSetChecks()
+    public void SwapAndTombSetChecks()
     {
         FirstSlotOpen(Owned(30001, 1), Owned(30003, 1));
         server.Record.Slots[0].ArtifactId = 30001;
@@ -183,7 +183,7 @@ public class ArtifactJobTests : GameTest
     }
 
     [Fact]
-    public void J13_UnequipFromSlotPanel()
+    public void UnequipFromSlotPanel()
     {
         FirstSlotOpen(Owned(30001, 1));
         server.Record.Slots[0].ArtifactId = 30001;
@@ -204,7 +204,7 @@ public class ArtifactJobTests : GameTest
     }
 
     [Fact]
-    public void J14_LevelUpFromInventory()
+    public void LevelUpFromInventory()
     {
         FirstSlotOpen(Owned(30001, 3));
         server.Record.Assets[Gold] = 1000;
@@ -233,7 +233,7 @@ public class ArtifactJobTests : GameTest
     }
 
     [Fact]
-    public void J14_LevelUpChecks()
+    public void LevelUpChecks()
     {
         // At the last level, with enough copies but too little gold, and with too few copies.
         FirstSlotOpen(Owned(30001, 5, 3), Owned(30002, 2), Owned(30003, 1));
@@ -258,7 +258,7 @@ public class ArtifactJobTests : GameTest
     }
 
     [Fact]
-    public void J15_SwitchBetweenNormalAndTombSet()
+    public void SwitchBetweenNormalAndTombSet()
     {
         FirstSlotOpen(Owned(30001, 1), Owned(30003, 1));
         server.Record.Slots[0].ArtifactId = 30001;

@@ -4,8 +4,8 @@ using RENLAVO.Language;
 using UnityEngine;
 using Xunit;
 
-// J06 pick, play and finish a stage (win and lose), J07 leave a stage from the pause menu, J31 the
-// boss raid scene.
+// Pick, play and finish a stage (win and lose), leave a stage from the pause menu, the boss raid
+// scene.
 public class DungeonJobTests : GameTest
 {
     const int FirstStage = 20001, SecondStage = 20002, Gold = 101, Potion = 103;
@@ -37,7 +37,7 @@ public class DungeonJobTests : GameTest
     bool StageOpen(int id) { return server.Record.Stage(id) != null && !server.Record.Stage(id).Locked; }
 
     [Fact]
-    public void J06_PlayStageToTheEndAndWin()
+    public void PlayStageToTheEndAndWin()
     {
         ReachTown();
         int gold = server.Record.Asset(Gold), potions = server.Record.Asset(Potion);
@@ -69,7 +69,7 @@ public class DungeonJobTests : GameTest
     // Released before the stop point, the cart waits there while the slime goes back and forth
     // over it, and breaks: EndGame with result 0, nothing cleared; Retry reopens the stage select.
     [Fact]
-    public void J06_WaitInTheSlimesWayAndLose()
+    public void WaitInTheSlimesWayAndLose()
     {
         ReachTown();
         int gold = server.Record.Asset(Gold);
@@ -95,7 +95,7 @@ public class DungeonJobTests : GameTest
 
     // A locked stage and too few potions: notices, and nothing is sent.
     [Fact]
-    public void J06_LockedStageAndTooFewPotions()
+    public void LockedStageAndTooFewPotions()
     {
         server.Record.Assets[Potion] = 0;
         ReachTown();
@@ -117,7 +117,7 @@ public class DungeonJobTests : GameTest
 
     // A full bag: the stage select asks first; "start anyway" enters the stage.
     [Fact]
-    public void J06_FullInventoryAsksBeforeStart()
+    public void FullInventoryAsksBeforeStart()
     {
         server.Record.Inventory.Add(new ItemStack { Uid = server.Record.NewUid(), ItemId = 1001, Count = 30 });
         ReachTown();
@@ -134,7 +134,7 @@ public class DungeonJobTests : GameTest
 
     // Pause stops the clock; closing it goes on; the back key opens it again and exit leaves.
     [Fact]
-    public void J07_LeaveStageFromPause()
+    public void LeaveStageFromPause()
     {
         ReachTown();
         OpenStageSelect();
@@ -159,7 +159,7 @@ public class DungeonJobTests : GameTest
     // with its gauge, the cart in raid mode, and frames run, held or not, without a fault. Waypoints,
     // the boss's moves and attacks, heroes and the fever values are the scene's authored content.
     [Fact]
-    public void J31_BossRaidSceneRuns()
+    public void BossRaidSceneRuns()
     {
         System.IO.TextWriter console = Console.Out;
         System.IO.StringWriter log = new System.IO.StringWriter();

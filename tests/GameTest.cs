@@ -55,7 +55,7 @@ public abstract class GameTest : IDisposable
         player.RunFor(0.2f);
     }
 
-    // J01 up to the login buttons: the update prompt, confirmed.
+    // Launch up to the login buttons: the update prompt, confirmed.
     protected void Download()
     {
         Until("UpdateConfirm/confirmBtn [button]");
@@ -63,7 +63,7 @@ public abstract class GameTest : IDisposable
         Until("guestLoginBtn [button]");
     }
 
-    // J02 up to the nickname popup.
+    // Guest login up to the nickname popup.
     protected void GuestLogin()
     {
         Download();
@@ -80,7 +80,7 @@ public abstract class GameTest : IDisposable
         Until("UINickName_ArletPopUp/labelBody: " + string.Format(TextLoader.GetText("NICKNAME_SUCCESS_DES"), name));
     }
 
-    // J02 as a whole: a new guest named Trader7 in the town.
+    // Guest login as a whole: a new guest named Trader7 in the town.
     protected void ReachTown()
     {
         GuestLogin();

@@ -7,9 +7,9 @@ using RENLAVO.Language;
 using UnityEngine;
 using Xunit;
 
-// J03 account login from the title, J35-J41 and J43 from the town's options and news, J44 exit with
-// the back key, J45 recovery from network errors and an expired session. J42 (reset save data) has
-// no way in: its button is hidden and nothing calls its handlers.
+// Account login from the title, the town's options and news, exit with the back key, recovery
+// from network errors and an expired session. Reset save data has no way in: its button is hidden
+// and nothing calls its handlers.
 public class OptionJobTests : GameTest
 {
     // ---- helpers ----
@@ -38,8 +38,8 @@ public class OptionJobTests : GameTest
         player.RunFor(0.2f);
     }
 
-    // J39 as a whole: the guest Trader7 signs in to an account from the options' prompt and is back
-    // in the town.
+    // Account login from the options as a whole: the guest Trader7 signs in to an account from the
+    // options' prompt and is back in the town.
     void AccountInTown()
     {
         ReachTown();
@@ -64,10 +64,8 @@ public class OptionJobTests : GameTest
         return Find<BGMSoundControl>().GetComponents<AudioSource>()[0];
     }
 
-    // ---- J03 ----
-
     [Fact]
-    public void J03_AccountLoginFromTitle()
+    public void AccountLoginFromTitle()
     {
         Download();
         player.Click("TitleView/hiveLoginBtn");
@@ -86,7 +84,7 @@ public class OptionJobTests : GameTest
     }
 
     [Fact]
-    public void J03_OfflineAndAccountChoice()
+    public void OfflineAndAccountChoice()
     {
         Download();
 
@@ -123,10 +121,8 @@ public class OptionJobTests : GameTest
         Assert.NotNull(hive.Auth.getAccount().uid);
     }
 
-    // ---- J35 ----
-
     [Fact]
-    public void J35_ChangeLanguage()
+    public void ChangeLanguage()
     {
         ReachTown();
         OpenOptionsAsGuest();
@@ -144,7 +140,7 @@ public class OptionJobTests : GameTest
     }
 
     [Fact]
-    public void J35_CurrentLanguageAndCancel()
+    public void CurrentLanguageAndCancel()
     {
         ReachTown();
         OpenOptionsAsGuest();
@@ -165,10 +161,8 @@ public class OptionJobTests : GameTest
         Assert.Equal("en", PlayerOption.GetOption(PlayerOption.Option.Lang));
     }
 
-    // ---- J36 ----
-
     [Fact]
-    public void J36_SoundOffAndOn()
+    public void SoundOffAndOn()
     {
         ReachTown();
         Assert.True(MainMusic().isPlaying);
@@ -194,10 +188,8 @@ public class OptionJobTests : GameTest
         Assert.Equal("on", SavedOptions(data).Sound);
     }
 
-    // ---- J37 ----
-
     [Fact]
-    public void J37_PushAlarmsOff()
+    public void PushAlarmsOff()
     {
         ReachTown();
         OpenOptionsAsGuest();
@@ -237,7 +229,7 @@ public class OptionJobTests : GameTest
     }
 
     [Fact]
-    public void J37_NightFollowsNotice()
+    public void NightFollowsNotice()
     {
         // A phone set to Korean.
         Environment.SetEnvironmentVariable("STANDIN_LANGUAGE", "Korean");
@@ -277,10 +269,8 @@ public class OptionJobTests : GameTest
         Assert.False(alarms.spriteNight.gameObject.activeSelf);
     }
 
-    // ---- J38 ----
-
     [Fact]
-    public void J38_GameGuide()
+    public void GameGuide()
     {
         ReachTown();
         OpenOptionsAsGuest();
@@ -309,10 +299,8 @@ public class OptionJobTests : GameTest
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // ---- J39 ----
-
     [Fact]
-    public void J39_AccountLoginFromOptions()
+    public void AccountLoginFromOptions()
     {
         ReachTown();
         OpenOptionsAsGuest();
@@ -333,7 +321,7 @@ public class OptionJobTests : GameTest
     }
 
     [Fact]
-    public void J39_AccountChoiceClosed()
+    public void AccountChoiceClosed()
     {
         ReachTown();
         OpenOptions();
@@ -357,10 +345,8 @@ public class OptionJobTests : GameTest
         Assert.Null(hive.Auth.getAccount().uid);
     }
 
-    // ---- J40 ----
-
     [Fact]
-    public void J40_LogoutOnAndroid()
+    public void LogoutOnAndroid()
     {
         AccountInTown();
         OpenOptions();
@@ -373,10 +359,8 @@ public class OptionJobTests : GameTest
         Assert.Null(hive.Auth.getAccount());
     }
 
-    // ---- J41 ----
-
     [Fact]
-    public void J41_TermsInquiryAndProfile()
+    public void TermsInquiryAndProfile()
     {
         AccountInTown();
         OpenOptions();
@@ -399,10 +383,8 @@ public class OptionJobTests : GameTest
         Assert.False(File.Exists(picture));
     }
 
-    // ---- J43 ----
-
     [Fact]
-    public void J43_News()
+    public void News()
     {
         ReachTown();
         // The town's own requests answered (its visitor in), the cover is the news' alone.
@@ -424,10 +406,8 @@ public class OptionJobTests : GameTest
         Assert.Equal("TownScene", player.SceneName);
     }
 
-    // ---- J44 ----
-
     [Fact]
-    public void J44_ExitWithBackKey()
+    public void ExitWithBackKey()
     {
         ReachTown();
 
@@ -459,10 +439,8 @@ public class OptionJobTests : GameTest
         Assert.True(StandInHost.QuitRequested);
     }
 
-    // ---- J45 ----
-
     [Fact]
-    public void J45_SessionExpiry()
+    public void SessionExpiry()
     {
         server.Gateway.SessionExpireSeconds = 20;
         ReachTown();
@@ -477,7 +455,7 @@ public class OptionJobTests : GameTest
     }
 
     [Fact]
-    public void J45_NetworkErrors()
+    public void NetworkErrors()
     {
         // The game server can't be reached: after its retries the packet waits for the player's
         // retry, and goes through once the server can be reached.

@@ -6,7 +6,7 @@ using RENLAVO.Language;
 using RENLAVO.Table;
 using Xunit;
 
-// J05 daily attendance, J23 main quests, J24-J26 the visitors' sub-quests, J27 quest shortcuts.
+// Daily attendance, main quests, the visitors' sub-quests, quest shortcuts.
 public class QuestJobTests : GameTest
 {
     const int Gold = 101, Star = 102, Crystal = 201, IronOre = 1001, Wood = 1002, IronBar = 1101;
@@ -56,7 +56,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J05_AttendanceRewardGoesToTheMailbox()
+    public void AttendanceRewardGoesToTheMailbox()
     {
         server.Gateway.Clock = () => new DateTime(2030, 5, 1, 19, 44, 30, DateTimeKind.Utc);
         GuestLogin();
@@ -86,7 +86,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J05_AttendanceOnceADay()
+    public void AttendanceOnceADay()
     {
         DateTime now = new DateTime(2030, 5, 1, 12, 0, 0, DateTimeKind.Utc);
         server.Gateway.Clock = () => now;
@@ -111,7 +111,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J23_ClaimMainQuest()
+    public void ClaimMainQuest()
     {
         // The first quest asks for the first clear of floor 1.
         server.Record.Stage(20001).ClearCount = 1;
@@ -133,7 +133,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J23_RequestedItemStageKeyAndTheLastQuest()
+    public void RequestedItemStageKeyAndTheLastQuest()
     {
         server.Record.Stage(20001).ClearCount = 1;
         server.Record.Stage(20001).Level = 2;
@@ -174,7 +174,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J24_DeliverVisitorRequests()
+    public void DeliverVisitorRequests()
     {
         SubQuestRecord visitor = Visitor();
         Hold(IronOre, 2);
@@ -211,7 +211,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J24_DeliverNeedsEveryRequestedItem()
+    public void DeliverNeedsEveryRequestedItem()
     {
         SubQuestRecord visitor = Visitor();
         Hold(IronOre, 1);
@@ -228,7 +228,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J25_GiveUpVisitor()
+    public void GiveUpVisitor()
     {
         SubQuestRecord visitor = Visitor();
         EnterTown();
@@ -246,7 +246,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J25_GiveUpCancelled()
+    public void GiveUpCancelled()
     {
         SubQuestRecord visitor = Visitor();
         EnterTown();
@@ -262,7 +262,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J26_NewVisitorComesToTown()
+    public void NewVisitorComesToTown()
     {
         EnterTown();
         Until("UISpriteSubQuestSummaryBox/buttonBox [button]");
@@ -282,7 +282,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J26_GivenUpVisitorIsReplacedAfterTheRenewalTime()
+    public void GivenUpVisitorIsReplacedAfterTheRenewalTime()
     {
         // Given up a moment ago: it stays away, and nothing is asked for.
         SubQuestRecord visitor = Visitor(state: 3);
@@ -300,7 +300,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J27_QuestShortcuts()
+    public void QuestShortcuts()
     {
         Visitor();
         ReachTown();
@@ -326,7 +326,7 @@ public class QuestJobTests : GameTest
     }
 
     [Fact]
-    public void J27_ShortcutToALockedFloor()
+    public void ShortcutToALockedFloor()
     {
         // A visitor wants leather, which only floors 2 and 3 give; floor 3 is open but locked (it
         // needs its key), floor 2 not open.

@@ -5,8 +5,8 @@ using RENLAVO.Language;
 using UnityEngine;
 using Xunit;
 
-// J16 buy gold or potions with crystals, J17 open a paid artifact box or pack, J18 the free artifact
-// box, J19 buy crystals with real money, J20 buy a package, J21 open the gift box, J22 receive mail.
+// Buy gold or potions with crystals, open a paid artifact box or pack, the free artifact box, buy
+// crystals with real money, buy a package, open the gift box, receive mail.
 public class ShopJobTests : GameTest
 {
     const int Gold = 101, Crystal = 201, GiftBoxTicket = 301, ArtifactTicket = 302, IronOre = 1001;
@@ -19,7 +19,7 @@ public class ShopJobTests : GameTest
     // Packets the game has sent so far.
     static int Sent { get { return RequestPacket.staticSeq; } }
 
-    // The town as J02 leaves it, once its own packets are back.
+    // The town as guest login leaves it, once its own packets are back.
     void Town()
     {
         ReachTown();
@@ -77,10 +77,8 @@ public class ShopJobTests : GameTest
 
     bool PostBadge { get { return UnityEngine.Object.FindObjectOfType<TownMainView>().spriteNewPost.gameObject.activeSelf; } }
 
-    // ---- J16 ----
-
     [Fact]
-    public void J16_BuyGoldWithCrystals()
+    public void BuyGoldWithCrystals()
     {
         Town();
         int gold = server.Record.Asset(Gold), crystals = server.Record.Asset(Crystal);
@@ -103,7 +101,7 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J16_TooFewCrystalsAsksToGoToTheCrystalTab()
+    public void TooFewCrystalsAsksToGoToTheCrystalTab()
     {
         server.Record.Assets[Crystal] = 5;
         Town();
@@ -132,10 +130,8 @@ public class ShopJobTests : GameTest
         Assert.Equal(5, server.Record.Asset(Crystal));
     }
 
-    // ---- J17 ----
-
     [Fact]
-    public void J17_OpenArtifactPack()
+    public void OpenArtifactPack()
     {
         OpenArtifactSlot();
         server.Record.Assets[Crystal] = 200;
@@ -168,7 +164,7 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J17_ArtifactTicketOpensTheBoxWithoutItsPrice()
+    public void ArtifactTicketOpensTheBoxWithoutItsPrice()
     {
         OpenArtifactSlot();
         server.Record.Assets[ArtifactTicket] = 2;
@@ -190,7 +186,7 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J17_ClosedArtifactSlotTellsWhereItOpens()
+    public void ClosedArtifactSlotTellsWhereItOpens()
     {
         Town();
         player.Click("UITown/btnShop");
@@ -202,7 +198,7 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J17_TooLittleGoldOrCrystalsSendsNothing()
+    public void TooLittleGoldOrCrystalsSendsNothing()
     {
         OpenArtifactSlot();
         server.Record.Assets[Gold] = 100;
@@ -231,10 +227,8 @@ public class ShopJobTests : GameTest
         Assert.Equal(20, server.Record.Asset(Crystal));
     }
 
-    // ---- J18 ----
-
     [Fact]
-    public void J18_ClaimFreeArtifactBox()
+    public void ClaimFreeArtifactBox()
     {
         OpenArtifactSlot();
         Town();
@@ -256,7 +250,7 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J18_WaitingButtonSendsNothing()
+    public void WaitingButtonSendsNothing()
     {
         OpenArtifactSlot();
         server.Record.FreeArtifactDraws = 0;
@@ -274,10 +268,8 @@ public class ShopJobTests : GameTest
         Assert.Empty(server.Record.Artifacts);
     }
 
-    // ---- J19 ----
-
     [Fact]
-    public void J19_BuyCrystalsWithRealMoney()
+    public void BuyCrystalsWithRealMoney()
     {
         Town();
         player.Click("UITown/btnShop");
@@ -307,7 +299,7 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J19_StoreErrorShowsTemporaryError()
+    public void StoreErrorShowsTemporaryError()
     {
         Town();
         player.Click("UITown/btnShop");
@@ -322,10 +314,8 @@ public class ShopJobTests : GameTest
         Assert.Equal(sent, Sent);
     }
 
-    // ---- J20 ----
-
     [Fact]
-    public void J20_BuyStarterPackage()
+    public void BuyStarterPackage()
     {
         // The offer shows from the second main quest on.
         server.Record.MainQuestId = 2;
@@ -351,14 +341,14 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J20_NoOfferOnTheFirstQuest()
+    public void NoOfferOnTheFirstQuest()
     {
         Town();
         Assert.DoesNotContain("btnPackage", player.ScreenText());
     }
 
     [Fact]
-    public void J20_StoreErrorKeepsTheOffer()
+    public void StoreErrorKeepsTheOffer()
     {
         server.Record.MainQuestId = 2;
         Town();
@@ -373,10 +363,8 @@ public class ShopJobTests : GameTest
         Assert.Equal(sent, Sent);
     }
 
-    // ---- J21 ----
-
     [Fact]
-    public void J21_OpenGiftBoxFreeThenPaid()
+    public void OpenGiftBoxFreeThenPaid()
     {
         GiftBoxOn();
         Town();
@@ -401,7 +389,7 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J21_LockedGiftBoxTellsWhereItOpens()
+    public void LockedGiftBoxTellsWhereItOpens()
     {
         Town();
         int sent = Sent;
@@ -412,7 +400,7 @@ public class ShopJobTests : GameTest
     }
 
     [Fact]
-    public void J21_TooFewCrystalsToOpenNowSendsNothing()
+    public void TooFewCrystalsToOpenNowSendsNothing()
     {
         GiftBoxOn();
         server.Record.Assets[GiftBoxTicket] = 0;
@@ -430,10 +418,8 @@ public class ShopJobTests : GameTest
         Assert.Equal(3, server.Record.Asset(Crystal));
     }
 
-    // ---- J22 ----
-
     [Fact]
-    public void J22_ReceiveMailOneThenAll()
+    public void ReceiveMailOneThenAll()
     {
         Town();
         // The attendance gold is in the mailbox; ore comes while the player is in town.

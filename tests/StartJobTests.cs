@@ -3,11 +3,11 @@ using System.Linq;
 using RENLAVO.Language;
 using Xunit;
 
-// J01 launch and patch download, J02 guest login to the town, J04 nickname registration.
+// Launch and patch download, guest login to the town, nickname registration.
 public class StartJobTests : GameTest
 {
     [Fact]
-    public void J01_LaunchAndPatchDownload()
+    public void LaunchAndPatchDownload()
     {
         Until("UpdateConfirm/confirmBtn [button]");
         DLCVersion offered = DLCBuilder.ReadFromJson<DLCVersion>(Path.Combine(data, "version"));
@@ -23,13 +23,13 @@ public class StartJobTests : GameTest
     }
 
     [Fact]
-    public void J02_GuestLoginReachesTown()
+    public void GuestLoginReachesTown()
     {
         ReachTown();
     }
 
     [Fact]
-    public void J04_NicknameChecks()
+    public void NicknameChecks()
     {
         GuestLogin();
         player.Type("UINickName_Popup/input", "ab c");

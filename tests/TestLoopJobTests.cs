@@ -5,7 +5,7 @@ using Player;
 using UnityEngine;
 using Xunit;
 
-// D6, the automated test loop: started with the test-loop intent, the app patches, fakes its
+// The automated test loop: started with the test-loop intent, the app patches, fakes its
 // player, goes to town, plays stage 20001 by itself and ends the scenario (the app quits).
 public class TestLoopJobTests : GameTest
 {
@@ -34,7 +34,7 @@ public class TestLoopJobTests : GameTest
     }
 
     [Fact]
-    public void D6_TestLoopRunsToItsEnd()
+    public void TestLoopRunsToItsEnd()
     {
         RunTestLoop(() =>
         {
@@ -68,7 +68,7 @@ public class TestLoopJobTests : GameTest
     // A device that already has this patch: the loop checks the version and goes to the town
     // without downloading again.
     [Fact]
-    public void D6_PatchedDeviceGoesStraightToTown()
+    public void PatchedDeviceGoesStraightToTown()
     {
         Download();
         Func<DateTime> patched = () => DLCBuilder.ReadFromJson<DLCVersion>(Path.Combine(data, "version")).files

@@ -5,7 +5,7 @@ using RENLAVO.Language;
 using UnityEngine;
 using Xunit;
 
-// J08 stage hero level-up, J28 entering the tomb, J29 choosing its difficulty, J30 a tomb floor.
+// Stage hero level-up, entering the tomb, choosing its difficulty, a tomb floor.
 public class TombJobTests : GameTest
 {
     const int Star = 102, LevelUpItem = 1101;
@@ -59,7 +59,7 @@ public class TombJobTests : GameTest
     static bool Active(string path) { return Object(path).activeInHierarchy; }
 
     [Fact]
-    public void J08_LevelUpStageHero()
+    public void LevelUpStageHero()
     {
         Cleared(20001);
         server.Record.Assets[Star] = 9;
@@ -95,7 +95,7 @@ public class TombJobTests : GameTest
     [Theory]
     [InlineData(2, 1, "notEnoughStarObj", "notEnoughItemObj")]
     [InlineData(3, 0, "notEnoughItemObj", "notEnoughStarObj")]
-    public void J08_LevelUpShortOfStarsOrItem(int stars, int items, string shownMarker, string hiddenMarker)
+    public void LevelUpShortOfStarsOrItem(int stars, int items, string shownMarker, string hiddenMarker)
     {
         Cleared(20001);
         server.Record.Assets[Star] = stars;
@@ -117,7 +117,7 @@ public class TombJobTests : GameTest
     }
 
     [Fact]
-    public void J28_EnterTomb()
+    public void EnterTomb()
     {
         ReachTownWithTombOpen();
 
@@ -139,7 +139,7 @@ public class TombJobTests : GameTest
     // Before stage 20003 is cleared the tomb icon is locked: it tells where the tomb opens and
     // sends nothing.
     [Fact]
-    public void J28_LockedTombTellsWhereItOpens()
+    public void LockedTombTellsWhereItOpens()
     {
         Cleared(20001);
         ReachTown();
@@ -154,7 +154,7 @@ public class TombJobTests : GameTest
     }
 
     [Fact]
-    public void J29_ChooseTombDifficulty()
+    public void ChooseTombDifficulty()
     {
         ReachTownWithTombOpen();
         player.Click("UITown/btnTomb");
@@ -175,7 +175,7 @@ public class TombJobTests : GameTest
     // Only the difficulties up to the highest open one have doors that open: a locked door does
     // nothing; the pressed door is disabled while its choice is sent.
     [Fact]
-    public void J29_LockedDoorDoesNothing()
+    public void LockedDoorDoesNothing()
     {
         ReachTownWithTombOpen();
         player.Click("UITown/btnTomb");
@@ -199,7 +199,7 @@ public class TombJobTests : GameTest
 
     const int Gold = 101, Ticket = 105, Crystal = 201, TombReward = 1001, FirstFloor = 40101;
 
-    // J28 and J29: the tomb, its first door, the notice and the floor map.
+    // Entering the tomb and choosing its difficulty: the tomb, its first door, the notice and the floor map.
     void ReachTombMap()
     {
         ReachTownWithTombOpen();
@@ -229,7 +229,7 @@ public class TombJobTests : GameTest
     }
 
     [Fact]
-    public void J30_PlayTombFloorWithTicket()
+    public void PlayTombFloorWithTicket()
     {
         ReachTombMap();
         int gold = server.Record.Asset(Gold), tickets = server.Record.Asset(Ticket);
@@ -272,7 +272,7 @@ public class TombJobTests : GameTest
     // Left standing at the stop point, the cart is caught by the tomb's boss: a lost run, nothing
     // cleared, the ticket spent; the back key leaves for the tomb map.
     [Fact]
-    public void J30_CaughtByTheBossLoses()
+    public void CaughtByTheBossLoses()
     {
         ReachTombMap();
         int gold = server.Record.Asset(Gold), tickets = server.Record.Asset(Ticket);
@@ -294,9 +294,9 @@ public class TombJobTests : GameTest
         Assert.Equal(1f, Time.timeScale);
     }
 
-    // The pause menu's exit leaves the tomb floor for the town, as it leaves a stage (J07).
+    // The pause menu's exit leaves the tomb floor for the town, as it leaves a stage.
     [Fact]
-    public void J30_LeaveFloorFromPause()
+    public void LeaveFloorFromPause()
     {
         ReachTombMap();
         StartFirstFloor();
@@ -311,7 +311,7 @@ public class TombJobTests : GameTest
     // No tickets left: the deficit popup offers a crystal start, which the server charges in
     // crystals. With a tomb artifact equipped there is no question first, and the cart takes it.
     [Fact]
-    public void J30_CrystalStartWhenNoTickets()
+    public void CrystalStartWhenNoTickets()
     {
         server.Record.Assets[Ticket] = 0;
         server.Record.Artifacts[30001] = new ArtifactRecord { Id = 30001, Count = 1 };
@@ -336,7 +336,7 @@ public class TombJobTests : GameTest
     // Too few crystals for a start without tickets: asked about the missing tomb artifact, Cancel
     // stays on the map; OK and the crystal start then say crystals are short, and nothing is sent.
     [Fact]
-    public void J30_CancelAndTooFewCrystals()
+    public void CancelAndTooFewCrystals()
     {
         server.Record.Assets[Ticket] = 0;
         server.Record.Assets[Crystal] = 5;
@@ -365,7 +365,7 @@ public class TombJobTests : GameTest
     // The tomb reset after the map was opened: the start is refused, the game says so and goes
     // back to the town; no ticket is spent.
     [Fact]
-    public void J30_TombResetBeforeStart()
+    public void TombResetBeforeStart()
     {
         ReachTombMap();
         int tickets = server.Record.Asset(Ticket);

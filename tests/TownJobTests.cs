@@ -4,8 +4,8 @@ using RENLAVO.Language;
 using UnityEngine;
 using Xunit;
 
-// J09 craft at the forge, J10 upgrade a character stat, J32 upgrade the inventory, J33 sell an item,
-// J34 browse the inventory and look at an item.
+// Craft at the forge, upgrade a character stat, upgrade the inventory, sell an item, browse the
+// inventory and look at an item.
 public class TownJobTests : GameTest
 {
     const int Gold = 101, Ore = 1001, Ingot = 1101;
@@ -36,7 +36,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J09_CraftAtTheForge()
+    public void CraftAtTheForge()
     {
         Give(Ore, 5);
         ReachTown();
@@ -58,7 +58,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J09_ForgeChecksGoldAndMaterials()
+    public void ForgeChecksGoldAndMaterials()
     {
         // Materials but too little gold: the button stays, the press gives the gold alert and
         // sends nothing.
@@ -86,7 +86,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J10_UpgradeACharacterStat()
+    public void UpgradeACharacterStat()
     {
         ReachTown();
         Tap("UITown/btnPlyerInfo");
@@ -107,7 +107,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J10_StatChecksMaxLevelAndGold()
+    public void StatChecksMaxLevelAndGold()
     {
         server.Record.SpeedLevel = 5;
         server.Record.Assets[Gold] = 50;
@@ -132,7 +132,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J32_UpgradeTheInventory()
+    public void UpgradeTheInventory()
     {
         ReachTown();
         Tap("UITown/btnInventory");
@@ -149,7 +149,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J32_UpgradeShortOfGold()
+    public void UpgradeShortOfGold()
     {
         server.Record.Assets[Gold] = 100;
         ReachTown();
@@ -166,7 +166,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J32_UpgradeRefusedByTheServer()
+    public void UpgradeRefusedByTheServer()
     {
         ReachTown();
         // The gold went elsewhere after the client read it.
@@ -180,7 +180,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J32_UpgradeAtMaxLevel()
+    public void UpgradeAtMaxLevel()
     {
         server.Record.InventoryLevel = 3;
         ReachTown();
@@ -194,7 +194,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J33_SellAnItem()
+    public void SellAnItem()
     {
         Give(Ore, 5);
         ReachTown();
@@ -219,7 +219,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J33_SellAmountBoundsAndWholeStack()
+    public void SellAmountBoundsAndWholeStack()
     {
         Give(Ore, 2);
         ReachTown();
@@ -246,7 +246,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J34_BrowseTheInventoryAndLookAtAnItem()
+    public void BrowseTheInventoryAndLookAtAnItem()
     {
         Give(Ore, 5);
         Give(Ingot, 1);
@@ -277,7 +277,7 @@ public class TownJobTests : GameTest
     }
 
     [Fact]
-    public void J34_ItemTooltipAndDropStages()
+    public void ItemTooltipAndDropStages()
     {
         Give(Ore, 5);
         ReachTown();
