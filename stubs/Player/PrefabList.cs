@@ -23,7 +23,7 @@ namespace Player
         {
             RegisterTables();
             Add(SessionExpire, typeof(SessionExpireView));
-            // Resources paths of section 8.
+            // Paths the game loads with Resources.Load.
             Add("SoundCommon", typeof(SoundManager));
             Register("BossMonster/BossMonster", root =>
             {
