@@ -180,7 +180,7 @@ public class BossRaidScene : BaseSceneBehaviour {
         // placed in the scene is reused. Requires an object tagged MonsterRoot.
         if (!isTestScene) {
             if (GameObject.FindGameObjectWithTag("BossMonster") == null) {
-                GameObject boss = Instantiate(Resources.LoadAll<GameObject>("BossMonster")[0], new Vector3(0, 0), Quaternion.identity) as GameObject;
+                GameObject boss = Instantiate(Resources.LoadAll<GameObject>("BossMonster")[0], new Vector3(0, 0), Quaternion.identity);
                 boss.transform.parent = GameObject.FindGameObjectWithTag("MonsterRoot").transform;
                 boss.transform.position = new Vector3(12.0f, 7.48f);
             }
