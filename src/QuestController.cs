@@ -406,7 +406,8 @@ public class QuestController
                 {
                     questManager.SetSubQuestClear(data.UID);
                 }
-                // A non-success code gives no callback at all, so the caller waits forever.
+                // A non-success code never comes here: NetTask hands it to OnFail, which shows the
+                // alert.
                 onComplete(DDError.Success);
             }
         },OnFail);
