@@ -368,18 +368,7 @@ public class MonsterMove : MonoBehaviour
         if (m_aMoveElementArray[elementCount].speed >= 9999)
         {
             transform.localPosition = targetPos;
-            if (m_aMoveElementArray[elementCount].repeat != "null")
-            {
-                elementCount = System.Convert.ToInt32(m_aMoveElementArray[elementCount].repeat);
-            }
-            else
-            {
-                elementCount++;
-                if (elementCount >= m_aMoveElementArray.Length && m_eMonsterState == MonsterState.MoveNextElement)
-                {
-                    m_eMonsterState = MonsterState.Idle;
-                }
-            }
+            NextElement();
             yield break;
         }
 
@@ -395,18 +384,7 @@ public class MonsterMove : MonoBehaviour
             transform.localPosition = oldPos + (length == 0 ? Vector3.zero : newPos);
             if (moveTime >= length)
             {
-                if (m_aMoveElementArray[elementCount].repeat != "null")
-                {
-                    elementCount = System.Convert.ToInt32(m_aMoveElementArray[elementCount].repeat);
-                }
-                else
-                {
-                    elementCount++;
-                    if (elementCount >= m_aMoveElementArray.Length && m_eMonsterState == MonsterState.MoveNextElement)
-                    {
-                        m_eMonsterState = MonsterState.Idle;
-                    }
-                }
+                NextElement();
 
                 // Overshoot time carries into the next segment, so frame timing does not slow the
                 // overall pace.
@@ -422,6 +400,26 @@ public class MonsterMove : MonoBehaviour
             // Sorting follows world y. For example, y = 1.26 gives -13, so lower sprites draw in
             // front.
             spriteRenderer.sortingOrder = -(int)System.Math.Round(transform.position.y * 10, System.MidpointRounding.AwayFromZero);
+        }
+    }
+
+    /// <summary>
+    /// The element reached moves on to its repeat index, or to the next one; past the last, the
+    /// monster idles unless the hide timer has set another state meanwhile.
+    /// </summary>
+    void NextElement()
+    {
+        if (m_aMoveElementArray[elementCount].repeat != "null")
+        {
+            elementCount = System.Convert.ToInt32(m_aMoveElementArray[elementCount].repeat);
+        }
+        else
+        {
+            elementCount++;
+            if (elementCount >= m_aMoveElementArray.Length && m_eMonsterState == MonsterState.MoveNextElement)
+            {
+                m_eMonsterState = MonsterState.Idle;
+            }
         }
     }
 
