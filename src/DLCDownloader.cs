@@ -56,10 +56,7 @@ public class DLCDownloader : MonoBehaviour
 		yield return StartCoroutine(fileDownloader.DownloadFile(dlVersionUrl, versionPath, 0L, null, e =>
 		{
 			versionFailed = true;
-			if (exceptionCallback != null)
-			{
-				exceptionCallback(e);
-			}
+			exceptionCallback(e);
 		}, 0L));
 		if (versionFailed)
 		{
