@@ -109,9 +109,6 @@ public class SoundManager : MonoBehaviour
 	//사운드2개주고 1/2으로.
 	public void EffectSoundPlay(string strEffectNameA, string strEffectNameB, float fDelayTime = 0f)
 	{
-		if (PlayerOption.GetOption(PlayerOption.Option.Sound).Equals("off"))		//사운드 꺼져잇으면 리턴.
-			return;
-
 		// With int bounds the upper limit is excluded, so the result is 0 or 1.
 		int random = Random.Range(0, 2);
 		string strEffectName;
@@ -123,15 +120,12 @@ public class SoundManager : MonoBehaviour
 		{
 			strEffectName = strEffectNameB;
 		}
-		if (m_scEffectControl)
-			m_scEffectControl.EffectPlay(strEffectName, fDelayTime);
+		// The one-name overload plays it, unless the sound option is off.
+		EffectSoundPlay(strEffectName, fDelayTime);
 	}
 	//사운드4개를 주고 1/4으로 해줌.
 	public void EffectSoundPlay(string strEffectNameA, string strEffectNameB, string strEffectNameC, string strEffectNameD, float fDelayTime = 0f)
 	{
-		if (PlayerOption.GetOption(PlayerOption.Option.Sound).Equals("off"))		//사운드 꺼져잇으면 리턴.
-			return;
-
 		// Gives 0 to 3, so one of the four branches always sets the name.
 		int random = Random.Range(0, 4);
 		
@@ -152,8 +146,8 @@ public class SoundManager : MonoBehaviour
 		{
 			strEffectName = strEffectNameD;
 		}
-		if (m_scEffectControl)
-			m_scEffectControl.EffectPlay(strEffectName, fDelayTime);
+		// The one-name overload plays it, unless the sound option is off.
+		EffectSoundPlay(strEffectName, fDelayTime);
 	}
 	#endregion
 
