@@ -130,7 +130,7 @@ public class BossMonster : MonoBehaviour {
 		// previous element, so offsets are absolute within the path.
 		Vector3 targetPos 	= new Vector3( this.resultVector.x + m_aMoveElementArray[this.elementCount].x, this.resultVector.y + m_aMoveElementArray[this.elementCount].y, 0f );
 		Vector3 dir 		= targetPos - this.transform.localPosition;
-		Vector3 newPos 		= this.transform.localPosition + dir.normalized * m_aMoveElementArray[this.elementCount].speed * Time.deltaTime;
+		Vector3 newPos 		= this.transform.localPosition + dir.normalized * Mathf.Min( m_aMoveElementArray[this.elementCount].speed * Time.deltaTime, dir.magnitude );
 		
 		// A speed of exactly 9999 means teleport to the target instead of stepping.
 		if ( 9999f == m_aMoveElementArray[this.elementCount].speed ) {

@@ -89,12 +89,12 @@ public class Monster : MonoBehaviour
 
        
         Vector3 dir = (targetPos - transform.localPosition);
-        Vector3 newPos = transform.localPosition + dir.normalized * m_aMoveElementArray[elementCount].speed * Time.deltaTime;
+        Vector3 newPos = transform.localPosition + dir.normalized * Mathf.Min(m_aMoveElementArray[elementCount].speed * Time.deltaTime, dir.magnitude);
 
         transform.localPosition = newPos;
 
-        // Arrival is accepted within 0.1 units. The per-frame step must be smaller than about
-        // twice that distance, or the monster can overshoot and oscillate.
+        // Arrival is accepted within 0.1 units. The step stops at the target, so a fast monster
+        // does not overshoot it.
         if (Vector3.Distance(newPos, targetPos) < 0.1f)
         {
             if (m_aMoveElementArray[elementCount].repeat != "null")
