@@ -257,11 +257,11 @@ public class MonsterMove : MonoBehaviour
             {
                 Vector2 dv;
                 
-                // The last element's segment goes to its repeat index, so drawing assumes the last
-                // repeat is numeric, not "null".
+                // The last element's segment goes to its repeat index; a path that does not loop
+                // ("null") has no segment there.
                 if(i == m_aMoveElementArray.Length-1)
                 {
-                    dv = new Vector2(m_aMoveElementArray[System.Convert.ToInt32(m_aMoveElementArray[i].repeat)].x - m_aMoveElementArray[i].x, m_aMoveElementArray[System.Convert.ToInt32(m_aMoveElementArray[i].repeat)].y - m_aMoveElementArray[i].y);
+                    dv = m_aMoveElementArray[i].repeat == "null" ? Vector2.zero : new Vector2(m_aMoveElementArray[System.Convert.ToInt32(m_aMoveElementArray[i].repeat)].x - m_aMoveElementArray[i].x, m_aMoveElementArray[System.Convert.ToInt32(m_aMoveElementArray[i].repeat)].y - m_aMoveElementArray[i].y);
                 }
                 else
                 {
@@ -297,7 +297,7 @@ public class MonsterMove : MonoBehaviour
 
                         if (i == m_aMoveElementArray.Length - 1)
                         {
-                            dv = new Vector2(m_aMoveElementArray[System.Convert.ToInt32(m_aMoveElementArray[i].repeat)].x - m_aMoveElementArray[i].x, m_aMoveElementArray[System.Convert.ToInt32(m_aMoveElementArray[i].repeat)].y - m_aMoveElementArray[i].y);
+                            dv = m_aMoveElementArray[i].repeat == "null" ? Vector2.zero : new Vector2(m_aMoveElementArray[System.Convert.ToInt32(m_aMoveElementArray[i].repeat)].x - m_aMoveElementArray[i].x, m_aMoveElementArray[System.Convert.ToInt32(m_aMoveElementArray[i].repeat)].y - m_aMoveElementArray[i].y);
                         }
                         else
                         {

@@ -93,6 +93,28 @@ public class DungeonJobTests : GameTest
         Assert.True(player.RunUntil(() => player.SceneName == "TownScene" && Shows("UIStageSelect/gameStartBtn [button]"), 30f), player.ScreenText());
     }
 
+    // In a stage, a fast monster (a step longer than the arrival distance) still reaches each point
+    // and turns; a monster that draws its path and does not loop still starts.
+    [Fact]
+    public void MonsterPaths()
+    {
+        ReachTown();
+        OpenStageSelect();
+        StartStage();
+        Monster slime = new GameObject("Slime").AddComponent<Monster>();
+        slime.m_aMoveElementArray = new[] { new MoveElement(0f, 0f, 27f, "null"), new MoveElement(2f, 0f, 27f, "0") };
+        Assert.True(player.RunUntil(() => slime.transform.localPosition == new Vector3(2f, 0f, 0f), 1f));
+        Assert.True(player.RunUntil(() => slime.transform.localPosition == Vector3.zero, 1f));
+
+        GameObject bat = new GameObject("Bat", typeof(SpriteRenderer), typeof(Animator), typeof(BoxCollider2D));
+        MonsterMove move = bat.AddComponent<MonsterMove>();
+        move.MonsterWayPrefab = new GameObject("Way");
+        move.SetDrawLine(true);
+        move.m_aMoveElementArray = new[] { new MoveElement(0f, 0f, 2f, "null"), new MoveElement(2f, 0f, 2f, "null") };
+        move.MonsterStart();
+        Assert.True(player.RunUntil(() => bat.transform.localPosition == new Vector3(2f, 0f, 0f), 3f), move.m_eMonsterState.ToString());
+    }
+
     // A locked stage and too few potions: notices, and nothing is sent.
     [Fact]
     public void LockedStageAndTooFewPotions()
